@@ -1,0 +1,16 @@
+/*
+ * Messenger message with no payload beyond its sender; its type alone is the signal.
+ */
+using Cirrious.MvvmCross.Plugins.Messenger;
+
+namespace ElbeRix.Flow.Client.MvvmCross.Helpers
+{
+    public class RefreshExecutionsMessage : MvxMessage
+    {
+        public RefreshExecutionsMessage(object sender)
+            : base(sender)
+        {
+
+        }
+    }
+}
