@@ -1,6 +1,5 @@
 using System;
 using ElbeRix.Framework;
-using ElbeRix.Framework.Localization;
 
 namespace ElbeRix.Flow.Communication.DC.Administration
 {

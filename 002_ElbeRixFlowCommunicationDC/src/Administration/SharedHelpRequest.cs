@@ -24,7 +24,7 @@ namespace ElbeRix.Flow.Communication.DC.Administration
         /// <summary>
         /// The execution data the helper works on.
         /// </summary>
-        public Portal.PackedContent DeliverableExecution { get; set; }
+        public PackedContent DeliverableExecution { get; set; }
         public SharedHelpRequestStatus Status { get; set; }
         public string LanguageCode { get; set; }
         public string ErrorMessage { get; set; }

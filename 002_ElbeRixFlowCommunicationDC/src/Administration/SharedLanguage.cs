@@ -1,5 +1,4 @@
 using ElbeRix.Framework;
-using ElbeRix.Framework.Localization;
 
 namespace ElbeRix.Flow.Communication.DC.Administration
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ElbeRix.Framework;
-using ElbeRix.Framework.Localization;
 
 namespace ElbeRix.Flow.Communication.DC.Administration
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ElbeRix.Framework;
-using ElbeRix.Framework.Localization;
 
 namespace ElbeRix.Flow.Communication.DC.Administration
 {

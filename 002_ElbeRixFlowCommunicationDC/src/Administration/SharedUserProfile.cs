@@ -1,5 +1,4 @@
 using System;
-using ElbeRix.Framework.Localization;
 
 namespace ElbeRix.Flow.Communication.DC.Administration
 {

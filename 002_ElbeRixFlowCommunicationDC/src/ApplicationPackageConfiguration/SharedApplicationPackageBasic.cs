@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using ElbeRix.Framework;
 using ElbeRix.Framework.Attributes;
-using ElbeRix.Framework.Localization;
 using ElbeRix.Flow.Communication.DC.Administration;
 
 namespace ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration

@@ -1,6 +1,5 @@
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.Portal.Models;
-using ElbeRix.Framework.Interfaces;
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using ElbeRix.Framework.Interfaces;
 using System;
 using System.Linq;
 

@@ -10,12 +10,12 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
     public static class SharedFlowServerObjectVersionExtensions
     {
         /// <summary>
-        /// A null version, or one still Empty or Acquired, counts as not committed; every other
+        /// A null version, or one still Created or Acquired, counts as not committed; every other
         /// state counts as committed.
         /// </summary>
         public static Boolean IsCommitted(this SharedFlowServerObjectVersion version)
         {
-            return version != null && version.State != ServerObjectVersionState.Empty && version.State != ServerObjectVersionState.Acquired;
+            return version != null && version.State != ServerObjectVersionState.Created && version.State != ServerObjectVersionState.Acquired;
         }
 
         /// <summary>

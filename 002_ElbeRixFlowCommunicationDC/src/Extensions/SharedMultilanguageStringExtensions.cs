@@ -41,7 +41,7 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
         /// Reverses ToSimpleString by reading the parts in pairs and turning U+2600 back into
         /// semicolons.
         /// </summary>
-        public static SharedMultilanguageString FromSimpleString(String simpleString)
+        public static SharedMultilanguageString FromSimpleString(this String simpleString)
         {
             var sharedString = new SharedMultilanguageString();
 

@@ -59,4 +59,12 @@ namespace ElbeRix.Flow.Communication.DC.Archive.SharedServerInfo
         public string Name { get; set; }
     }
 
+    public class SharedServerInfoVer1NcAssemblyVersionEquivalent
+    {
+        public int Major { get; set; }
+        public int Minor { get; set; }
+        public int Build { get; set; }
+        public int Revision { get; set; }
+    }
+
 }

@@ -1,0 +1,6 @@
+namespace ElbeRix.Flow.Client
+{
+	public interface IClientSecureStorage
+	{
+	}
+}

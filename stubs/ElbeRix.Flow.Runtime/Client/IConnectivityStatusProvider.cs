@@ -1,0 +1,8 @@
+namespace ElbeRix.Flow.Client
+{
+	public interface IConnectivityStatusProvider
+	{
+		bool IsOnline();
+		bool ShouldUpdateAutomatically();
+	}
+}

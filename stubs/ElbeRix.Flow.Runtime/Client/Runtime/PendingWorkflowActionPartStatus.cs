@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Client.Runtime
+{
+	public enum PendingWorkflowActionPartStatus
+	{
+		Error,
+	}
+}

@@ -1,0 +1,11 @@
+namespace ElbeRix.Flow.Client.Runtime
+{
+	public enum PendingWorkflowActionStatus
+	{
+		Pending,
+		Failed,
+		Done,
+		New,
+		Error,
+	}
+}

@@ -1,0 +1,6 @@
+namespace ElbeRix.Flow.Client.Runtime.Persistence
+{
+	public class RuntimeClientStateException : Exception
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Client.Runtime
+{
+	public class SessionException : Exception
+	{
+		public SessionExceptionLevel Level { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace ElbeRix.Flow.Client.Runtime
+{
+	public enum SessionExceptionLevel
+	{
+		User,
+		MustLogout,
+	}
+}

@@ -1,0 +1,6 @@
+namespace ElbeRix.Flow.Client.Runtime.Suitcases
+{
+	public interface ISuitcaseDownloadDelegate
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Client.Runtime.TypeConverters
+{
+	public static class FlowClientRuntimeContextTypeConverters
+	{
+		public static object DefaultResolver { get; set; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace ElbeRix.Flow.Client.Runtime
+{
+	public class UserWorkflowExecution
+	{
+	}
+}

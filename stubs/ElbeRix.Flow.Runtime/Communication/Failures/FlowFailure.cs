@@ -1,0 +1,6 @@
+namespace ElbeRix.Flow.Communication.Failures
+{
+	public class FlowFailure
+	{
+	}
+}

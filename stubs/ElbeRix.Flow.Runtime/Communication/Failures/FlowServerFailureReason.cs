@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Communication.Failures
+{
+	public enum FlowServerFailureReason
+	{
+		UserDoesNotHaveLock,
+	}
+}

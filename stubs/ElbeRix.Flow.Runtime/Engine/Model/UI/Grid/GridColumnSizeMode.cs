@@ -1,0 +1,8 @@
+namespace ElbeRix.Flow.Engine.Model.UI.Grid
+{
+	public enum GridColumnSizeMode
+	{
+		Clip,
+		Fit,
+	}
+}

@@ -1,0 +1,6 @@
+namespace ElbeRix.Flow.Engine.Model
+{
+	public class Workflow
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Engine.Runtime.Data
+{
+	public interface ITrinketSpace
+	{
+		IEnumerable<string> Names { get; }
+	}
+}

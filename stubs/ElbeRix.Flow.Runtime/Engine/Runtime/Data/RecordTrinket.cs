@@ -1,0 +1,6 @@
+namespace ElbeRix.Flow.Engine.Runtime.Data
+{
+	public class RecordTrinket : Trinket
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace ElbeRix.Flow.Engine.Runtime
+{
+	public interface ISubTask
+	{
+	}
+}

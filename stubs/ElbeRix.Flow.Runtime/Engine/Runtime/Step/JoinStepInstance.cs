@@ -1,0 +1,6 @@
+namespace ElbeRix.Flow.Engine.Runtime.Step
+{
+	public class JoinStepInstance : WorkflowStepInstance
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace ElbeRix.Flow.Engine.Runtime.Step
+{
+	public enum LayoutDimension
+	{
+		Two,
+		Four,
+		One,
+	}
+}

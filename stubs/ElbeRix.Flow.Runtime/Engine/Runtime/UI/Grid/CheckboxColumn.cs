@@ -1,0 +1,6 @@
+namespace ElbeRix.Flow.Engine.Runtime.UI.Grid
+{
+	public class CheckboxColumn : GridColumn
+	{
+	}
+}

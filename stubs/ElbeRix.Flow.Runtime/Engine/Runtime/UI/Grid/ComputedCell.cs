@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Engine.Runtime.UI.Grid
+{
+	public class ComputedCell : GridCell
+	{
+		public string DisplayText { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace ElbeRix.Flow.Engine.Runtime.UI.Grid
+{
+	public class GridRowCollectionUnnamed
+	{
+		public IEnumerable<GridRow> AllRows { get; set; }
+		public int VisibleCount { get; set; }
+		public IEnumerable<GridRow> VisibleRows { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Engine.Runtime.UI.Grid
+{
+	public enum GridRowState
+	{
+		Added,
+	}
+}

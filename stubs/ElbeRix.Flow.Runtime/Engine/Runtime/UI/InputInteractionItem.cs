@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Engine.Runtime.UI
+{
+	public class InputInteractionItem : InteractionItem
+	{
+		public bool IsOutputAcceptable { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Engine.Runtime.UI
+{
+	public enum LinkType
+	{
+		Web,
+	}
+}

@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Engine.Runtime.UI
+{
+	public class MenuRow
+	{
+		public string DisplayText { get; set; }
+	}
+}

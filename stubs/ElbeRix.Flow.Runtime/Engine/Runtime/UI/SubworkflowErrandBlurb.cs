@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Engine.Runtime.UI
+{
+	public class SubworkflowErrandBlurb
+	{
+		public string DarkerThemeColor { get; set; }
+	}
+}

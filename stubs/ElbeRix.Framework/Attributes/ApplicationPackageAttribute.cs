@@ -1,0 +1,6 @@
+namespace ElbeRix.Framework.Attributes
+{
+	public class ApplicationPackageAttribute : Attribute
+	{
+	}
+}

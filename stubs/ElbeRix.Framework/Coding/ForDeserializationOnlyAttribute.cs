@@ -1,0 +1,6 @@
+namespace ElbeRix.Coding
+{
+	public class ForDeserializationOnlyAttribute : Attribute
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace ElbeRix.Framework.Communication
+{
+	public interface IRemoteChannelProvider
+	{
+	}
+}

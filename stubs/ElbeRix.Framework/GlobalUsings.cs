@@ -1,0 +1,21 @@
+// Usings shared by every file of this stand-in.
+global using System;
+global using System.Collections.Generic;
+global using System.IO;
+global using System.Linq;
+global using System.Threading;
+global using System.Threading.Tasks;
+global using System.Text;
+global using System.Reflection;
+global using ElbeRix.Coding;
+global using ElbeRix.Framework;
+global using ElbeRix.Framework.Attributes;
+global using ElbeRix.Framework.Communication;
+global using ElbeRix.Framework.Diagnostic;
+global using ElbeRix.Framework.Json;
+global using ElbeRix.Framework.Json.BackwordCompatibility;
+global using ElbeRix.Framework.Predefined;
+global using ElbeRix.Framework.Serialization;
+global using ElbeRix.Framework.Serialization.Reflection;
+global using ElbeRix.Framework.Storage;
+global using ElbeRix.Framework.Util;

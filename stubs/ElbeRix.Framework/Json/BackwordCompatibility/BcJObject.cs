@@ -1,0 +1,6 @@
+namespace ElbeRix.Framework.Json.BackwordCompatibility
+{
+	public class BcJObject
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace ElbeRix.Framework.Json
+{
+	public class JsonDotNetWriter
+	{
+	}
+}

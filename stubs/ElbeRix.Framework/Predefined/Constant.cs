@@ -1,0 +1,7 @@
+namespace ElbeRix.Framework.Predefined
+{
+	public static class Constant
+	{
+		public static List<string> ColorHexCodes { get; set; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace ElbeRix.Framework.Serialization
+{
+	public interface ICanBePacked
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace ElbeRix.Framework.Serialization.Reflection
+{
+	public class ReflectionTypeResolver
+	{
+		public static ReflectionTypeResolver Instance { get; set; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace ElbeRix.Framework.Storage
+{
+	public interface IPersistentStorage
+	{
+	}
+}

@@ -1,0 +1,19 @@
+// Usings shared by every file of this stand-in.
+global using System;
+global using System.Collections.Generic;
+global using System.IO;
+global using System.Linq;
+global using System.Threading;
+global using System.Threading.Tasks;
+global using System.Text;
+global using System.ComponentModel;
+global using System.Linq.Expressions;
+global using System.Windows.Input;
+global using Cirrious.CrossCore;
+global using Cirrious.CrossCore.Core;
+global using Cirrious.CrossCore.IoC;
+global using Cirrious.MvvmCross.Plugins.File;
+global using Cirrious.MvvmCross.Plugins.Location;
+global using Cirrious.MvvmCross.Plugins.Messenger;
+global using Cirrious.MvvmCross.ViewModels;
+global using Cirrious.MvvmCross.Views;
