@@ -24,5 +24,12 @@ namespace ElbeRix.Flow.Client.Runtime
 		public IEnumerable<WorkflowStepInstance> Trail { get; set; }
 		public IEnumerable<string> WorkflowIcons { get; set; }
 		public Guid WorkflowIdentity { get; set; }
+
+		// Seam for the runtime (RuntimeSession, menus, inbox); the engine side fills these.
+		/// <summary>A new execution of a workflow, from its definition (RuntimeSession.GetWorkflowDefinition).</summary>
+		internal static Job Start(RuntimeSession session, Guid workflowIdentity, Guid executionIdentity, ITrinketSpace startTrinketsOrNull) { throw new NotImplementedException(); }
+		/// <summary>A job again from the JSON that GetStateJson wrote (a saved job, or one handed over through the server).</summary>
+		internal static Job Restore(RuntimeSession session, string stateJson) { throw new NotImplementedException(); }
+		internal string GetStateJson() { throw new NotImplementedException(); }
 	}
 }

@@ -29,5 +29,17 @@ namespace ElbeRix.Flow.Client.Runtime
 		public Translations Translations { get; set; }
 		public void UpdateDeviceToken(string token) { throw new NotImplementedException(); }
 		public RuntimeSession() { }
+
+		// Seam for the engine (Job, sub-tasks); the runtime side fills these.
+		/// <summary>The workflow definition JSON: from the server, or from a downloaded suitcase while offline.</summary>
+		internal string GetWorkflowDefinition(Guid workflowIdentity) { throw new NotImplementedException(); }
+		/// <summary>Where jobs keep their state and files, inside the session's state storage.</summary>
+		internal IPersistentStorage JobStorage { get { throw new NotImplementedException(); } }
+		/// <summary>A job finished: its result is queued as a pending action for the server, and the job is forgotten.</summary>
+		internal void JobFinished(Job job, string resultJson) { throw new NotImplementedException(); }
+		/// <summary>A job was handed over (its state goes to the server) or cancelled (stateJsonOrNull null): the job is forgotten.</summary>
+		internal void JobEnded(Job job, string stateJsonOrNull) { throw new NotImplementedException(); }
+		/// <summary>A plain JSON call to the server over the session's channel (for engine routes such as join status); null body means GET.</summary>
+		internal string CallServer(string path, string bodyJsonOrNull) { throw new NotImplementedException(); }
 	}
 }

@@ -2,5 +2,11 @@ namespace ElbeRix.Flow.Client.Runtime.Suitcases
 {
 	public interface ISuitcaseDownloadDelegate
 	{
+		Guid SuitcaseIdentifier { get; }
+		void DownloadStarted(int totalCount);
+		void DownloadPartiallyCompleted(int index);
+		void DownloadFinished(DateTime lastSync);
+		void DownloadFailed(FlowFailure message);
+		void DownloadCancelled(DateTime? previousDate);
 	}
 }
