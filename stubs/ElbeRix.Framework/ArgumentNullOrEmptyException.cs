@@ -1,8 +1,8 @@
+// Stand-in for the maker's framework: thrown when a required string argument is null or empty.
 namespace ElbeRix.Framework
 {
-	public class ArgumentNullOrEmptyException : Exception
+	public class ArgumentNullOrEmptyException : ArgumentException
 	{
 		public ArgumentNullOrEmptyException(string message) : base(message) { }
-		public ArgumentNullOrEmptyException() { }
 	}
 }

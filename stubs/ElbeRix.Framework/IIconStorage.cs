@@ -1,9 +1,10 @@
+// Stand-in for the maker's framework: a store of icons by name and scale, implemented by the client (IconStorage).
 namespace ElbeRix.Framework
 {
 	public interface IIconStorage
 	{
-		bool Exists(string iconString, float sUB_TASK_ICON_SCALE);
-		void FetchIcon(string iconName, IRemoteChannel remoteChannel, float size);
-		string GetNativeIconPath(string iconStringName, float v);
+		bool Exists(string iconName, float scale);
+		void FetchIcon(string iconName, IRemoteChannel remoteChannel, float scale);
+		string GetNativeIconPath(string iconName, float scale);
 	}
 }

@@ -1,7 +1,11 @@
+// Stand-in for the maker's framework: a channel to a server, implemented by the client runtime.
 namespace ElbeRix.Framework.Communication
 {
 	public interface IRemoteChannel
 	{
-		RemoteResponseUnnamed Get(string v, Dictionary<string, string> arguments);
+		/// <summary>
+		/// Calls the named operation with the arguments and returns its answer.
+		/// </summary>
+		RemoteResponse Get(string operation, Dictionary<string, string> arguments);
 	}
 }

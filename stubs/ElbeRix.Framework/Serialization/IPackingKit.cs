@@ -1,3 +1,4 @@
+// Stand-in for the maker's framework: packs objects into a string and unpacks them again.
 namespace ElbeRix.Framework.Serialization
 {
 	public interface IPackingKit
@@ -5,6 +6,9 @@ namespace ElbeRix.Framework.Serialization
 		PackingContext CreatePackingContext();
 		string PackAndWrite(ICanBePacked unpacked);
 		T ReadAndUnpack<T>(string data);
-		T1 ReadAndUnpack<T1, TContext>(string data, TContext context);
+		/// <summary>
+		/// As ReadAndUnpack, handing context to the unpacked objects while they are read.
+		/// </summary>
+		T ReadAndUnpack<T, TContext>(string data, TContext context);
 	}
 }

@@ -1,3 +1,4 @@
+// Stand-in for the maker's framework: a store of named entries and sub-stores, implemented by the client (FilePersistentStorage).
 namespace ElbeRix.Framework.Storage
 {
 	public interface IPersistentStorage

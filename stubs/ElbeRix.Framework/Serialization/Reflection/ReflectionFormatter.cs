@@ -1,8 +1,10 @@
+// Stand-in for the maker's framework: the formatter over the given assemblies that is handed to the client runtime's context.
 namespace ElbeRix.Framework.Serialization.Reflection
 {
 	public class ReflectionFormatter
 	{
-		public ReflectionFormatter(Assembly assembly1, Assembly assembly2, Assembly assembly3) { }
-		public ReflectionFormatter() { }
+		public ReflectionFormatter(params Assembly[] assemblies)
+		{
+		}
 	}
 }

@@ -1,8 +1,0 @@
-namespace ElbeRix.Framework.Communication
-{
-	public class RemoteResponseUnnamed : IDisposable
-	{
-		public Stream ResponseBody { get; set; }
-		public void Dispose() { }
-	}
-}
