@@ -37,13 +37,11 @@ using ElbeRix.Framework.Serialization.Reflection;
 using ElbeRix.Flow.Client;
 using ElbeRix.Flow.Client.Runtime;
 using ElbeRix.Flow.Client.MvvmCross;
-using Cirrious.CrossCore.Converters;
 using Cirrious.CrossCore.IoC;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Flow.Client.Runtime.Persistence;
-using Cirrious.MvvmCross.Exceptions;
 using System;
 using System.Reflection;
 using System.Collections.Generic;
@@ -51,11 +49,6 @@ using ElbeRix.Framework;
 using ElbeRix.Flow.Client.Runtime.TypeConverters;
 using ElbeRix.Flow.Communication.DC.Administration.Branding;
 using System.Linq;
-using ElbeRix.Flow.Communication.Tcp;
-using ElbeRix.Flow.Client.MvvmCross.Strings;
-using ElbeRix.Flow.Communication.Faults;
-using ElbeRix.Flow.Communication.Faults.Data;
-using ElbeRix.Flow.Client.MvvmCross.Controls.Composite;
 using Cirrious.CrossCore.Core;
 
 namespace ElbeRix.Flow.Client.MvvmCross
@@ -150,6 +143,8 @@ namespace ElbeRix.Flow.Client.MvvmCross
 
                 return this.State.RuntimeSession;
 			});
+            // The timer resolves this service now, before Initialize registers the services.
+            Mvx.LazyConstructAndRegisterSingleton<ISyncSettingsService, SyncSettingsService>();
             OfflinePeriodTimer = new OfflinePeriodTimer();
             // Started in the constructor, before Initialize has set State; the session callback
             // covers this by returning null while State is null.
@@ -197,7 +192,7 @@ namespace ElbeRix.Flow.Client.MvvmCross
 			var base96TypeResolver = ReflectionTypeResolver.Instance;
 			// The general storage is passed twice, once for each of the two storage parameters the
 			// context takes; the client size is LARGE only for large screens, otherwise SMALL.
-			this.ClientContext = new FlowClientContext(channelProvider, this.GeneralStorage, this.GeneralStorage, this.IconStorage, base95Formatter, binaryXmlWriter, base96TypeResolver, this.languageCode, this.deviceId, this.deviceName, this.operatingSystem, this.isLargeScreen ? SharedClientSize.LARGE : SharedClientSize.SMALL, true, FlowClientRuntimeContextTypeConverters.DefaultResolver, new ConnectivityStatusProvider());
+			this.ClientContext = new FlowClientContext(channelProvider, this.GeneralStorage, this.GeneralStorage, this.IconStorage, base95Formatter, binaryXmlWriter, base96TypeResolver, this.languageCode, this.deviceId, this.deviceName, this.operatingSystem, this.isLargeScreen ? SharedClientSize.Large : SharedClientSize.Small, true, FlowClientRuntimeContextTypeConverters.DefaultResolver, new ConnectivityStatusProvider());
             ClientContext.SQLitePlatform = this.SQLitePlatform;
 			this.ClientSecureStorage = Mvx.Resolve<IClientSecureStorage>();
 			try

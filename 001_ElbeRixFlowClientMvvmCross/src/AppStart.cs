@@ -44,7 +44,7 @@ namespace ElbeRix.Flow.Client.MvvmCross
             {
                 // On an iPad the safe-area screen is shown in place of home, and the navigation
                 // hint is not passed to it.
-                if (App.Instance.ClientContext.ClientType == Communication.DC.SharedClientType.APPLE_IPAD)
+                if (App.Instance.ClientContext.ClientType == Communication.DC.SharedClientType.iOS)
                 {
                     ShowViewModel<IosEnsureSafeAreaViewModel>();
                 }

@@ -8,8 +8,6 @@
 using System;
 using System.Threading.Tasks;
 
-using Cirrious.CrossCore.Platform;
-using Cirrious.CrossCore.UI;
 using Cirrious.MvvmCross.ViewModels;
 
 namespace ElbeRix.Flow.Client.MvvmCross.Helpers

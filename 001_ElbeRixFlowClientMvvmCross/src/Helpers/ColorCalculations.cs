@@ -11,7 +11,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Helpers
 	/// <summary>
 	/// Farbeberechnungen
 	/// </summary>
-	public class ColorCalculations
+	public static class ColorCalculations
 	{
 		/// <summary>
 		/// Ändert die Helligkeit der Farbe
@@ -21,7 +21,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Helpers
 		///		using value = 0.8 --> increased brightness (lighter)
 		///		using value = -0.8 --> decreased brightness (darker)
 		/// </remarks>
-		public static string ChangeColorBrightness(string hexColor, float correctionFactor)
+		public static string ChangeColorBrightness(this string hexColor, float correctionFactor)
 		{
 			float red, green, blue;
 

@@ -12,7 +12,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Collections.Specialized;
 using System.Linq;
-using ElbeRix.Framework.Common.Logging;
 
 namespace ElbeRix.Flow.Client.MvvmCross.Helpers
 {
@@ -158,7 +157,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Helpers
 		/// <param name="range">Range.</param>
 		/// <param name="doReset">Whether not not the view should reset its data. TRUE is good to use when
 		/// expecting more than one item to be removed </param>
-		public void RemoveRange(IEnumerable<T> range, bool doReset)
+		public void RemoveRange(IEnumerable<T> range, bool doReset = true)
 		{
 			var items = range.ToList();
 			// This index is taken before any removal, and the first item's position is reported as

@@ -2,7 +2,6 @@
 
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
-using ElbeRix.Flow.Engine.MdmSerialization;
 using ElbeRix.Flow.Strings;
 using Cirrious.CrossCore;
 

@@ -18,7 +18,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services
     public void StartPingTimer(LoggedInViewModelBase loggedInViewModelBase)
     {
       // Pinging is skipped entirely for servers whose second version number is below 12.
-      if (App.Instance.State.ServerContact.ServerInfo.VersionSecondPosition < 12)
+      if (App.Instance.State.ServerContact.ServerInfo.NcAssemblyVersion.Minor < 12)
       {
         return;
       }

@@ -6,7 +6,6 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 	using System.Threading.Tasks;
 	using System.Xml.Linq;
 	using Cirrious.CrossCore;
-	using Cirrious.CrossCore.Platform;
 	using Cirrious.MvvmCross.ViewModels;
 	using ElbeRix.Flow.Client;
 	using ElbeRix.Flow.Client.MvvmCross.Helpers;
@@ -487,7 +486,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
 				// With enableDomainFromLogin the user name passed to GetSchemedUserLogin keeps its
 				// domain; the same flag, inverted, is passed to the configuration above.
-				var actualUserName = authResult.UserName.GetSchemedUserLogin(enableDomainFromLogin);
+				var actualUserName = authResult.Email.GetSchemedUserLogin(enableDomainFromLogin);
 
 				this.UserName = actualUserName;
 
@@ -558,7 +557,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
 		private void EnterWithcredentials()
 		{			
-			this.UserName = this.openIdAuthenticationInfo.UserName;
+			this.UserName = this.openIdAuthenticationInfo.Email;
 			this.IdToken = this.openIdAuthenticationInfo.IdentityToken;
 
 			this.Enter(true);
@@ -576,7 +575,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 				{
 					this.InvokeOnMainThread(() =>
 					{
-						Mvx.Resolve<IErrorService>().ShowUserMessageException(userException, letUserContinue: false);
+						Mvx.Resolve<IErrorService>().ShowUserMessageException(userException, showAsToast: false);
 					});
 
 					return null;

@@ -163,7 +163,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
             var runningJob = App.Instance.State.RuntimeSession.GetRunningJob(jobId);
             JobBus = new JobExceptionHandlingBus(runningJob, this.MainExecutionWrapperViewModel);
 
-            RaisePropertyChanged(() => ButtonBackgroundColor);
+            RaisePropertyChanged(() => ThemeColor);
 
             AddExistingStepViewModels();
 
@@ -321,7 +321,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                                    // The factory may return null for step kinds that have no
                                    // visual. Such steps are still handled above for the event and
                                    // the checkpoint toast, but they are not added to Steps.
-                                   var nextVm = StepViewModelFactory.CreateStepViewModelOrNull(stepInstance, this);
+                                   var nextVm = StepViewModelFactory.CreateStepViewModelOrNull(stepInstance, this, false);
                                    if (nextVm is MachineStepViewModel machineStep)
                                    {
                                        machineStep.Status = StepStatus.Running;
@@ -522,7 +522,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
             var steps = JobBus.Job.Trail.ToArray();
             var last = steps.Last();
             var stepsVm = JobBus.Job.Trail
-                .Select(s => StepViewModelFactory.CreateStepViewModelOrNull(s, this, readOnly: s != last))
+                .Select(s => StepViewModelFactory.CreateStepViewModelOrNull(s, this, isHistorical: s != last))
                 .Where(v => v != null).ToList();
 
             var itemVms = stepsVm.Select(vm => new WithCommand<StepViewModelBase>(vm, new WrappingCommand(ActivateItemCommand, vm)));

@@ -5,14 +5,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Core;
-using Cirrious.CrossCore.Exceptions;
 using Cirrious.MvvmCross.Plugins.Messenger;
 using Cirrious.MvvmCross.ViewModels;
 using Cirrious.MvvmCross.Views;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Home;
-using ElbeRix.Flow.Client.MvvmCross.Views;
 using ElbeRix.Flow.Client.Runtime;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration.Branding;
@@ -89,7 +87,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
             if (_statusViewModel == null)
             {
                 _statusViewModel = new StartMenuHeaderViewModel(UserName, ServerName, OfflineDataText,
-                    LoadOfflineDataCommand, OfflineViewNeedAttention, anySuitcases);
+                    LoadOfflineDataCommand, OfflineViewNeedAttention, anySuitcases, false);
             }
             else
             {

@@ -138,7 +138,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                     Translations.OfflineDataWillBeRemoved,
                     Translations.Logout,
                     Translations.Cancel,
-                    destructive: true);
+                    showAsDestructive: true);
             
             if (!confirmLogout)
             {

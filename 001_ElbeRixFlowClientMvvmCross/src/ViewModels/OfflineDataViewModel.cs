@@ -13,10 +13,7 @@ using ElbeRix.Flow.Client.Runtime;
 using ElbeRix.Flow.Client.Sessions;
 using ElbeRix.Flow.Client.Runtime.Suitcases;
 using ElbeRix.Framework.Diagnostic;
-using ElbeRix.Framework.Exceptions;
 using ElbeRix.Framework.Util;
-using ElbeRix.Flow.Client.Runtime.Exceptions;
-using ElbeRix.Flow.Client.Exceptions;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 {

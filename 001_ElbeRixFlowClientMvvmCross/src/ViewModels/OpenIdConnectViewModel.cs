@@ -4,19 +4,11 @@ using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
-using ElbeRix.Flow.Client.MvvmCross.Resources;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.Authentication;
-using ElbeRix.Flow.Communication.Interfaces;
-using ElbeRix.Flow.Client.Communication.Authentication;
-using ElbeRix.Flow.Client.Communication.Extensions;
-using ElbeRix.Flow.Communication.DC.Workflow;
 using ElbeRix.Framework;
-using ElbeRix.Flow.Communication.DC.Common;
-using ElbeRix.Flow.Engine.Interfaces;
 using ElbeRix.Flow.Client.MvvmCross.Services;
 using Cirrious.MvvmCross.Plugins.Messenger;
-using Cirrious.CrossCore.Platform;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 {

@@ -1,4 +1,3 @@
-using ElbeRix.Flow.Client.Contracts.Handover;
 using Cirrious.MvvmCross.ViewModels;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels

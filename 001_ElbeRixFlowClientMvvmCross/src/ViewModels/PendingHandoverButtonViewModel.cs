@@ -3,15 +3,8 @@ using Cirrious.MvvmCross.ViewModels;
 using Cirrious.MvvmCross.Plugins.Messenger;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using Cirrious.CrossCore;
-using ElbeRix.Flow.Client.Contracts.Session;
-using ElbeRix.Flow.Client.Contracts.AppHub;
-using ElbeRix.Flow.Client.Contracts.Handover;
-using ElbeRix.Flow.Client.Contracts.Enums;
 using ElbeRix.Flow.Client.Runtime;
 using ElbeRix.Flow.Communication.Failures;
-using ElbeRix.Flow.Engine.Evaluation;
-using ElbeRix.Flow.Engine.Expressions;
-using ElbeRix.Flow.Engine.Documents;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 {

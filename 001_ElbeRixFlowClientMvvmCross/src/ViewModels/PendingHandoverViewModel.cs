@@ -102,7 +102,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 				return false;
 			// A reply is shown only after the request has left WaitingForResponse and has a
 			// non-blank comment.
-			return model.HelpRequestStatus != SharedHelpRequestStatus.WaitingForResponse && !string.IsNullOrWhiteSpace(model.HelpRequestResponseComment);
+			return model.HelpRequestStatus != SharedHelpRequestStatus.New && !string.IsNullOrWhiteSpace(model.HelpRequestResponseComment);
 		}
 
 		public bool HasHelpRequest
@@ -170,7 +170,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 							   // The request is marked Waiting locally so the buttons change at
 							   // once, without waiting for a server reply.
 							   model.HasHelpRequest = true;
-							   model.HelpRequestStatus = SharedHelpRequestStatus.WaitingForResponse;
+							   model.HelpRequestStatus = SharedHelpRequestStatus.New;
 							   InvokeOnMainThread(() => 
 							   {
 								   RaisePropertyChanged("SendHelpButtonVisible");
@@ -327,7 +327,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 			// Delete is blocked only while a help request is waiting or in progress.
 			if (model.HasHelpRequest == false) 
 				return true;
-			if (model.HelpRequestStatus == SharedHelpRequestStatus.WaitingForResponse || model.HelpRequestStatus == SharedHelpRequestStatus.InProgress)
+			if (model.HelpRequestStatus == SharedHelpRequestStatus.New || model.HelpRequestStatus == SharedHelpRequestStatus.InProgress)
 				return false;
 			return true;
 		}
@@ -335,7 +335,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 		{
 			// Retry follows the same rule as delete and is also blocked when the request was
 			// cancelled; Dismissed still allows it.
-			return (ShouldShowDelete() && model.HelpRequestStatus != SharedHelpRequestStatus.Cancelled);
+			return (ShouldShowDelete() && model.HelpRequestStatus != SharedHelpRequestStatus.CancelledByAdministrator);
 		}
 
 		public bool ShowSeparator { get; set; }
@@ -346,17 +346,17 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 				return string.Empty;
 			switch (model.HelpRequestStatus)
 			{
-				case SharedHelpRequestStatus.WaitingForResponse:
+				case SharedHelpRequestStatus.New:
 					return translations.HelpRequestWaitingForResponse;
 				case SharedHelpRequestStatus.InProgress:
 					return translations.HelpRequestInProgress;
-				case SharedHelpRequestStatus.SentBackStatus:
+				case SharedHelpRequestStatus.SentBack:
 					return translations.HelpRequestSentBackStatus;
 				case SharedHelpRequestStatus.RetriedWithErrors:
 					return translations.HelpRequestRetriedWithErrors;
-				case SharedHelpRequestStatus.Cancelled:
+				case SharedHelpRequestStatus.CancelledByAdministrator:
 				// Cancelled and Dismissed show the same text.
-				case SharedHelpRequestStatus.Dismissed:
+				case SharedHelpRequestStatus.CancelledByUser:
 					return translations.HelpRequestCancelled;
 				default:
 					return string.Empty;
@@ -371,15 +371,15 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 				return "#6E6E6E";
 			switch (model.HelpRequestStatus)
 			{
-				case SharedHelpRequestStatus.WaitingForResponse:
+				case SharedHelpRequestStatus.New:
 					return "#57C5EB";
 				case SharedHelpRequestStatus.InProgress:
 					return "#33CF99";
-				case SharedHelpRequestStatus.SentBackStatus:
+				case SharedHelpRequestStatus.SentBack:
 					return "#F5BB5E";
 				case SharedHelpRequestStatus.RetriedWithErrors:
-				case SharedHelpRequestStatus.Cancelled:
-				case SharedHelpRequestStatus.Dismissed:
+				case SharedHelpRequestStatus.CancelledByAdministrator:
+				case SharedHelpRequestStatus.CancelledByUser:
 					return "#DF6B7A";
 				default:
 					return "#6E6E6E";
@@ -392,7 +392,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 				return GREY;
 			if (!model.HasHelpRequest)
 				return BLUE;
-			if (model.HelpRequestStatus != SharedHelpRequestStatus.SentBackStatus)
+			if (model.HelpRequestStatus != SharedHelpRequestStatus.SentBack)
 				return BLUE;
 			// Green only when the request status is SentBackStatus and retry is allowed.
 			return "#0E7F2A";

@@ -1,12 +1,10 @@
 using System;
 using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
-using ElbeRix.Flow.Client.Presentation.Models.Dtos;
 using Cirrious.CrossCore;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.Runtime.Suitcases;
 using ElbeRix.Flow.Strings;
-using ElbeRix.Flow.Client.MvvmCross.Views;
 using Cirrious.MvvmCross.Plugins.Messenger;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels

@@ -10,8 +10,6 @@ using System.ServiceModel;
 
  
 using ElbeRix.Flow.Client;
-using ElbeRix.Flow.Communication.Request;
-using ElbeRix.Flow.Communication.DC.Mvvm;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 {

@@ -9,7 +9,8 @@ namespace ElbeRix.Flow.Communication.DC.Administration {
         /// </summary>
         [FriendlyName("Authorization Code")]
         AuthorizationCode,
-        Hybrid
+        Hybrid,
+        Implicit
 
     }
 

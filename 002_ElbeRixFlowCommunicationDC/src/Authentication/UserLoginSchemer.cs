@@ -10,7 +10,7 @@ namespace ElbeRix.Flow.Communication.DC.Authentication
     {
         private const string AZURE_EXT = "#EXT#";
 
-        public static string GetSchemedUserLogin(string principalName, bool includeDomain)
+        public static string GetSchemedUserLogin(this string principalName, bool includeDomain)
         {
             char? delimiter = null;
 

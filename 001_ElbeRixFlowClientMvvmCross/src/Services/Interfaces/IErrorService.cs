@@ -10,6 +10,6 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services.Interfaces
 
 		void ShowNetworkError(string message, string details, bool showAsToast = false);
 
-		void ShowTechnicalError(string message, string details, string technicalInfo, bool showAsToast = false);
+		void ShowTechnicalError(string message, string details, string technicalInfo = null, bool showAsToast = false);
 	}
 }

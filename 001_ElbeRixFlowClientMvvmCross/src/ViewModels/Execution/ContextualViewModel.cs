@@ -16,9 +16,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
         public ContextualViewModel(ResettableCollection<PinnedUserStepViewModel> pinnedSteps)
         {
             PinnedSteps = pinnedSteps;
-            // The panel opens at Third only when there are pinned steps at construction; with an
-            // empty collection it starts at None.
-            CurrentPinnedSize = HasPinnedSteps ? PinnedSize.Third : PinnedSize.None;
+            // The panel opens at HalfScreen only when there are pinned steps at construction; with an
+            // empty collection it starts at Hidden.
+            CurrentPinnedSize = HasPinnedSteps ? PinnedSize.HalfScreen : PinnedSize.Hidden;
             InitializeCommands();
             // HasPinnedSteps is computed from the collection, so bindings only learn of adds and
             // removes through this handler.
@@ -40,8 +40,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
             BiggerPinnedCommand = new MvxCommand(() =>
             {
                 // From Hidden the panel grows one stage to OneThird; from any other size it goes
-                // straight to Third.
-                CurrentPinnedSize = CurrentPinnedSize == PinnedSize.Hidden ? PinnedSize.OneThird : PinnedSize.Third;
+                // straight to HalfScreen.
+                CurrentPinnedSize = CurrentPinnedSize == PinnedSize.Hidden ? PinnedSize.OneThird : PinnedSize.HalfScreen;
             });
             BiggerFromHiddenCommand = new MvxCommand(() =>
             {
@@ -49,9 +49,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
             }, () => CurrentPinnedSize == PinnedSize.Hidden);
             SmallerPinnedCommand = new MvxCommand(() =>
             {
-                // Third shrinks to OneThird; every other size, OneThird included, collapses to
+                // HalfScreen shrinks to OneThird; every other size, OneThird included, collapses to
                 // Hidden.
-                CurrentPinnedSize = CurrentPinnedSize == PinnedSize.Third ? PinnedSize.OneThird : PinnedSize.Hidden;
+                CurrentPinnedSize = CurrentPinnedSize == PinnedSize.HalfScreen ? PinnedSize.OneThird : PinnedSize.Hidden;
             });
         }
 
@@ -105,9 +105,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
         {
             get
             {
-                // At Third the smaller button reads as "small"; at any other size it reads as
+                // At HalfScreen the smaller button reads as "small"; at any other size it reads as
                 // "hide".
-                return CurrentPinnedSize == PinnedSize.Third ? App.Instance.State.Session.Translations.Small.ToUpperInvariant() : App.Instance.State.Session.Translations.Hide.ToUpperInvariant();
+                return CurrentPinnedSize == PinnedSize.HalfScreen ? App.Instance.State.Session.Translations.Small.ToUpperInvariant() : App.Instance.State.Session.Translations.Hide.ToUpperInvariant();
             }
         }
 

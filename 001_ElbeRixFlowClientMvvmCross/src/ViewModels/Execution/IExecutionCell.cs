@@ -6,15 +6,10 @@ using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls;
-using ElbeRix.Flow.Engine.Runtime.Datacontract.Timers;
 using ElbeRix.Flow.Strings;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
-using ElbeRix.Flow.Communication.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.Helpers.Events;
-using ElbeRix.Flow.Communication.DC.Core;
-using ElbeRix.Flow.Client.MvvmCross.Converters.ControlValues;
-using ElbeRix.Flow.Strings.Helpers;
 using Cirrious.CrossCore.Core;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution

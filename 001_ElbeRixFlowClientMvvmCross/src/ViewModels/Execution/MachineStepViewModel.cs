@@ -54,7 +54,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
         {
             get
             {
-                return Status == StepStatus.Active || !string.IsNullOrEmpty(ClientMessage);
+                return Status == StepStatus.Running || !string.IsNullOrEmpty(ClientMessage);
             }
         }
 

@@ -1,13 +1,11 @@
 using System.Linq;
 using System.Collections.Generic;
 using ElbeRix.Flow.Engine.Runtime.Step;
-using ElbeRix.Flow.Engine.Runtime.UI.Controls;
 using ElbeRix.Flow.Engine.Runtime.UI;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Communication.DC.Extensions;
 using Cirrious.MvvmCross.Plugins.Messenger;
-using Cirrious.CrossCore.Platform;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
 

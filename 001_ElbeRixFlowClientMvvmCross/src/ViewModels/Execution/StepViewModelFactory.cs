@@ -1,5 +1,4 @@
 using ElbeRix.Flow.Engine.Runtime.Step;
-using ElbeRix.Flow.Engine.Runtime.UI.Controls;
 using ElbeRix.Flow.Engine.Runtime.UI;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls;
 

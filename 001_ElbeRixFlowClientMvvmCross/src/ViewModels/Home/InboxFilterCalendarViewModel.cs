@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cirrious.MvvmCross.ViewModels;
-using Cirrious.CrossCore.Platform;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 {

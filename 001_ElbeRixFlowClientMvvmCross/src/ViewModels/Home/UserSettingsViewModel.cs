@@ -5,14 +5,13 @@ using System.Threading.Tasks;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
-using ElbeRix.Flow.Client.UI;
 using ElbeRix.Flow.Client.Persistence;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Flow.Strings;
 using ElbeRix.Framework;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
-using FlowClientUserMessageException = ElbeRix.Flow.Client.Runtime.FlowClientUserMessageException;
+using FlowClientUserMessageException = ElbeRix.Flow.Client.FlowClientUserMessageException;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 {

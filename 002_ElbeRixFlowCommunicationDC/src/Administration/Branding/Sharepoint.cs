@@ -69,7 +69,8 @@ namespace ElbeRix.Flow.Communication.DC {
         Designer,
         TestBench,
         UniversalWindows,
-        FlowConnector
+        FlowConnector,
+        Regular
     }
 
     public enum SharedDeviceStatus {

@@ -6,11 +6,9 @@ using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Runtime.UI;
 using ElbeRix.Flow.Strings;
 using Cirrious.CrossCore;
-using Cirrious.MvvmCross.Localization;
 using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
-using ElbeRix.Flow.Client.MvvmCross.Commands;
 using Cirrious.MvvmCross.Plugins.Messenger;
 using System.Threading.Tasks;
 

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using ElbeRix.Flow.Client;
 using ElbeRix.Flow.Engine;
-using ElbeRix.Flow.Engine.Execution;
 using ElbeRix.Flow.Engine.Runtime.UI;
 using ElbeRix.Flow.Strings;
 using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
-using ElbeRix.Flow.Client.MvvmCross.Commands;
 
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls 

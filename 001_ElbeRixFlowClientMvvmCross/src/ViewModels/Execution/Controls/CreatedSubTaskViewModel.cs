@@ -4,7 +4,6 @@ using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Runtime.UI;
 using ElbeRix.Flow.Strings;
 using Cirrious.CrossCore;
-using Cirrious.MvvmCross.Localization;
 using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 

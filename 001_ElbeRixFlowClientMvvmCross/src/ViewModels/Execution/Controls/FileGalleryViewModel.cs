@@ -7,7 +7,6 @@ using Cirrious.MvvmCross.Plugins.Messenger;
 using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
-using ElbeRix.Flow.Engine.Execution;
 using ElbeRix.Flow.Engine.Runtime.UI;
 using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Strings;

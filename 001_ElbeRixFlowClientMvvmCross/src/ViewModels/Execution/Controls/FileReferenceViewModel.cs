@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Cirrious.CrossCore;
-using Cirrious.MvvmCross.Localization;
 using Cirrious.MvvmCross.Plugins.Messenger;
 using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
@@ -9,7 +8,6 @@ using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Flow.Engine.Runtime.UI;
 using System.IO;
 using ElbeRix.Flow.Strings;
-using ElbeRix.Flow.Engine.Execution;
 using ElbeRix.Flow.Engine.Model.UI;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls 

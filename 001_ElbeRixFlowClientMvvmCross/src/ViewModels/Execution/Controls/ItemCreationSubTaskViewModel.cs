@@ -9,9 +9,7 @@ using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Flow.Engine;
-using ElbeRix.Flow.Engine.Model.IO;
 using ElbeRix.Flow.Engine.Runtime.UI;
-using ElbeRix.Flow.Engine.Util;
 using ElbeRix.Flow.Strings;
 using Eventing = System.Threading.Tasks.Task;
 

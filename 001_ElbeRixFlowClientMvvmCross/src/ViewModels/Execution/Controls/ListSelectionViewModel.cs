@@ -5,20 +5,16 @@ using System.Linq.Expressions;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.Plugins.Messenger;
 using Cirrious.MvvmCross.ViewModels;
-using ElbeRix.Flow.Client.MvvmCross.Events;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.UI;
-using ElbeRix.Flow.Engine.Serialization;
 using ElbeRix.Flow.Client.Persistence;
 using ElbeRix.Flow.Client;
 using ElbeRix.Flow.Strings;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Framework.Json;
-using Cirrious.CrossCore.Converters;
 using System.Collections;
 using Newtonsoft.Json;
-using Cirrious.CrossCore.Localization;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls

@@ -40,7 +40,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
                 {
                     // StartLocationTask runs only as the permission service's follow-up action.
                     await Mvx.Resolve<IPermissionsService>().EnsurePermission(
-                        new[] { FlowPermission.LocationWhenInUse },
+                        new[] { FlowPermission.GPS },
                         StartLocationTask);
                 });
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ElbeRix.Flow.Client.Persistence;
-using ElbeRix.Flow.Engine.Runtime.Binding;
 using ElbeRix.Flow.Engine.Runtime.UI;
 using ElbeRix.Flow.Strings;
 using ElbeRix.Framework;

@@ -5,7 +5,6 @@ using Cirrious.MvvmCross.Plugins.Messenger;
 using ElbeRix.Flow.Client.Persistence;
 using ElbeRix.Flow.Engine.Runtime.UI;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls;
-using ElbeRix.Flow.Client.MvvmCross.Messages;
 using ElbeRix.Flow.Strings;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls

@@ -20,6 +20,11 @@
             /// The container sets this to mark the last exit cell.
             /// </summary>
             public bool IsLast { get; set; }
+
+            public bool ShouldTakeFullTabletWidth { get { return true; } }
+
+            // An exit shows no control.
+            public Controls.ControlViewModelBase ControlViewModel { get { return null; } }
     
             /// <summary>
             /// A change to IsEnabled on either exit raises IsEnabled and ButtonTextColor here by

@@ -1,3 +1,6 @@
+/*
+ * Exposes a settable IsLast flag for an exit view model.
+ */
     
     namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Exits
     {

@@ -31,5 +31,10 @@
             public UserStepExitViewModel Exit { get; private set; }
     
             public bool IsLast { get; set; }
+
+            public bool ShouldTakeFullTabletWidth { get { return true; } }
+
+            // An exit shows no control.
+            public Controls.ControlViewModelBase ControlViewModel { get { return null; } }
         }
     }

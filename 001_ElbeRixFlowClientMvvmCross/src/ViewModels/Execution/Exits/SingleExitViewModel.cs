@@ -34,5 +34,10 @@
             }
 
             public bool IsLast { get; set; }
+
+            public bool ShouldTakeFullTabletWidth { get { return true; } }
+
+            // An exit shows no control.
+            public Controls.ControlViewModelBase ControlViewModel { get { return null; } }
         }
     }

@@ -1,11 +1,8 @@
 using Cirrious.CrossCore;
-using Cirrious.CrossCore.Exceptions;
 using Cirrious.MvvmCross.Plugins.File;
 using Cirrious.MvvmCross.Plugins.Location;
 using Cirrious.MvvmCross.Plugins.Messenger;
 using Cirrious.MvvmCross.ViewModels;
-using ElbeRix;
-using ElbeRix.Flow.Client.Model;
 using ElbeRix.Flow.Client.Persistence;
 using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Runtime;

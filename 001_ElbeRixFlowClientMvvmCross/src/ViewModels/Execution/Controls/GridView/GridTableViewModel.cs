@@ -1,14 +1,7 @@
 using System.Linq;
 using Cirrious.CrossCore.Core;
 using Cirrious.MvvmCross.ViewModels;
-using ElbeRix.Flow.Client.MvvmCross.Models;
-using ElbeRix.Flow.Client.MvvmCross.Models.Inputs;
-using ElbeRix.Flow.Client.Runtime.Controllers;
-using ElbeRix.Flow.Client.Runtime.Controllers.Services.WorkBenchServices;
-using ElbeRix.Flow.Common;
 using ElbeRix.Flow.Engine.Runtime.UI.Grid;
-using ElbeRix.Flow.Runtime.Controllers;
-using ElbeRix.Flow.Runtime.Controllers.UISnippets;
 using ElbeRix.Flow.Strings;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView

@@ -9,6 +9,7 @@ namespace ElbeRix.Flow.Engine.Runtime.UI.Grid
 		public bool IsSelected { get; set; }
 		public GridRowState State { get; set; }
 		public string Style { get; set; }
+		public GridCell this[int columnIndex] { get { throw new NotImplementedException(); } }
 		public void UpdateRowStyle(object value) { throw new NotImplementedException(); }
 	}
 }
