@@ -10,7 +10,7 @@ namespace ElbeRix.Flow.Communication.DC.Authentication
     {
         private const string AZURE_EXT = "#EXT#";
 
-        public static string GetSchemedUserLogin(string principalName, bool includeDomain)
+        public static string GetSchemedUserLogin(this string principalName, bool includeDomain)
         {
             char? delimiter = null;
 
@@ -23,9 +23,11 @@ namespace ElbeRix.Flow.Communication.DC.Authentication
 			// cut at its first '@'.
 			if (principalName.Contains(AZURE_EXT))
 			{
-				// A guest name holds the home address before "#EXT#" with '@' written as '_', so
-				// that part is kept and every '_' becomes '@'.
-				principalName = principalName.Split(new[] { AZURE_EXT }, StringSplitOptions.None)[0].Replace('_', '@');
+				// A guest name holds the home address before "#EXT#" with its '@' written as '_', so
+				// that part is kept and its last '_' becomes '@'.
+				principalName = principalName.Split(new[] { AZURE_EXT }, StringSplitOptions.None)[0];
+				var at = principalName.LastIndexOf('_');
+				if (at >= 0) principalName = principalName.Remove(at, 1).Insert(at, "@");
 			}
 
             var loginWithDomain = principalName.ToUpper().Replace(" ", "_");

@@ -26,15 +26,16 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
         }
 
         /// <summary>
-        /// A row that contains UnitSeparator is split on it as it stands. A legacy row without it
-        /// is split on commas and each cell is trimmed, so "a, b" gives "a" and "b".
+        /// A row of a separator-format value, or one that contains UnitSeparator, is split on it as
+        /// it stands. A legacy row without it is split on commas and each cell is trimmed, so
+        /// "a, b" gives "a" and "b".
         /// </summary>
-        private static string[] GetUnitsFromRow(string columns)
+        private static string[] GetUnitsFromRow(string columns, bool separated = false)
         {
             if (columns == null)
                 return new string[0];
 
-            if (columns.Contains(UnitSeparator.ToString()))
+            if (separated || columns.Contains(UnitSeparator.ToString()))
                 return columns.Split(UnitSeparator);
 
             return columns.Split(',').Select(c => c.Trim()).ToArray();
@@ -87,12 +88,13 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
 
             // A legacy value without RecordSeparator is split into lines instead, tolerating
             // "\r\n", and blank lines are skipped.
-            var lines = value.Contains(RecordSeparator.ToString()) ? value.Split(RecordSeparator).ToArray()
+            var separated = value.Contains(RecordSeparator.ToString());
+            var lines = separated ? value.Split(RecordSeparator).ToArray()
                  : value.Split('\n').Select(v => v.Trim('\r')).Where(r => !string.IsNullOrEmpty(r)).ToArray();
 
             if (lines.Length == 0) return new string[0, 0];
 
-            var firstRecord = GetUnitsFromRow(lines[0]).Select(c => c.Trim()).ToArray();
+            var firstRecord = GetUnitsFromRow(lines[0], separated).Select(c => c.Trim()).ToArray();
 
             var result = new string[lines.Length, firstRecord.Length];
 
@@ -103,7 +105,7 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
 
             for (int i = 1; i < lines.Length; i++)
             {
-                var values = GetUnitsFromRow(lines[i])
+                var values = GetUnitsFromRow(lines[i], separated)
                     .Select(c => c.Trim()).Take(firstRecord.Length).ToArray();
 
                 for (int j = 0; j < values.Length; j++)
@@ -174,11 +176,12 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
         private static string UpgradeValuePre630(string propValue)
         {
             // A value that already contains RecordSeparator is left untouched, so running the
-            // upgrade twice is harmless. A bare "\n" is not replaced, and a null value throws.
+            // upgrade twice is harmless. A null value throws.
             if (propValue.Contains("\n") && !propValue.Contains($"{RecordSeparator}"))
             {
                 propValue = propValue.Replace($"\n\r", $"{RecordSeparator}");
                 propValue = propValue.Replace($"\r\n", $"{RecordSeparator}");
+                propValue = propValue.Replace("\n", $"{RecordSeparator}");
                 propValue = propValue.Replace($",", $"{UnitSeparator}");
             }
             return propValue;

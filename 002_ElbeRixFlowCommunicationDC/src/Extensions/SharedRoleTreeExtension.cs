@@ -179,7 +179,7 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
         {
             var pathToNode = new List<string>();
             AddPathToNode(roles, matchedNode, pathToNode);
-            return pathToNode.Contains(includedNode);
+            return pathToNode.Contains(includedNode, StringComparer.OrdinalIgnoreCase);
         }
 
         /// <summary>
