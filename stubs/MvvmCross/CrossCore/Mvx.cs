@@ -29,6 +29,11 @@ namespace Cirrious.CrossCore
 			Register(typeof(TInterface), () => instance);
 		}
 
+		public static void RegisterSingleton(Type tInterface, object theObject)
+		{
+			Register(tInterface, () => theObject);
+		}
+
 		/// <summary>The singleton is built on the first resolve.</summary>
 		public static void RegisterSingleton<TInterface>(Func<TInterface> constructor) where TInterface : class
 		{

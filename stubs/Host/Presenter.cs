@@ -1,0 +1,144 @@
+// Stand-in for the phone platform: its view dispatcher and presenter, keeping a history of screens as text.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Cirrious.CrossCore;
+using Cirrious.CrossCore.Core;
+using Cirrious.MvvmCross.ViewModels;
+using Cirrious.MvvmCross.Views;
+using ElbeRix.Flow.Client.MvvmCross.Helpers;
+using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
+using ElbeRix.Flow.Client.MvvmCross.ViewModels;
+
+namespace ElbeRix.Flow.Host
+{
+	/// <summary>A shown view model; modal when a ModalPresentationHint came before it.</summary>
+	public class Screen : IMvxView
+	{
+		public Screen(IMvxViewModel viewModel, bool modal)
+		{
+			ViewModel = viewModel;
+			Modal = modal;
+		}
+
+		public IMvxViewModel ViewModel { get; private set; }
+
+		public bool Modal { get; private set; }
+	}
+
+	/// <summary>
+	/// Carries out navigation on the UI thread. A ClearHistoryPresentationHint makes the next shown
+	/// view model the only one; executions shown while a MainExecutionWrapperViewModel is open go
+	/// into that wrapper, as the platform's presenter does, and leave it when they are closed.
+	/// </summary>
+	public class Presenter : MvxSingleton<IMvxMainThreadDispatcher>, IMvxViewDispatcher, ITopActivityViewConverter
+	{
+		private readonly UiThread ui;
+		private readonly Action<IMvxViewModel> screenChanged;
+		private readonly List<Screen> history = new List<Screen>();
+		private bool clearOnNextShow;
+		private bool nextModal;
+
+		public Presenter(UiThread ui, Action<IMvxViewModel> screenChanged)
+		{
+			this.ui = ui;
+			this.screenChanged = screenChanged;
+		}
+
+		public Screen TopScreen
+		{
+			get { lock (history) return history.LastOrDefault(); }
+		}
+
+		public bool RequestMainThreadAction(Action action)
+		{
+			if (ui.IsCurrent)
+				action();
+			else
+				ui.Post(_ => action(), null);
+			return true;
+		}
+
+		public bool ShowViewModel(MvxViewModelRequest request)
+		{
+			return RequestMainThreadAction(() => Show(request));
+		}
+
+		public bool ChangePresentation(MvxPresentationHint hint)
+		{
+			return RequestMainThreadAction(() =>
+			{
+				if (hint is ClearHistoryPresentationHint)
+					clearOnNextShow = true;
+				else if (hint is ModalPresentationHint)
+					nextModal = true;
+				else if (hint is MvxClosePresentationHint)
+					Close(((MvxClosePresentationHint)hint).ViewModelToClose);
+			});
+		}
+
+		public IMvxView GetTopActivityView() => TopScreen;
+
+		/// <summary>The platform's back button: the top screen goes.</summary>
+		public void Back()
+		{
+			var top = TopScreen;
+			if (top != null)
+				Remove(top.ViewModel);
+		}
+
+		private void Show(MvxViewModelRequest request)
+		{
+			var wrapper = Wrapper(w => true);
+			if (request.ViewModelType == typeof(ExecutionViewModel) && wrapper != null)
+			{
+				wrapper.AddExecutionOrNull(request.ParameterBundle);
+				screenChanged(wrapper);
+				return;
+			}
+
+			var viewModel = (IMvxViewModel)Mvx.IocConstruct(request.ViewModelType);
+			lock (history)
+			{
+				if (clearOnNextShow)
+					history.Clear();
+				history.Add(new Screen(viewModel, nextModal));
+			}
+
+			clearOnNextShow = nextModal = false;
+			viewModel.Init(request.ParameterBundle);
+			viewModel.Start();
+			screenChanged(viewModel);
+		}
+
+		private void Close(IMvxViewModel viewModel)
+		{
+			var wrapper = Wrapper(w => w.ViewModelStack.Contains(viewModel));
+			if (wrapper == null)
+			{
+				Remove(viewModel);
+				return;
+			}
+
+			if (wrapper.ViewModelStack.Peek() == viewModel)
+				wrapper.RemoveExecution();
+			if (wrapper.ViewModelStack.Count == 0)
+				Remove(wrapper);
+			else
+				screenChanged(wrapper);
+		}
+
+		private void Remove(IMvxViewModel viewModel)
+		{
+			lock (history)
+				history.RemoveAll(s => s.ViewModel == viewModel);
+			screenChanged(TopScreen?.ViewModel);
+		}
+
+		private MainExecutionWrapperViewModel Wrapper(Func<MainExecutionWrapperViewModel, bool> condition)
+		{
+			lock (history)
+				return history.Select(s => s.ViewModel).OfType<MainExecutionWrapperViewModel>().LastOrDefault(condition);
+		}
+	}
+}
