@@ -40,6 +40,7 @@ global using ElbeRix.Flow.Engine.Runtime.Step;
 global using ElbeRix.Flow.Engine.Runtime.UI;
 global using ElbeRix.Flow.Engine.Runtime.UI.Grid;
 global using ElbeRix.Flow.Strings;
+global using ElbeRix.Flow.Communication;
 global using ElbeRix.Flow.Communication.DC;
 global using ElbeRix.Flow.Communication.DC.Administration;
 global using ElbeRix.Flow.Communication.DC.Administration.Branding;

@@ -283,7 +283,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.FlowCloudServiceReference {
                 System.ServiceModel.BasicHttpBinding result = new System.ServiceModel.BasicHttpBinding();
                 result.MaxBufferSize = int.MaxValue;
                 result.MaxReceivedMessageSize = int.MaxValue;
-                result.Security.Mode = System.ServiceModel.BasicHttpSecurityMode.Transport;
+                result.Security.Mode = GetEndpointAddress(endpointConfiguration).Uri.Scheme == "https" ? System.ServiceModel.BasicHttpSecurityMode.Transport : System.ServiceModel.BasicHttpSecurityMode.None;
                 return result;
             }
             throw new System.InvalidOperationException(string.Format("Could not find endpoint with name \'{0}\'.", endpointConfiguration));
@@ -291,7 +291,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.FlowCloudServiceReference {
         
         private static System.ServiceModel.EndpointAddress GetEndpointAddress(EndpointConfiguration endpointConfiguration) {
             if ((endpointConfiguration == EndpointConfiguration.BasicHttpBinding_IPinCodeService)) {
-                return new System.ServiceModel.EndpointAddress("https://pinservice.example/PinWebService/PinCodeService.svc");
+                return new System.ServiceModel.EndpointAddress(System.Environment.GetEnvironmentVariable("FLOW_PIN_SERVICE_URL") ?? "https://pinservice.example/PinWebService/PinCodeService.svc");
             }
             throw new System.InvalidOperationException(string.Format("Could not find endpoint with name \'{0}\'.", endpointConfiguration));
         }

@@ -1,137 +1,159 @@
+// Stand-in for the maker's strings: the client's texts, read from the server's translations XML.
+using System.Runtime.CompilerServices;
+
 namespace ElbeRix.Flow.Strings
 {
+	/// <summary>
+	/// The XML holds one Language element per language (attribute Code), each with Text elements
+	/// (attribute Key). A key missing in the language comes from the first language, then is the
+	/// key itself.
+	/// </summary>
 	public class Translations
 	{
-		public Translations(XDocument xDocument, string languageCode) { }
-		public string About { get; set; }
-		public string ActiveServer { get; set; }
-		public string AdSyncWarning { get; set; }
-		public string AddRow { get; set; }
-		public string AskForHelp { get; set; }
-		public string AutoReloadDisabled { get; set; }
-		public string AutomaticLoadingInactive { get; set; }
-		public string Back { get; set; }
-		public string Big { get; set; }
-		public string Calendar { get; set; }
-		public string Camera { get; set; }
-		public string Cancel { get; set; }
-		public string Client { get; set; }
-		public string Close { get; set; }
-		public string ConfirmDeleteRow { get; set; }
-		public string ConfirmLanguageChange { get; set; }
-		public string ConfirmLogout { get; set; }
-		public string CouldNotDownload { get; set; }
-		public string Date { get; set; }
-		public string DaysAgo { get; set; }
-		public string Delete { get; set; }
-		public string DeleteOfflineTransactionHeader { get; set; }
-		public string DeleteOfflineTransactionMessage { get; set; }
-		public string DeleteRow { get; set; }
-		public string DeselectAll { get; set; }
-		public string Details { get; set; }
-		public string DeviceSettings { get; set; }
-		public string Disconnect { get; set; }
-		public string DoYouWantToDelete { get; set; }
-		public string Done { get; set; }
-		public string EnableAutoReload { get; set; }
-		public string ErrorSavingLanguage { get; set; }
-		public string ErrorSeeDetails { get; set; }
-		public string ExitWorkflow { get; set; }
-		public string Favs { get; set; }
-		public string Flow6Login { get; set; }
-		public string From { get; set; }
-		public string GetInactiveSitting() { throw new NotImplementedException(); }
-		public string Help { get; set; }
-		public string HelpRequestCancelled { get; set; }
-		public string HelpRequestInProgress { get; set; }
-		public string HelpRequestPlaceholder { get; set; }
-		public string HelpRequestRetriedWithErrors { get; set; }
-		public string HelpRequestSentBackStatus { get; set; }
-		public string HelpRequestWaitingForResponse { get; set; }
-		public string Hide { get; set; }
-		public string History { get; set; }
-		public string InvalidNumber { get; set; }
-		public string KeyboardCompatibility { get; set; }
-		public string KeyboardCompatibilityDesc { get; set; }
-		public string Language { get; set; }
-		public string LanguageSettings { get; set; }
-		public string LogIn { get; set; }
-		public string LogOutAndIn { get; set; }
-		public string Login { get; set; }
-		public string LoginDomain { get; set; }
-		public string LoginFlowUser { get; set; }
-		public string Logout { get; set; }
-		public string MicrosoftAzureAD { get; set; }
-		public string MicrosoftDomainAccount { get; set; }
-		public string MoreRows { get; set; }
-		public string MoreThanOneRowForValue { get; set; }
-		public string Next { get; set; }
-		public string No { get; set; }
-		public string NoDataToShow { get; set; }
-		public string NoItemSelected { get; set; }
-		public string NoMatchingKey { get; set; }
-		public string NoMatchingRowFound { get; set; }
-		public string OK { get; set; }
-		public string Of { get; set; }
-		public string OfflineAutoReloadQuestionDescription { get; set; }
-		public string OfflineData { get; set; }
-		public string OfflineDataExpired { get; set; }
-		public string OfflineDataExpiredDescrition { get; set; }
-		public string OfflineDataInUse { get; set; }
-		public string OfflineDataWillBeRemoved { get; set; }
-		public string OfflineWorkflows { get; set; }
-		public string OpenInImageApp { get; set; }
-		public string OpenSettings { get; set; }
-		public string Or { get; set; }
-		public string OrLowerCase { get; set; }
-		public string Password { get; set; }
-		public string PendingTasksCompleted { get; set; }
-		public string PleaseSync { get; set; }
-		public string PlusNew { get; set; }
-		public string Prio { get; set; }
-		public string PromptOfflineDataRefresh { get; set; }
-		public string PromptOfflineDataRefreshShort { get; set; }
-		public string Quit { get; set; }
-		public string QuitWorkflow { get; set; }
-		public string Refresh { get; set; }
-		public string ReloadMenu { get; set; }
-		public string Remove { get; set; }
-		public string RemoveExecution { get; set; }
-		public string RemoveSubtaskItem { get; set; }
-		public string Response { get; set; }
-		public string RowSelectedPostFix { get; set; }
-		public string SelectAll { get; set; }
-		public string SelectionHint { get; set; }
-		public string Sent { get; set; }
-		public string Settings { get; set; }
-		public string ShouldUpdateAutomatically { get; set; }
-		public string ShouldUpdateAutomaticallyShort { get; set; }
-		public string Show { get; set; }
-		public string SizeActualSize { get; set; }
-		public string SizeLarge { get; set; }
-		public string SizeMedium { get; set; }
-		public string SizeSmall { get; set; }
-		public string Small { get; set; }
-		public string SystemCredentials { get; set; }
-		public string TakeBackSitting { get; set; }
-		public string Today { get; set; }
-		public string TryAgain { get; set; }
-		public string UpploadNew { get; set; }
-		public string UseFrontCameraIfAvailable { get; set; }
-		public string User { get; set; }
-		public string UserDefinedSize { get; set; }
-		public string UserId { get; set; }
-		public string UserNotAdSynced { get; set; }
-		public string UserStepSouvenir { get; set; }
-		public string Version { get; set; }
-		public string Waiting { get; set; }
-		public string WaitingForUsers { get; set; }
-		public string WorfkowsIsInProgress { get; set; }
-		public string WorkflowSettings { get; set; }
-		public string Workflows { get; set; }
-		public string Working { get; set; }
-		public string Yes { get; set; }
-		public string Yesterday { get; set; }
-		public Translations() { }
+		readonly Dictionary<string, string> texts = new Dictionary<string, string>();
+
+		public Translations(XDocument xDocument, string languageCode)
+		{
+			var languages = xDocument.Root.Elements("Language").ToList();
+			foreach (var language in new[] { languages.FirstOrDefault(), languages.FirstOrDefault(l => (string)l.Attribute("Code") == languageCode) })
+				foreach (var text in language?.Elements("Text") ?? Enumerable.Empty<XElement>())
+					texts[(string)text.Attribute("Key")] = text.Value;
+		}
+
+		string Text([CallerMemberName] string key = null)
+		{
+			return texts.TryGetValue(key, out var text) ? text : key;
+		}
+
+		public string GetInactiveSitting() => Text("InactiveSitting");
+
+		public string About => Text();
+		public string ActiveServer => Text();
+		public string AdSyncWarning => Text();
+		public string AddRow => Text();
+		public string AskForHelp => Text();
+		public string AutoReloadDisabled => Text();
+		public string AutomaticLoadingInactive => Text();
+		public string Back => Text();
+		public string Big => Text();
+		public string Calendar => Text();
+		public string Camera => Text();
+		public string Cancel => Text();
+		public string Client => Text();
+		public string Close => Text();
+		public string ConfirmDeleteRow => Text();
+		public string ConfirmLanguageChange => Text();
+		public string ConfirmLogout => Text();
+		public string CouldNotDownload => Text();
+		public string Date => Text();
+		public string DaysAgo => Text();
+		public string Delete => Text();
+		public string DeleteOfflineTransactionHeader => Text();
+		public string DeleteOfflineTransactionMessage => Text();
+		public string DeleteRow => Text();
+		public string DeselectAll => Text();
+		public string Details => Text();
+		public string DeviceSettings => Text();
+		public string Disconnect => Text();
+		public string DoYouWantToDelete => Text();
+		public string Done => Text();
+		public string EnableAutoReload => Text();
+		public string ErrorSavingLanguage => Text();
+		public string ErrorSeeDetails => Text();
+		public string ExitWorkflow => Text();
+		public string Favs => Text();
+		public string Flow6Login => Text();
+		public string From => Text();
+		public string Help => Text();
+		public string HelpRequestCancelled => Text();
+		public string HelpRequestInProgress => Text();
+		public string HelpRequestPlaceholder => Text();
+		public string HelpRequestRetriedWithErrors => Text();
+		public string HelpRequestSentBackStatus => Text();
+		public string HelpRequestWaitingForResponse => Text();
+		public string Hide => Text();
+		public string History => Text();
+		public string InvalidNumber => Text();
+		public string KeyboardCompatibility => Text();
+		public string KeyboardCompatibilityDesc => Text();
+		public string Language => Text();
+		public string LanguageSettings => Text();
+		public string LogIn => Text();
+		public string LogOutAndIn => Text();
+		public string Login => Text();
+		public string LoginDomain => Text();
+		public string LoginFlowUser => Text();
+		public string Logout => Text();
+		public string MicrosoftAzureAD => Text();
+		public string MicrosoftDomainAccount => Text();
+		public string MoreRows => Text();
+		public string MoreThanOneRowForValue => Text();
+		public string Next => Text();
+		public string No => Text();
+		public string NoDataToShow => Text();
+		public string NoItemSelected => Text();
+		public string NoMatchingKey => Text();
+		public string NoMatchingRowFound => Text();
+		public string OK => Text();
+		public string Of => Text();
+		public string OfflineAutoReloadQuestionDescription => Text();
+		public string OfflineData => Text();
+		public string OfflineDataExpired => Text();
+		public string OfflineDataExpiredDescrition => Text();
+		public string OfflineDataInUse => Text();
+		public string OfflineDataWillBeRemoved => Text();
+		public string OfflineWorkflows => Text();
+		public string OpenInImageApp => Text();
+		public string OpenSettings => Text();
+		public string Or => Text();
+		public string OrLowerCase => Text();
+		public string Password => Text();
+		public string PendingTasksCompleted => Text();
+		public string PleaseSync => Text();
+		public string PlusNew => Text();
+		public string Prio => Text();
+		public string PromptOfflineDataRefresh => Text();
+		public string PromptOfflineDataRefreshShort => Text();
+		public string Quit => Text();
+		public string QuitWorkflow => Text();
+		public string Refresh => Text();
+		public string ReloadMenu => Text();
+		public string Remove => Text();
+		public string RemoveExecution => Text();
+		public string RemoveSubtaskItem => Text();
+		public string Response => Text();
+		public string RowSelectedPostFix => Text();
+		public string SelectAll => Text();
+		public string SelectionHint => Text();
+		public string Sent => Text();
+		public string Settings => Text();
+		public string ShouldUpdateAutomatically => Text();
+		public string ShouldUpdateAutomaticallyShort => Text();
+		public string Show => Text();
+		public string SizeActualSize => Text();
+		public string SizeLarge => Text();
+		public string SizeMedium => Text();
+		public string SizeSmall => Text();
+		public string Small => Text();
+		public string SystemCredentials => Text();
+		public string TakeBackSitting => Text();
+		public string Today => Text();
+		public string TryAgain => Text();
+		public string UpploadNew => Text();
+		public string UseFrontCameraIfAvailable => Text();
+		public string User => Text();
+		public string UserDefinedSize => Text();
+		public string UserId => Text();
+		public string UserNotAdSynced => Text();
+		public string UserStepSouvenir => Text();
+		public string Version => Text();
+		public string Waiting => Text();
+		public string WaitingForUsers => Text();
+		public string WorfkowsIsInProgress => Text();
+		public string WorkflowSettings => Text();
+		public string Workflows => Text();
+		public string Working => Text();
+		public string Yes => Text();
+		public string Yesterday => Text();
 	}
 }

@@ -1,25 +1,88 @@
+// Stand-in for the maker's client runtime: a reached Flow server, before anyone signs in.
 namespace ElbeRix.Flow.Client.Persistence
 {
 	public class FlowServerContact
 	{
-		public string AzureClientId { get; set; }
-		public string AzureTenant { get; set; }
-		public FlowClient FlowClient { get; set; }
-		public SharedRequiredCredentialCollection GetRequiredExternalCredentials(string userName) { throw new NotImplementedException(); }
-		public bool HasOpenIdConfiguration { get; set; }
-		public string HelpLink { get; set; }
-		public string HelpLinkDescription { get; set; }
-		public string InstallationName { get; set; }
-		public IEnumerable<SharedLanguage> Languages { get; set; }
-		public NcAssemblyVersion NcAssemblyVersion { get; set; }
-		public SharedUltimateOpenIdConfiguration OpenIdConfiguration { get; set; }
-		public FlowSession RestoreSession(string sittingKey) { throw new NotImplementedException(); }
-		public FeatureFlags.FeatureSet ServerFeatures { get; set; }
-		public SharedServerInfo ServerInfo { get; set; }
-		public FlowSession StartSession(string userName, object value, List<SharedExternalCredential> credentials, string token) { throw new NotImplementedException(); }
-		public FlowSession StartSession(string userName, string flowPassword, IEnumerable<SharedExternalCredential> externalCredentials) { throw new NotImplementedException(); }
-		public FlowSession StartSessionWithOpenId(string identityToken) { throw new NotImplementedException(); }
-		public FlowSession StartSessionWithOpenIdAndExternalCredentials(string identityToken, IEnumerable<SharedExternalCredential> externalCredentials) { throw new NotImplementedException(); }
-		public bool SupportsUserNameAndPasswordLogin { get; set; }
+		internal FlowServerContact(FlowClient flowClient, SharedServerInfo serverInfo, LoginOptions options)
+		{
+			FlowClient = flowClient;
+			ServerInfo = serverInfo;
+			Options = options;
+		}
+
+		public FlowClient FlowClient { get; }
+
+		public SharedServerInfo ServerInfo { get; }
+
+		internal LoginOptions Options { get; }
+
+		public string InstallationName => ServerInfo.InstallationName;
+
+		public NcAssemblyVersion NcAssemblyVersion => ServerInfo.NcAssemblyVersion;
+
+		public string HelpLink => ServerInfo.HelpLink;
+
+		public string HelpLinkDescription => ServerInfo.HelpLinkDescription;
+
+		public IEnumerable<SharedLanguage> Languages => ServerInfo.Languages;
+
+		public string AzureClientId => ServerInfo.AzureClientId;
+
+		public string AzureTenant => ServerInfo.AzureTenant;
+
+		public FeatureFlags.FeatureSet ServerFeatures => new FeatureFlags.FeatureSet(ServerInfo.Features);
+
+		public bool SupportsUserNameAndPasswordLogin => Options.SupportsUserNameAndPasswordLogin;
+
+		public SharedUltimateOpenIdConfiguration OpenIdConfiguration => Options.OpenIdConfiguration;
+
+		public bool HasOpenIdConfiguration => OpenIdConfiguration != null;
+
+		/// <summary>Whether the user must give a Flow password, and for which other systems.</summary>
+		public SharedRequiredCredentialCollection GetRequiredExternalCredentials(string userName)
+		{
+			return FlowClient.Call<SharedRequiredCredentialCollection>("RequiredCredentials", new Dictionary<string, string> { ["USER"] = userName }, null);
+		}
+
+		/// <summary>Signs in with the Flow password, or with a token the sign-in service issued.</summary>
+		public FlowSession StartSession(string userName, string flowPassword, IEnumerable<SharedExternalCredential> externalCredentials, string token = null)
+		{
+			return Start("StartSession", "USER", userName, new SharedFlowCredential { FlowPassword = flowPassword, BearerToken = token, ExternalCredentialInfos = externalCredentials });
+		}
+
+		public FlowSession StartSessionWithOpenId(string identityToken)
+		{
+			return StartSessionWithOpenIdAndExternalCredentials(identityToken, null);
+		}
+
+		public FlowSession StartSessionWithOpenIdAndExternalCredentials(string identityToken, IEnumerable<SharedExternalCredential> externalCredentials)
+		{
+			return Start("StartSessionWithOpenId", null, null, new SharedFlowCredential { BearerToken = identityToken, ExternalCredentialInfos = externalCredentials });
+		}
+
+		/// <summary>Continues the sitting with the given key, which becomes the active one.</summary>
+		public FlowSession RestoreSession(string sittingKey)
+		{
+			return Start("RestoreSession", "SITTING", sittingKey, "");
+		}
+
+		FlowSession Start(string path, string argument, string value, object body)
+		{
+			var arguments = new Dictionary<string, string> { ["LANGUAGE"] = FlowClient.LanguageCode };
+			if (argument != null)
+				arguments[argument] = value;
+			var session = FlowClient.Call<SharedSession>(path, arguments, body);
+			var flowSession = new FlowSession(this, session, null);
+			flowSession.ActiveTheme = flowSession.Call<SharedTheme>("Theme", null, null);
+			return flowSession;
+		}
+
+		/// <summary>How users sign in to the server.</summary>
+		internal class LoginOptions
+		{
+			public bool SupportsUserNameAndPasswordLogin { get; set; }
+
+			public SharedUltimateOpenIdConfiguration OpenIdConfiguration { get; set; }
+		}
 	}
 }

@@ -1,3 +1,4 @@
+// Stand-in for the maker's client runtime: a finished job's result queued for the server.
 namespace ElbeRix.Flow.Client.Runtime
 {
 	public interface IPendingWorkflowAction
@@ -12,7 +13,7 @@ namespace ElbeRix.Flow.Client.Runtime
 		SharedHelpRequestStatus HelpRequestStatus { get; set; }
 		string IconString { get; }
 		string Identifier { get; }
-		IEnumerable<PendingWorkflowActionPartUnnamed> Parts { get; }
+		IEnumerable<PendingWorkflowActionPart> Parts { get; }
 		void ResetStatus();
 		PendingWorkflowActionStatus Status { get; }
 		string Title { get; }

@@ -1,11 +1,15 @@
+// Stand-in for the maker's client runtime: where a queued result stands.
 namespace ElbeRix.Flow.Client.Runtime
 {
 	public enum PendingWorkflowActionStatus
 	{
+		/// <summary>Waiting to be sent.</summary>
 		Pending,
-		Failed,
+		New = Pending,
+		/// <summary>Accepted by the server.</summary>
 		Done,
-		New,
+		/// <summary>Refused by the server.</summary>
 		Error,
+		Failed = Error,
 	}
 }

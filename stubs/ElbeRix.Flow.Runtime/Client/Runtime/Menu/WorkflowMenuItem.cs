@@ -1,7 +1,8 @@
+// Stand-in for the maker's client runtime: an item of a menu, a startable workflow or an inbox.
 namespace ElbeRix.Flow.Client.Runtime.Menu
 {
-	public class WorkflowMenuItem
+	public abstract class WorkflowMenuItem
 	{
-		public bool IsVisible { get; set; }
+		public abstract bool IsVisible { get; }
 	}
 }

@@ -1,3 +1,4 @@
+// Stand-in for the maker's client runtime: who hears how a suitcase download goes.
 namespace ElbeRix.Flow.Client.Runtime.Suitcases
 {
 	public interface ISuitcaseDownloadDelegate
