@@ -69,7 +69,7 @@ namespace ElbeRix.Flow.Client
 		T Send<T>(string path, Dictionary<string, string> arguments, object bodyOrNull)
 		{
 			var channel = CreateRemoteChannel();
-			RemoteResponseUnnamed response;
+			RemoteResponse response;
 			if (bodyOrNull == null)
 			{
 				response = channel.Get(path, arguments);

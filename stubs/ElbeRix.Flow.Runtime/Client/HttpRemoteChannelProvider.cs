@@ -37,12 +37,12 @@ namespace ElbeRix.Flow.Client
 				this.bearerTokenOrNull = bearerTokenOrNull;
 			}
 
-			public RemoteResponseUnnamed Get(string path, Dictionary<string, string> arguments)
+			public RemoteResponse Get(string path, Dictionary<string, string> arguments)
 			{
 				return Send(HttpMethod.Get, path, arguments, null);
 			}
 
-			public RemoteResponseUnnamed Post(string path, Dictionary<string, string> arguments, Stream body)
+			public RemoteResponse Post(string path, Dictionary<string, string> arguments, Stream body)
 			{
 				return Send(HttpMethod.Post, path, arguments, body);
 			}
@@ -51,7 +51,7 @@ namespace ElbeRix.Flow.Client
 			/// A failure answer throws FlowServerFailureException; an unreachable server throws
 			/// HttpRequestException, a timeout TaskCanceledException.
 			/// </summary>
-			RemoteResponseUnnamed Send(HttpMethod method, string path, Dictionary<string, string> arguments, Stream body)
+			RemoteResponse Send(HttpMethod method, string path, Dictionary<string, string> arguments, Stream body)
 			{
 				var query = arguments == null || arguments.Count == 0 ? "" : "?" + string.Join("&",
 					arguments.Select(a => Uri.EscapeDataString(a.Key) + "=" + Uri.EscapeDataString(a.Value ?? "")));
@@ -87,7 +87,7 @@ namespace ElbeRix.Flow.Client
 							DetailText = (int)response.StatusCode + " " + response.ReasonPhrase
 						});
 					}
-					return new RemoteResponseUnnamed { ResponseBody = content };
+					return new RemoteResponse(content);
 				}
 			}
 		}

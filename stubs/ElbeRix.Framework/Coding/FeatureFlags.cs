@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework: the features a client or server has, written as a comma-separated list of names.
+// Stand-in for the maker's framework: the features a Flow installation supports, and their text form.
 namespace ElbeRix.Coding
 {
 	public static class FeatureFlags
@@ -10,26 +10,36 @@ namespace ElbeRix.Coding
 
 		public class FeatureSet
 		{
-			readonly HashSet<FlowFeature> features;
+			private readonly HashSet<FlowFeature> features;
 
-			/// <summary>From the written form; names this client does not know are left out.</summary>
-			public FeatureSet(string features)
+			private FeatureSet(IEnumerable<FlowFeature> features)
 			{
-				this.features = new HashSet<FlowFeature>((features ?? "").Split(',')
-					.Where(f => Enum.TryParse(f.Trim(), out FlowFeature _)).Select(f => (FlowFeature)Enum.Parse(typeof(FlowFeature), f.Trim())));
+				this.features = new HashSet<FlowFeature>(features);
 			}
+
+			/// <summary>
+			/// Every feature this build knows.
+			/// </summary>
+			public static FeatureSet Local { get; } = new FeatureSet(Enum.GetValues<FlowFeature>());
 
 			public bool HasFeature(FlowFeature feature)
 			{
 				return features.Contains(feature);
 			}
 
-			/// <summary>The features of this client: all it knows.</summary>
-			public static FeatureSet Local => new FeatureSet(string.Join(",", Enum.GetNames(typeof(FlowFeature))));
+			/// <summary>
+			/// Reads the text form written by ToString. Null or empty text (an installation that
+			/// sends no features) gives an empty set; names this build does not know are skipped.
+			/// </summary>
+			public static FeatureSet Parse(string text)
+			{
+				var names = (text ?? "").Split(',').Select(name => name.Trim()).ToList();
+				return new FeatureSet(Enum.GetValues<FlowFeature>().Where(feature => names.Contains(feature.ToString())));
+			}
 
 			public override string ToString()
 			{
-				return string.Join(",", features);
+				return string.Join(",", features.OrderBy(feature => feature));
 			}
 		}
 	}

@@ -1,9 +1,16 @@
+// Stand-in for the maker's framework: a channel to a server, implemented by the client runtime.
 namespace ElbeRix.Framework.Communication
 {
 	public interface IRemoteChannel
 	{
-		RemoteResponseUnnamed Get(string v, Dictionary<string, string> arguments);
-		/// <summary>Sends the body to the server and returns its answer.</summary>
-		RemoteResponseUnnamed Post(string path, Dictionary<string, string> arguments, Stream body);
+		/// <summary>
+		/// Calls the named operation with the arguments and returns its answer.
+		/// </summary>
+		RemoteResponse Get(string operation, Dictionary<string, string> arguments);
+
+		/// <summary>
+		/// Calls the named operation with the arguments and the body, and returns its answer.
+		/// </summary>
+		RemoteResponse Post(string operation, Dictionary<string, string> arguments, Stream body);
 	}
 }

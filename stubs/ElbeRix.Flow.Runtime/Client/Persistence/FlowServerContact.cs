@@ -30,7 +30,7 @@ namespace ElbeRix.Flow.Client.Persistence
 
 		public string AzureTenant => ServerInfo.AzureTenant;
 
-		public FeatureFlags.FeatureSet ServerFeatures => new FeatureFlags.FeatureSet(ServerInfo.Features);
+		public FeatureFlags.FeatureSet ServerFeatures => FeatureFlags.FeatureSet.Parse(ServerInfo.Features);
 
 		public bool SupportsUserNameAndPasswordLogin => Options.SupportsUserNameAndPasswordLogin;
 
