@@ -7,5 +7,10 @@ namespace ElbeRix.Framework.Communication
 		/// Calls the named operation with the arguments and returns its answer.
 		/// </summary>
 		RemoteResponse Get(string operation, Dictionary<string, string> arguments);
+
+		/// <summary>
+		/// Calls the named operation with the arguments and the body, and returns its answer.
+		/// </summary>
+		RemoteResponse Post(string operation, Dictionary<string, string> arguments, Stream body);
 	}
 }
