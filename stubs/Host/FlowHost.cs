@@ -26,7 +26,8 @@ namespace ElbeRix.Flow.Host
 	/// <summary>What the command line sets: --data folder, --client-type Android|iOS|..., --screen small|large, --location lat,lng.</summary>
 	public class HostOptions
 	{
-		public string DataFolder { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ElbeRix.Flow.Host");
+		/// <summary>The device's storage: the file store, preferences and secure store; kept between runs.</summary>
+		public string DataFolder { get; set; } = Path.GetFullPath("host-data");
 
 		public SharedClientType ClientType { get; set; } = SharedClientType.Android;
 
@@ -157,7 +158,7 @@ namespace ElbeRix.Flow.Host
 		{
 			var folder = options.DataFolder;
 			Directory.CreateDirectory(folder);
-			presenter = new Presenter(ui, _ => Print(Describe(CurrentOnUi())));
+			presenter = new Presenter(ui, shown => { if (shown != null) Print(Describe(CurrentOnUi())); });
 			var services = new object[]
 			{
 				presenter, new MvxMessengerHub(), new MvxFileStore(Path.Combine(folder, "files")), new LocationWatcher(questions, options.Location),
@@ -213,24 +214,27 @@ namespace ElbeRix.Flow.Host
 			if (top != null && top.Modal)
 				text.Append(" (modal)");
 			var commands = new List<string>();
-			foreach (var property in target.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0 && p.GetMethod != null).GroupBy(p => p.Name).Select(g => g.First()))
+			var members = target.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0 && p.GetMethod != null).Select(p => p.Name)
+				.Concat(target.GetType().GetFields().Where(f => !f.IsStatic).Select(f => f.Name)).Distinct();
+			foreach (var name in members)
 			{
 				string value;
 				try
 				{
-					var command = property.GetValue(target) as ICommand;
+					var member = Member(target, name);
+					var command = member as ICommand;
 					if (command != null)
 					{
-						commands.Add(property.Name + (command.CanExecute(null) ? "" : " (disabled)"));
+						commands.Add(name + (command.CanExecute(null) ? "" : " (disabled)"));
 						continue;
 					}
-					value = Format(property.GetValue(target));
+					value = Format(member);
 				}
 				catch (Exception e)
 				{
 					value = "<" + (e.InnerException ?? e).GetType().Name + ">";
 				}
-				text.AppendLine().Append("  " + property.Name + " = " + value);
+				text.AppendLine().Append("  " + name + " = " + value);
 			}
 			if (commands.Count > 0)
 				text.AppendLine().Append("  commands: " + string.Join(", ", commands));

@@ -72,10 +72,11 @@ namespace ElbeRix.Flow.Host
 				return pending.RemoveAll(p => p.Task == question) > 0;
 		}
 
-		public static bool IsYes(string answer, string acceptText)
+		/// <summary>The accept button's text or yes; the reject button's text is no, whatever it says.</summary>
+		public static bool IsYes(string answer, string acceptText, string rejectText)
 		{
 			return string.Equals(answer, acceptText, StringComparison.OrdinalIgnoreCase)
-				|| new[] { "y", "yes", "ok", "accept" }.Contains(answer?.ToLowerInvariant());
+				|| !string.Equals(answer, rejectText, StringComparison.OrdinalIgnoreCase) && new[] { "y", "yes", "ok", "accept" }.Contains(answer?.ToLowerInvariant());
 		}
 	}
 
@@ -101,7 +102,7 @@ namespace ElbeRix.Flow.Host
 
 		public async Task<bool> ShowDialog(string title, string message, string acceptText, string rejectText, bool showAsDestructive = true)
 		{
-			return Questions.IsYes(await questions.Ask(title + ": " + message + " [" + acceptText + "/" + rejectText + "]"), acceptText);
+			return Questions.IsYes(await questions.Ask(title + ": " + message + " [" + acceptText + "/" + rejectText + "]"), acceptText, rejectText);
 		}
 
 		public void ShowOkDialog(string title, string message, string okText)
@@ -114,7 +115,7 @@ namespace ElbeRix.Flow.Host
 		{
 			var answer = questions.Ask(message + " [" + acceptText + " " + separatorText + " " + rejectText + "; " + acceptText + " in " + delay + " s]");
 			var timedOut = await Task.WhenAny(answer, Task.Delay(TimeSpan.FromSeconds(delay))) != answer && questions.Withdraw(answer);
-			dispatcher.RequestMainThreadAction(timedOut || Questions.IsYes(answer.Result, acceptText) ? acceptAction : rejectAction);
+			dispatcher.RequestMainThreadAction(timedOut || Questions.IsYes(answer.Result, acceptText, rejectText) ? acceptAction : rejectAction);
 		}
 
 		public void ShowToast(string image, string title, string message)
@@ -149,7 +150,7 @@ namespace ElbeRix.Flow.Host
 
 		public void ShowTechnicalError(string message, string details, string technicalInfo = null, bool showAsToast = false)
 		{
-			print("technical error: " + message + " (" + details + ") " + technicalInfo);
+			print("technical error: " + message + " (" + details + ") " + technicalInfo?.Split('\n')[0]);
 		}
 	}
 
