@@ -87,9 +87,10 @@ namespace ElbeRix.Flow.Server
 			};
 		}
 
+		/// <summary>The user signing in with the login or the e-mail address (as OpenID gives it).</summary>
 		User FindUser(string login)
 		{
-			return data.Users.FirstOrDefault(u => string.Equals(u.Login, login, StringComparison.OrdinalIgnoreCase));
+			return data.Users.FirstOrDefault(u => string.Equals(u.Login, login, StringComparison.OrdinalIgnoreCase) || string.Equals(u.Email, login, StringComparison.OrdinalIgnoreCase));
 		}
 
 		/// <summary>The user the token was issued to, or null when unknown or expired.</summary>
@@ -98,7 +99,7 @@ namespace ElbeRix.Flow.Server
 			return tokens.TryGetValue(token, out var issued) && issued.Expires > DateTime.Now ? issued.Login : null;
 		}
 
-		JObject Tokens(User user)
+		SharedOpenIdAuthenticationInfo Tokens(User user)
 		{
 			string Issue(DateTime expires)
 			{
@@ -107,7 +108,7 @@ namespace ElbeRix.Flow.Server
 				return token;
 			}
 			var expiration = DateTime.Now + AccessTokenLifetime;
-			var tokensGiven = JObject.FromObject(new SharedOpenIdAuthenticationInfo
+			return new SharedOpenIdAuthenticationInfo
 			{
 				AccessToken = Issue(expiration),
 				AccessTokenExpiration = expiration,
@@ -115,9 +116,7 @@ namespace ElbeRix.Flow.Server
 				RefreshToken = Issue(DateTime.MaxValue),
 				Email = user.Email,
 				IsPrimaryFlowToken = true,
-			});
-			tokensGiven["UserName"] = user.Login;
-			return tokensGiven;
+			};
 		}
 
 		/// <summary>Checks the other systems' passwords, then opens a sitting, which becomes the user's active one.</summary>
