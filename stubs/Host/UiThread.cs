@@ -28,10 +28,18 @@ namespace ElbeRix.Flow.Host
 		/// <summary>Nothing queued and nothing running.</summary>
 		public bool IsIdle => Volatile.Read(ref pending) == 0;
 
+		/// <summary>Once the program has ended, what is posted is dropped.</summary>
 		public override void Post(SendOrPostCallback d, object state)
 		{
 			Interlocked.Increment(ref pending);
-			queue.Add(() => d(state));
+			try
+			{
+				queue.Add(() => d(state));
+			}
+			catch (InvalidOperationException)
+			{
+				Interlocked.Decrement(ref pending);
+			}
 		}
 
 		/// <summary>Runs the callback on the UI thread and waits for it; its exception is rethrown here.</summary>

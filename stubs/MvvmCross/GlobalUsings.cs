@@ -1,4 +1,4 @@
-// Usings shared by every file of this stand-in.
+// Stand-in for MvvmCross 3: usings shared by every file of this stand-in.
 global using System;
 global using System.Collections.Generic;
 global using System.IO;
