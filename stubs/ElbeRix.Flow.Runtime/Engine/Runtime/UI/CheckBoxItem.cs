@@ -1,9 +1,19 @@
+// Stand-in for the maker's workflow engine: a check box, which may have to be ticked.
+using Newtonsoft.Json;
+
 namespace ElbeRix.Flow.Engine.Runtime.UI
 {
 	public class CheckBoxItem : InputInteractionItem
 	{
-		public bool IsOutputAcceptable { get; set; }
-		public string Prompt { get; set; }
 		public bool Value { get; set; }
+
+		[JsonProperty]
+		internal bool MustBeChecked { get; set; }
+
+		public override bool IsOutputAcceptable => Value || !MustBeChecked;
+
+		internal override string Output => Value ? "true" : "false";
+
+		internal override void Fill(string value) => Value = value == "true";
 	}
 }

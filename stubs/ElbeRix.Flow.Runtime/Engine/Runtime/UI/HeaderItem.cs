@@ -1,3 +1,4 @@
+// Stand-in for the maker's workflow engine: a heading.
 namespace ElbeRix.Flow.Engine.Runtime.UI
 {
 	public class HeaderItem : InteractionItem

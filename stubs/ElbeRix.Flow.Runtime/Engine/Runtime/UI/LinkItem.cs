@@ -1,3 +1,4 @@
+// Stand-in for the maker's workflow engine: a link the user can follow.
 namespace ElbeRix.Flow.Engine.Runtime.UI
 {
 	public class LinkItem : InteractionItem

@@ -1,7 +1,0 @@
-namespace ElbeRix.Flow.Engine.Runtime.Step
-{
-	public class StepUnnamed
-	{
-		public Guid Identity { get; set; }
-	}
-}

@@ -1,6 +1,0 @@
-namespace ElbeRix.Flow.Engine.Runtime.UI.Grid
-{
-	public class CheckboxColumn : GridColumn
-	{
-	}
-}

@@ -1,7 +1,0 @@
-namespace ElbeRix.Flow.Engine.Runtime.UI
-{
-	public class MenuRow
-	{
-		public string DisplayText { get; set; }
-	}
-}

@@ -1,8 +1,0 @@
-namespace ElbeRix.Flow.Engine.Runtime.UI
-{
-	public class VerbSubTask : SubTask
-	{
-		public bool CanRunSubTask { get; set; }
-		public IEnumerable<string> Pills { get; set; }
-	}
-}
