@@ -20,6 +20,7 @@ using ElbeRix.Flow.Client;
 using ElbeRix.Flow.Client.MvvmCross;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels;
 using ElbeRix.Flow.Communication.DC;
+using Newtonsoft.Json;
 
 namespace ElbeRix.Flow.Host
 {
@@ -152,7 +153,17 @@ namespace ElbeRix.Flow.Host
 			return false;
 		}
 
-		public void Dispose() => ui.Dispose();
+		/// <summary>The program ends; the platform keeps its screens and their saved state for the next start.</summary>
+		public void Dispose()
+		{
+			ui.Send(_ =>
+			{
+				var screens = presenter.Save();
+				if (screens.Count > 0)
+					File.WriteAllText(Path.Combine(options.DataFolder, "screens.json"), JsonConvert.SerializeObject(screens));
+			}, null);
+			ui.Dispose();
+		}
 
 		private void Boot()
 		{
@@ -175,7 +186,16 @@ namespace ElbeRix.Flow.Host
 			var deviceId = new Guid(MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToString();
 			var app = App.Instance ?? new App(language, deviceId, Environment.MachineName, options.ClientType, options.LargeScreen, 48, new[] { 1f });
 			app.Initialize();
-			Mvx.Resolve<IMvxAppStart>().Start();
+			// After a restart the platform shows again the screens it kept when the process ended.
+			var saved = Path.Combine(folder, "screens.json");
+			if (File.Exists(saved))
+			{
+				var screens = JsonConvert.DeserializeObject<List<SavedScreen>>(File.ReadAllText(saved));
+				File.Delete(saved);
+				presenter.Restore(screens);
+			}
+			else
+				Mvx.Resolve<IMvxAppStart>().Start();
 		}
 
 		private object CurrentOnUi()
@@ -207,6 +227,8 @@ namespace ElbeRix.Flow.Host
 		{
 			if (target == null)
 				return "== nothing shown";
+			if (target is string || !(target is IEnumerable) && Format(target) != target.GetType().Name)
+				return "== " + Format(target);
 			var text = new StringBuilder("== " + target.GetType().Name);
 			var top = presenter.TopScreen;
 			if (top != null && top.ViewModel != target)

@@ -12,18 +12,33 @@ using ElbeRix.Flow.Client.MvvmCross.ViewModels;
 
 namespace ElbeRix.Flow.Host
 {
-	/// <summary>A shown view model; modal when a ModalPresentationHint came before it.</summary>
+	/// <summary>A shown view model, with the parameters it was shown with; modal when a ModalPresentationHint came before it.</summary>
 	public class Screen : IMvxView
 	{
-		public Screen(IMvxViewModel viewModel, bool modal)
+		public Screen(IMvxViewModel viewModel, bool modal, IMvxBundle parameters)
 		{
 			ViewModel = viewModel;
 			Modal = modal;
+			Parameters = parameters;
 		}
 
 		public IMvxViewModel ViewModel { get; private set; }
 
 		public bool Modal { get; private set; }
+
+		public IMvxBundle Parameters { get; private set; }
+	}
+
+	/// <summary>What the platform keeps of a screen while the process is gone.</summary>
+	public class SavedScreen
+	{
+		public string Type { get; set; }
+
+		public bool Modal { get; set; }
+
+		public IDictionary<string, string> Parameters { get; set; }
+
+		public IDictionary<string, string> State { get; set; }
 	}
 
 	/// <summary>
@@ -87,6 +102,34 @@ namespace ElbeRix.Flow.Host
 				Remove(top.ViewModel);
 		}
 
+		/// <summary>The screens and the state each view model saves, as the platform keeps them when the process ends.</summary>
+		public List<SavedScreen> Save()
+		{
+			lock (history)
+				return history.Select(s =>
+				{
+					var state = new MvxBundle();
+					s.ViewModel.SaveState(state);
+					return new SavedScreen { Type = s.ViewModel.GetType().AssemblyQualifiedName, Modal = s.Modal, Parameters = s.Parameters?.Data, State = state.Data };
+				}).ToList();
+		}
+
+		/// <summary>After a restart: each screen again from the parameters it was shown with, then its saved state.</summary>
+		public void Restore(IEnumerable<SavedScreen> screens)
+		{
+			foreach (var saved in screens)
+			{
+				var viewModel = (IMvxViewModel)Mvx.IocConstruct(Type.GetType(saved.Type, true));
+				var parameters = new MvxBundle(saved.Parameters);
+				lock (history)
+					history.Add(new Screen(viewModel, saved.Modal, parameters));
+				viewModel.Init(parameters);
+				viewModel.ReloadState(new MvxBundle(saved.State));
+				viewModel.Start();
+			}
+			screenChanged(TopScreen?.ViewModel);
+		}
+
 		private void Show(MvxViewModelRequest request)
 		{
 			var wrapper = Wrapper(w => true);
@@ -102,7 +145,7 @@ namespace ElbeRix.Flow.Host
 			{
 				if (clearOnNextShow)
 					history.Clear();
-				history.Add(new Screen(viewModel, nextModal));
+				history.Add(new Screen(viewModel, nextModal, request.ParameterBundle));
 			}
 
 			clearOnNextShow = nextModal = false;

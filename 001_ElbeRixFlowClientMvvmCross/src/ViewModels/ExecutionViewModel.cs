@@ -478,9 +478,12 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
             RaisePropertyChanged(() => IsHistoryButtonEnabled);
         }
 
+        /// <summary>
+        /// The job went to the server for another user: the execution closes as a finished one does.
+        /// </summary>
         public void OnHandover()
         {
-
+            OnFinished(null, Guid.Empty);
         }
 
         /// <summary>
@@ -714,7 +717,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
             RaisePropertyChanged(() => IsHistoryButtonEnabled);
 
-            if (ActivateSouvenirStep(viewModel))
+            // A tapped earlier user step moves back to it, as its souvenir does.
+            if (ActivateSouvenirStep((viewModel as UserStepViewModel)?.SouvenirOrNull ?? viewModel))
                 return;
             if (ActivateGridRow(viewModel))
                 return;

@@ -52,7 +52,12 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
                 try
                 {
                     await Task.Delay(REFRESH_INTERVAL, cts.Token);
-                    RefreshHoldStatusCommand.Execute();
+                    // Only the join step the job waits at refreshes; one rebuilt for the history
+                    // or left out of the trail stops here.
+                    if (parent.CurrentStepOrNull == this)
+                        RefreshHoldStatusCommand.Execute();
+                    else
+                        StopTimer();
                 }
                 catch (OperationCanceledException) { }
             }
