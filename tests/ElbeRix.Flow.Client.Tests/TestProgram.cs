@@ -43,7 +43,7 @@ namespace ElbeRix.Flow.Client.Tests
 
         public string DataFolder { get; }
 
-        public FlowHost Host { get; }
+        public FlowHost Host { get; private set; }
 
         /// <summary>All the host printed: screens, dialogs, errors.</summary>
         public StringWriter Output { get; } = new StringWriter();
@@ -55,6 +55,13 @@ namespace ElbeRix.Flow.Client.Tests
         {
             foreach (var line in lines)
                 Host.Execute(line);
+        }
+
+        /// <summary>The process ends and starts again on the same device (data folder), as after the platform stopped it.</summary>
+        public void Restart()
+        {
+            Host.Dispose();
+            Host = FlowHost.Start(new HostOptions { DataFolder = DataFolder, Output = TextWriter.Synchronized(Output) });
         }
 
         public T WaitFor<T>() where T : class
