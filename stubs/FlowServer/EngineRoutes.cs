@@ -12,7 +12,7 @@ namespace ElbeRix.Flow.Server
 			{
 				SittingOf(r);
 				var workflow = r.GuidArg("WORKFLOW");
-				return FinishedExecutions.Count(f => f.Workflow == workflow).ToString();
+				return FinishedExecutions.Count(f => f.Workflow == workflow);
 			};
 		}
 	}

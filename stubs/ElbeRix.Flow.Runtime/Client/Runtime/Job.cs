@@ -73,7 +73,18 @@ namespace ElbeRix.Flow.Client.Runtime
 		/// <summary>The outputs of the trail's items, without the start values.</summary>
 		IEnumerable<KeyValuePair<string, string>> OwnValues => trail.SelectMany(s => s.Items).SelectMany(i => i.Outputs);
 
-		internal FilingAssistant FilingAssistant => filingAssistant ?? (filingAssistant = new FilingAssistant(session.JobStorage.Subsector(ExecutionIdentity.ToString())));
+		/// <summary>The job's files lie in the subsector FilesSector of the session's job storage (beside the state entry, which bears the execution identity).</summary>
+		internal FilingAssistant FilingAssistant => filingAssistant ?? (filingAssistant = new FilingAssistant(session.JobStorage.Subsector(FilesSector)));
+
+		string FilesSector => ExecutionIdentity + ".files";
+
+		/// <summary>The job is over on this device: its files go.</summary>
+		void End()
+		{
+			ended = true;
+			if (session.JobStorage.SubsectorsIds.Contains(FilesSector))
+				session.JobStorage.DeleteSubsector(FilesSector);
+		}
 
 		public void MoveForward(IJobListener listener)
 		{
@@ -98,8 +109,9 @@ namespace ElbeRix.Flow.Client.Runtime
 				step = Enter(workflow.Step(exit.To));
 				if (exit.Handover)
 				{
-					ended = true;
-					session.JobEnded(this, GetStateJson());
+					var state = GetStateJson();
+					End();
+					session.JobEnded(this, state);
 					listener.OnHandover();
 					return;
 				}
@@ -135,7 +147,7 @@ namespace ElbeRix.Flow.Client.Runtime
 
 		void Finish(IJobListener listener)
 		{
-			ended = true;
+			End();
 			var result = new RecordTrinket(Values.ToDictionary(v => v.Key, v => (Trinket)new StringTrinket(v.Value)));
 			if (ParentIdentity != Guid.Empty)
 			{
@@ -206,7 +218,7 @@ namespace ElbeRix.Flow.Client.Runtime
 		{
 			if (ended)
 				return;
-			ended = true;
+			End();
 			session.JobEnded(this, null);
 		}
 

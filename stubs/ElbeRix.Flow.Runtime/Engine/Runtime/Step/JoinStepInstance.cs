@@ -14,7 +14,7 @@ namespace ElbeRix.Flow.Engine.Runtime.Step
 
 		internal bool IsOnHold { get; set; }
 
-		/// <summary>Asks the server again.</summary>
+		/// <summary>Asks the server again (the answer is a JSON number).</summary>
 		internal void Refresh(RuntimeSession session)
 		{
 			IsOnHold = FinishedCount(session) <= FinishedBefore;
