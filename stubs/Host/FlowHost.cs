@@ -92,7 +92,8 @@ namespace ElbeRix.Flow.Host
 		/// One command: show [path], set path value, run path [parameter], call path [arguments],
 		/// answer text, back, wait [view model name] [seconds], network on|off. A path starts at
 		/// the current view model (at the shown screen with @) and follows properties, no-argument
-		/// methods and indexes: Menus[0].Items[1], LastExecutionOrNull().Steps[0].
+		/// methods, methods given arguments and indexes: Menus[0].Items[1], LastExecutionOrNull().Steps[0],
+		/// Controls[0].GetControlSubCellViewModel(2).
 		/// </summary>
 		public void Execute(string line)
 		{
@@ -207,6 +208,9 @@ namespace ElbeRix.Flow.Host
 		{
 			if (target == null)
 				return "== nothing shown";
+			var formatted = Format(target);
+			if (formatted != target.GetType().Name && !(target is IEnumerable && !(target is string)))
+				return "== " + formatted;
 			var text = new StringBuilder("== " + target.GetType().Name);
 			var top = presenter.TopScreen;
 			if (top != null && top.ViewModel != target)
@@ -260,15 +264,19 @@ namespace ElbeRix.Flow.Host
 			var target = path.StartsWith("@") ? presenter.TopScreen?.ViewModel : CurrentOnUi();
 			foreach (var segment in path.TrimStart('@').Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				var match = Regex.Match(segment, @"^(\w*)(\(\))?((?:\[\d+\])*)$");
+				var match = Regex.Match(segment, @"^(\w*)(\(([^()]*)\))?((?:\[\d+\])*)$");
 				if (!match.Success)
 					throw new ArgumentException("not a path: " + path);
 				var name = match.Groups[1].Value;
 				if (match.Groups[2].Success)
-					target = Method(target, name, 0).Invoke(target, null);
+				{
+					var arguments = match.Groups[3].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+					var method = Method(target, name, arguments.Length);
+					target = method.Invoke(target, method.GetParameters().Select((p, i) => Argument(arguments[i].Trim(), p.ParameterType)).ToArray());
+				}
 				else if (name.Length > 0)
 					target = Member(target, name);
-				foreach (Match index in Regex.Matches(match.Groups[3].Value, @"\d+"))
+				foreach (Match index in Regex.Matches(match.Groups[4].Value, @"\d+"))
 					target = ((IEnumerable)target).Cast<object>().ElementAt(int.Parse(index.Value));
 			}
 			return target;

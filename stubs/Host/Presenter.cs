@@ -9,6 +9,7 @@ using Cirrious.MvvmCross.Views;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels;
+using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls;
 
 namespace ElbeRix.Flow.Host
 {
@@ -28,8 +29,9 @@ namespace ElbeRix.Flow.Host
 
 	/// <summary>
 	/// Carries out navigation on the UI thread. A ClearHistoryPresentationHint makes the next shown
-	/// view model the only one; executions shown while a MainExecutionWrapperViewModel is open go
-	/// into that wrapper, as the platform's presenter does, and leave it when they are closed.
+	/// view model the only one; executions and sub-task screens (item creation, check list) shown
+	/// while a MainExecutionWrapperViewModel is open go onto that wrapper's stack, as the platform's
+	/// presenter does, and leave it when they are closed.
 	/// </summary>
 	public class Presenter : MvxSingleton<IMvxMainThreadDispatcher>, IMvxViewDispatcher, ITopActivityViewConverter
 	{
@@ -98,6 +100,15 @@ namespace ElbeRix.Flow.Host
 			}
 
 			var viewModel = (IMvxViewModel)Mvx.IocConstruct(request.ViewModelType);
+			if (viewModel is SubTaskViewModel && wrapper != null)
+			{
+				viewModel.Init(request.ParameterBundle);
+				viewModel.Start();
+				wrapper.ViewModelStack.Push((MvxViewModel)viewModel);
+				screenChanged(wrapper);
+				return;
+			}
+
 			lock (history)
 			{
 				if (clearOnNextShow)
@@ -120,8 +131,10 @@ namespace ElbeRix.Flow.Host
 				return;
 			}
 
-			if (wrapper.ViewModelStack.Peek() == viewModel)
+			if (wrapper.ViewModelStack.Peek() == viewModel && viewModel is ExecutionViewModel)
 				wrapper.RemoveExecution();
+			else if (wrapper.ViewModelStack.Peek() == viewModel)
+				wrapper.ViewModelStack.Pop();
 			if (wrapper.ViewModelStack.Count == 0)
 				Remove(wrapper);
 			else

@@ -70,7 +70,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
             return (vm != null) && vm.IsRemovable;
         }
         /// <summary>
-        /// Removes the created sub-task and then reverts it into a new sub-workflow job. It opens
+        /// Reverts the created sub-task into a new sub-workflow job and then removes it. It opens
         /// that job and saves the session state after navigating. Only removable items pass
         /// CanRevertCreatedSubtask.
         /// </summary>
@@ -78,11 +78,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
         {
             if (obj is CreatedSubTaskViewModel) {
                 var vm = (CreatedSubTaskViewModel)obj;
-                Model.RemoveSubtask(vm.Model);
                 var session = App.Instance.State.RuntimeSession;
                 var supplier = parentJob.CreateEmbeddedWorkflowSupplier(session);
                 var execution = vm.Model.Revert(supplier, parentJob.ChildContextCreator);
                 var job = parentJob.CreateSubWorkflowJob(execution, vm.Text, vm.IconString);
+                Model.RemoveSubtask(vm.Model);
                 ShowViewModel<ExecutionViewModel>(new Dictionary<string, string> { { "job_id", job.ExecutionIdentity.ToString() }, { "THEME_COLOR", ThemeColor }, { "SUBWORKFLOW", String.Empty } });
                 App.Instance.SaveState(session);
             }

@@ -369,7 +369,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
             // The cell count is taken before the date changes, so the step can tell how many cells
             // the previous day had.
             var subcellCountBefore = this.calendarViewModel.ControlSubCellCount;
-            this.calendarViewModel.Model.SelectedDate = date;
+            this.calendarViewModel.Model.SelectedDate = date.Date;
             this.RaisePropertyChanged("SelectedDate");
 
             ((UserStepViewModel)this.ControlViewModel.Container).Parent.OnUserStepControlsChanged(ControlViewModel, subcellCountBefore);
@@ -481,8 +481,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
         {
             get
             {
-                // Keys are stored as dates with no time part, so a SelectedDate that has a time
-                // part finds nothing here.
+                // Keys are stored as dates with no time part, as SelectedDate is.
                 if (!this.rows.ContainsKey(Model.SelectedDate))
                     return Enumerable.Empty<GridRow>();
 
@@ -539,9 +538,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
             this.Model.DeleteRow(row.Identifier);
             
             this.Model.UpdateCachedDayEntries();
+            this.cellCache.ResetCache();
+            this.UpdateBlurbs();
 
             this.RaisePropertyChanged("RowsForSelectedDate");
-            var rowDate = DateTime.Parse(row[0].DisplayText, CultureInfo.InvariantCulture);
+            var rowDate = DateTime.Parse(row[0].DisplayText, CultureInfo.InvariantCulture).Date;
             this.rows[rowDate].Remove(row);
 
             ((UserStepViewModel)this.Container).Parent.OnUserStepControlsChanged(this, subcellCountBefore);

@@ -245,9 +245,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
         }
         public bool IsRowReadOnly(int rowIndex)
         {
-            // Indexes AllRows, not VisibleRows like the other index-based lookups, so hidden rows
-            // count toward rowIndex here.
-            var row = Model.Rows.AllRows.ElementAt(rowIndex);
+            var row = Model.Rows.VisibleRows.ElementAt(rowIndex);
             return row.IsReadOnly;
         }
         public void EditRow(Guid rowId)
