@@ -20,6 +20,9 @@ namespace ElbeRix.Flow.Server
 		/// <summary>An AuthorityUrl starting with "/" is on this server.</summary>
 		public LoginOptions LoginOptions { get; set; }
 
+		/// <summary>How long an access token issued by the OpenID routes is accepted.</summary>
+		public double AccessTokenMinutes { get; set; } = 60;
+
 		public SharedTheme Theme { get; set; }
 
 		public List<User> Users { get; set; }
@@ -59,6 +62,9 @@ namespace ElbeRix.Flow.Server
 		public string FullName { get; set; }
 		public string Email { get; set; }
 		public string LanguageCode { get; set; }
+
+		/// <summary>Whether the user's account is synchronised with the directory (told at sign-in).</summary>
+		public bool AdSynced { get; set; }
 
 		/// <summary>The other systems the user signs in to, with the passwords they take.</summary>
 		public List<SharedExternalCredential> ExternalCredentials { get; set; } = new List<SharedExternalCredential>();

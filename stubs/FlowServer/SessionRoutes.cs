@@ -18,9 +18,6 @@ namespace ElbeRix.Flow.Server
 		readonly Dictionary<string, (string Login, DateTime Expires)> tokens = new Dictionary<string, (string, DateTime)>();
 		readonly Dictionary<string, SharedUserOptions> userOptions = new Dictionary<string, SharedUserOptions>();
 
-		/// <summary>How long an access token issued by the OpenID routes is accepted.</summary>
-		static readonly TimeSpan AccessTokenLifetime = TimeSpan.FromMinutes(60);
-
 		void AddSessionRoutes()
 		{
 			data.ServerInfo.TranslationsXml = new XElement("Translations", data.Translations.Select(language =>
@@ -107,7 +104,7 @@ namespace ElbeRix.Flow.Server
 				tokens[token] = (user.Login, expires);
 				return token;
 			}
-			var expiration = DateTime.Now + AccessTokenLifetime;
+			var expiration = DateTime.Now + TimeSpan.FromMinutes(data.AccessTokenMinutes);
 			return new SharedOpenIdAuthenticationInfo
 			{
 				AccessToken = Issue(expiration),
@@ -153,6 +150,7 @@ namespace ElbeRix.Flow.Server
 				SittingKey = sitting.SittingKey,
 				Login = user.Login,
 				UserFullName = user.FullName,
+				AdSynced = user.AdSynced,
 				LanguageCode = language,
 				Culture = language,
 			};

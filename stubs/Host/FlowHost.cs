@@ -18,12 +18,14 @@ using Cirrious.MvvmCross.Plugins.Messenger;
 using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client;
 using ElbeRix.Flow.Client.MvvmCross;
+using ElbeRix.Flow.Client.MvvmCross.Helpers;
+using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels;
 using ElbeRix.Flow.Communication.DC;
 
 namespace ElbeRix.Flow.Host
 {
-	/// <summary>What the command line sets: --data folder, --client-type Android|iOS|..., --screen small|large, --location lat,lng.</summary>
+	/// <summary>What the command line sets: --data folder, --client-type Android|iOS|..., --screen small|large, --location lat,lng, --mdm server,user.</summary>
 	public class HostOptions
 	{
 		/// <summary>The device's storage: the file store, preferences and secure store; kept between runs.</summary>
@@ -34,6 +36,9 @@ namespace ElbeRix.Flow.Host
 		public bool LargeScreen { get; set; }
 
 		public string Location { get; set; }
+
+		/// <summary>The managed configuration a device management system hands the app: "server,user".</summary>
+		public string Mdm { get; set; }
 
 		public TextWriter Output { get; set; } = Console.Out;
 
@@ -48,6 +53,7 @@ namespace ElbeRix.Flow.Host
 					case "--client-type": options.ClientType = (SharedClientType)Enum.Parse(typeof(SharedClientType), args[i + 1], true); break;
 					case "--screen": options.LargeScreen = args[i + 1] == "large"; break;
 					case "--location": options.Location = args[i + 1]; break;
+					case "--mdm": options.Mdm = args[i + 1]; break;
 					default: throw new ArgumentException("unknown option " + args[i]);
 				}
 			}
@@ -70,6 +76,7 @@ namespace ElbeRix.Flow.Host
 		private readonly ProgressService progress = new ProgressService();
 		private readonly ConnectivityService connectivity = new ConnectivityService();
 		private Presenter presenter;
+		private IPingService ping;
 
 		private FlowHost(HostOptions options)
 		{
@@ -152,13 +159,17 @@ namespace ElbeRix.Flow.Host
 			return false;
 		}
 
-		public void Dispose() => ui.Dispose();
+		public void Dispose()
+		{
+			ping?.StopPingTimer();
+			ui.Dispose();
+		}
 
 		private void Boot()
 		{
 			var folder = options.DataFolder;
 			Directory.CreateDirectory(folder);
-			presenter = new Presenter(ui, shown => { if (shown != null) Print(Describe(CurrentOnUi())); });
+			presenter = new Presenter(ui, Shown);
 			var services = new object[]
 			{
 				presenter, new MvxMessengerHub(), new MvxFileStore(Path.Combine(folder, "files")), new LocationWatcher(questions, options.Location),
@@ -175,7 +186,20 @@ namespace ElbeRix.Flow.Host
 			var deviceId = new Guid(MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToString();
 			var app = App.Instance ?? new App(language, deviceId, Environment.MachineName, options.ClientType, options.LargeScreen, 48, new[] { 1f });
 			app.Initialize();
+			var mdm = options.Mdm?.Split(new[] { ',' }, 2);
+			if (mdm != null)
+				Mvx.Resolve<IMdmConfigurationManagerService>().SaveMdmConfiguration(new MdmConfiguration(mdm[0], mdm.Length > 1 ? mdm[1] : ""));
 			Mvx.Resolve<IMvxAppStart>().Start();
+		}
+
+		/// <summary>A signed-in screen keeps the sitting alive, as the platform's views do: the ping timer runs while one is shown.</summary>
+		private void Shown(IMvxViewModel shown)
+		{
+			if (shown == null)
+				return;
+			Print(Describe(CurrentOnUi()));
+			if (shown is LoggedInViewModelBase)
+				(ping = ping ?? Mvx.Resolve<IPingService>()).StartPingTimer((LoggedInViewModelBase)shown);
 		}
 
 		private object CurrentOnUi()

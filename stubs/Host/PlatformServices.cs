@@ -20,6 +20,7 @@ using ElbeRix.Flow.Engine.Runtime.UI;
 using ElbeRix.Flow.Strings;
 using ElbeRix.Framework.Communication;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace ElbeRix.Flow.Host
 {
@@ -462,7 +463,7 @@ namespace ElbeRix.Flow.Host
 			var response = await http.PostAsync(address, new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json")).ConfigureAwait(false);
 			var text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 			if (!response.IsSuccessStatusCode)
-				throw new OpenIdException("Sign-in failed", text);
+				throw new OpenIdException("Sign-in failed", (string)JObject.Parse(text)["DetailText"]);
 			return JsonConvert.DeserializeObject<SharedOpenIdAuthenticationInfo>(text);
 		}
 	}

@@ -5,7 +5,7 @@ namespace ElbeRix.Flow.Host
 {
 	public static class Program
 	{
-		/// <summary>ElbeRix.Flow.Host [--data folder] [--client-type Android] [--screen small|large] [--location lat,lng]</summary>
+		/// <summary>ElbeRix.Flow.Host [--data folder] [--client-type Android] [--screen small|large] [--location lat,lng] [--mdm server,user]</summary>
 		public static void Main(string[] args)
 		{
 			using (var host = FlowHost.Start(HostOptions.Parse(args)))

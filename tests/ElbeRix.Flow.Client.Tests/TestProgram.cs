@@ -24,7 +24,7 @@ namespace ElbeRix.Flow.Client.Tests
     {
         public static readonly TimeSpan Patience = TimeSpan.FromSeconds(30);
 
-        private TestProgram()
+        private TestProgram(string[] hostArguments)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -34,7 +34,10 @@ namespace ElbeRix.Flow.Client.Tests
             Address = "http://127.0.0.1:" + port;
             Environment.SetEnvironmentVariable("FLOW_PIN_SERVICE_URL", Address + "/PinWebService/PinCodeService.svc");
             DataFolder = Path.Combine(Path.GetTempPath(), "flow-test-" + Guid.NewGuid().ToString("N"));
-            Host = FlowHost.Start(new HostOptions { DataFolder = DataFolder, Output = TextWriter.Synchronized(Output) });
+            Options = HostOptions.Parse(hostArguments);
+            Options.DataFolder = DataFolder;
+            Options.Output = TextWriter.Synchronized(Output);
+            Host = FlowHost.Start(Options);
         }
 
         public FlowServer Server { get; }
@@ -43,12 +46,23 @@ namespace ElbeRix.Flow.Client.Tests
 
         public string DataFolder { get; }
 
-        public FlowHost Host { get; }
+        public FlowHost Host { get; private set; }
+
+        /// <summary>The host's options: its command-line arguments, this data folder and output.</summary>
+        public HostOptions Options { get; }
 
         /// <summary>All the host printed: screens, dialogs, errors.</summary>
         public StringWriter Output { get; } = new StringWriter();
 
-        public static TestProgram Start() => new TestProgram();
+        /// <summary>Starts the program with the host's command-line arguments, such as "--mdm", "server,user".</summary>
+        public static TestProgram Start(params string[] hostArguments) => new TestProgram(hostArguments);
+
+        /// <summary>Ends the program and starts it again on the same device: its data folder is kept.</summary>
+        public void Restart()
+        {
+            Host.Dispose();
+            Host = FlowHost.Start(Options);
+        }
 
         /// <summary>Runs host commands, one per line.</summary>
         public void Do(params string[] lines)

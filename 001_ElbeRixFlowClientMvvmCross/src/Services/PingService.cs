@@ -17,8 +17,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services
 
     public void StartPingTimer(LoggedInViewModelBase loggedInViewModelBase)
     {
-      // Pinging is skipped entirely for servers whose second version number is below 12.
-      if (App.Instance.State.ServerContact.ServerInfo.NcAssemblyVersion.Minor < 12)
+      // Pinging is skipped entirely for servers older than 6.12.
+      var version = App.Instance.State.ServerContact.ServerInfo.NcAssemblyVersion;
+      if (version.Major < 6 || (version.Major == 6 && version.Minor < 12))
       {
         return;
       }

@@ -203,7 +203,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
                 // Rethrown as a user message so the handler below shows the server's text.
                 if (exc != null)
-                    throw new FlowClientUserMessageException(exc.Message, exc.InnerException);
+                    throw exc as FlowClientUserMessageException ?? new FlowClientUserMessageException(exc.Message, exc.InnerException);
 
                 // Both flags are reset on every successful login so the auto-reload prompts are
                 // asked again.

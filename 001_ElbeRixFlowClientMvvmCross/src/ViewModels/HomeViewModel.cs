@@ -138,12 +138,12 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 		{
 			base.InitFromBundle(parameters);
 
-			// A takeover bundle needs EXECUTION_IDENTITY and THEME_COLOR as well; Guid.Parse
-			// throws if the identity is missing or malformed.
+			// A takeover bundle needs EXECUTION_IDENTITY as well, THEME_COLOR is missing when the
+			// sitting was taken back; Guid.Parse throws if the identity is missing or malformed.
 			if (parameters.Data.ContainsKey("TAKE_JOB"))
 			{
 				var executionIdentity = Guid.Parse(parameters.Data["EXECUTION_IDENTITY"]);
-				var themeColor = parameters.Data["THEME_COLOR"];
+				parameters.Data.TryGetValue("THEME_COLOR", out var themeColor);
 				// Executions are reloaded before picking up the handed-over job so the job is
 				// present in the session.
 				await ReloadExecutions();

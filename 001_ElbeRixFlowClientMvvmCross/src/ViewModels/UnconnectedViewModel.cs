@@ -131,23 +131,19 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
         private async Task GetServerAddressByPinCode()
         {
-            var serverAddress = await Mvx.Resolve<IProgressService>().WaitFor(() => pinCodeServiceWrapper.GetServerAddressAsync(PinCode));
-            if (string.IsNullOrWhiteSpace(serverAddress.Result))
+            var serverAddress = await Mvx.Resolve<IProgressService>().WaitFor(pinCodeServiceWrapper.GetServerAddressAsync(PinCode));
+            if (string.IsNullOrWhiteSpace(serverAddress))
             {
                 Mvx.Resolve<IErrorService>().ShowTechnicalError("No matching PIN code", "There was no server that matched your PIN code");
             }
             else
             {
-                ServerAddress = serverAddress.Result;
+                ServerAddress = serverAddress;
                 if (TryConnectCommand.CanExecute()) 
                 {
                     TryConnectCommand.Execute();
                 }
             }
-
-            // This runs after both branches, so an empty lookup result also overwrites the typed
-            // address.
-            ServerAddress = serverAddress.Result;     
         }
 
 

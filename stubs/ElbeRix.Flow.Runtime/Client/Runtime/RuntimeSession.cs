@@ -67,10 +67,16 @@ namespace ElbeRix.Flow.Client.Runtime
 			}
 		}
 
-		/// <summary>Ends the sitting on the server, then removes the session's saved jobs.</summary>
+		/// <summary>Ends the sitting on the server (one the server has ended already is done), then removes the session's saved jobs.</summary>
 		public void LogOut()
 		{
-			FlowSession.Call<string>("LogOut", null, "");
+			try
+			{
+				FlowSession.Call<string>("LogOut", null, "");
+			}
+			catch (FlowClientUserMessageException e) when (e.IsInvalidSittingError)
+			{
+			}
 			JobSectors.DeleteSubsector(FlowSession.SharedSession.SessionKey.ToString());
 		}
 
