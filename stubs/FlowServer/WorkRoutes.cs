@@ -131,6 +131,17 @@ namespace ElbeRix.Flow.Server
 				helpRequests[sent.Id] = sent;
 				return sent;
 			};
+			// The administrator's answer to the help request on an execution: its new status and a comment.
+			routes["AnswerHelpRequest"] = r =>
+			{
+				var execution = r.GuidArg("EXECUTION");
+				var request = helpRequests.Values.LastOrDefault(h => h.ExecutionId == execution)
+					?? throw new Failure(HttpStatusCode.NotFound, "NotFound", "No help request on " + execution + ".");
+				request.Status = Enum.TryParse<SharedHelpRequestStatus>(r.Arg("STATUS"), out var status) ? status
+					: throw new Failure(HttpStatusCode.BadRequest, "UserError", "No help request status " + r.Arg("STATUS") + ".");
+				request.ResponseComment = r.ArgOrNull("COMMENT");
+				return null;
+			};
 			routes["BrandingLogo"] = r => { SittingOf(r); return BlankPng(200, 60); };
 			routes["GetIcon"] = r =>
 			{

@@ -68,7 +68,10 @@ namespace ElbeRix.Flow.Host
 		private readonly UiThread ui;
 		private readonly Questions questions;
 		private readonly ProgressService progress = new ProgressService();
-		private readonly ConnectivityService connectivity = new ConnectivityService();
+		// App is made once per process and the timers its constructor makes keep the services they
+		// resolve then: the network and the preferences are one per process, set afresh by each Start.
+		private static readonly ConnectivityService connectivity = new ConnectivityService();
+		private static KeyValueFile preferences;
 		private Presenter presenter;
 
 		private FlowHost(HostOptions options)
@@ -159,11 +162,16 @@ namespace ElbeRix.Flow.Host
 			var folder = options.DataFolder;
 			Directory.CreateDirectory(folder);
 			presenter = new Presenter(ui, shown => { if (shown != null) Print(Describe(CurrentOnUi())); });
+			connectivity.Online = true;
+			if (preferences == null)
+				preferences = new KeyValueFile(Path.Combine(folder, "preferences.json"));
+			else
+				preferences.Open(Path.Combine(folder, "preferences.json"));
 			var services = new object[]
 			{
 				presenter, new MvxMessengerHub(), new MvxFileStore(Path.Combine(folder, "files")), new LocationWatcher(questions, options.Location),
 				new DialogService(questions, Print, presenter), new ErrorService(Print), progress, connectivity,
-				new KeyValueFile(Path.Combine(folder, "preferences.json")), new DeviceService(questions, Print, folder), new SignInService(questions)
+				preferences, new DeviceService(questions, Print, folder), new SignInService(questions)
 			};
 			foreach (var service in services)
 				foreach (var type in service.GetType().GetInterfaces())

@@ -195,13 +195,25 @@ namespace ElbeRix.Flow.Host
 	/// <summary>Preferences or the secure store: string values kept in a JSON file.</summary>
 	public class KeyValueFile : ISharedPreferencesService, IClientSecureStorage
 	{
-		private readonly string file;
-		private readonly Dictionary<string, string> values;
+		private readonly Dictionary<string, string> values = new Dictionary<string, string>();
+		private string file;
 
 		public KeyValueFile(string file)
 		{
-			this.file = file;
-			values = File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
+			Open(file);
+		}
+
+		/// <summary>From now on the values are the file's.</summary>
+		public void Open(string file)
+		{
+			lock (values)
+			{
+				this.file = file;
+				values.Clear();
+				if (File.Exists(file))
+					foreach (var pair in JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file)))
+						values[pair.Key] = pair.Value;
+			}
 		}
 
 		public void PutSharedString(string key, string value) => Write(key, value);

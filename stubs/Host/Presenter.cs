@@ -38,9 +38,11 @@ namespace ElbeRix.Flow.Host
 		private readonly List<Screen> history = new List<Screen>();
 		private bool clearOnNextShow;
 		private bool nextModal;
+		private static Presenter latest;
 
 		public Presenter(UiThread ui, Action<IMvxViewModel> screenChanged)
 		{
+			latest = this;
 			this.ui = ui;
 			this.screenChanged = screenChanged;
 		}
@@ -77,7 +79,8 @@ namespace ElbeRix.Flow.Host
 			});
 		}
 
-		public IMvxView GetTopActivityView() => TopScreen;
+		/// <summary>The latest presenter's top screen, for App's timers keep the presenter of the host that made App.</summary>
+		public IMvxView GetTopActivityView() => latest.TopScreen;
 
 		/// <summary>The platform's back button: the top screen goes.</summary>
 		public void Back()

@@ -1,5 +1,5 @@
 /*
- * Runs a check every ten minutes while started. Each tick records the time in the sync settings.
+ * Runs a check every ten minutes while started.
  * When the device is connected and the top view's view model is the home screen's, it asks that
  * view model to check suitcases on the main thread. Each tick is a one-shot TaskBasedTimer, and
  * the callback re-arms the timer by calling Start. The isRunning flag makes repeated Start or Stop
@@ -71,7 +71,6 @@ namespace ElbeRix.Flow.Client.MvvmCross.Helpers
             // The work runs on a thread-pool task, and Callback does not wait for it.
             Task.Run(() =>
                 {
-                    syncService.UpdateLastTimeAsked(DateTime.Now);
                     if (connectivityService.IsConnected())
                     {
                         // Any other view model on top skips the check for this tick.

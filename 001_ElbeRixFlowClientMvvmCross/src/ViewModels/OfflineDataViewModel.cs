@@ -141,12 +141,12 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
         }
 
         /// <summary>
-        /// Despite its name, this clears the sync flag when some package still reports syncing. The
-        /// header status and Back command follow that flag.
+        /// Clears the sync flag once no package still reports syncing. The header status and Back
+        /// command follow that flag.
         /// </summary>
         public void IsAllSyncCanceled()
         {
-            if (SuitCases.Any (s => s.IsSyncronizing)) {
+            if (!SuitCases.Any (s => s.IsSyncronizing)) {
                 IsSynchronizing = false;
             }
         }

@@ -63,7 +63,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 			if(this.vmRef.TryGetTarget (out value)){
 				value.DownloadFinnished (lastSync);
 				// The status message goes out only when a live view model received the result.
-				Mvx.Resolve<IMvxMessenger> ().Publish (new SuitcaseStatusChangedMessage (this, true));
+				Mvx.Resolve<IMvxMessenger> ().Publish (new SuitcaseStatusChangedMessage (this, true, true));
 			}
 				
 		}

@@ -1,0 +1,201 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using ElbeRix.Flow.Client.MvvmCross;
+using ElbeRix.Flow.Client.MvvmCross.ViewModels;
+using ElbeRix.Flow.Host;
+using Xunit;
+
+namespace ElbeRix.Flow.Client.Tests.Jobs
+{
+    /// <summary>Issue 10: offline data packages (J41-J43), leaving the offline screen (J50), the expiry timer (J52).</summary>
+    [Collection("Program")]
+    public class Issue10OfflineDataTests
+    {
+        // J41: a download shows its progress and sync time, and the state saved after it keeps it over a restart.
+        [Fact]
+        public void DownloadingAPackageShowsItsSyncTimeAndKeepsItOverARestart()
+        {
+            using (var program = Offline.SignedIn())
+            {
+                program.Do("run LoadOfflineDataCommand");
+                var screen = program.WaitFor<OfflineDataViewModel>();
+                program.Do("run ItemSelectedCommand SuitCases[0]");
+                var row = screen.SuitCases[0];
+                Offline.Until(() => row.LastSync.HasValue && !screen.IsSynchronizing);
+
+                Assert.Equal(1, row.TotalDownloadCount);
+                Assert.StartsWith("Today, ", row.SyncInfo);
+                Assert.False(row.DownloadFailed);
+
+                program.Host.Dispose();
+                using (var again = FlowHost.Start(new HostOptions { DataFolder = program.DataFolder, Output = program.Output }))
+                {
+                    Assert.True(again.WaitFor(nameof(HomeViewModel), TestProgram.Patience), program.Output.ToString());
+                    again.Execute("run LoadOfflineDataCommand");
+                    Assert.True(again.WaitFor(nameof(OfflineDataViewModel), TestProgram.Patience), program.Output.ToString());
+                    Assert.Equal(row.LastSync, ((OfflineDataViewModel)again.Current).SuitCases[0].LastSync);
+                }
+            }
+        }
+
+        // J41 error paths: the sitting taken on another device (lock failure) marks it invalid; an unreachable server is a technical error.
+        [Fact]
+        public void AFailedDownloadSaysSoOnTheRow()
+        {
+            using (var program = Offline.SignedIn())
+            {
+                program.Do("run LoadOfflineDataCommand");
+                var screen = program.WaitFor<OfflineDataViewModel>();
+                Offline.SignInElsewhere(program);
+                program.Do("run ItemSelectedCommand SuitCases[0]");
+                Offline.Until(() => screen.SuitCases[0].DownloadFailed && screen.InvalidSitting);
+                Assert.Equal("Could not download", screen.SuitCases[0].SyncInfo);
+                Assert.Null(screen.SuitCases[0].LastSync);
+
+                program.Server.Dispose();
+                program.Do("run ItemSelectedCommand SuitCases[1]");
+                Offline.Until(() => screen.SuitCases[1].DownloadFailed && !screen.IsSynchronizing);
+                program.Do("wait");
+                Assert.Contains("technical error: Offline download failed: ServerNotReachable", program.Output.ToString());
+            }
+        }
+
+        // J42: opened to reload, the screen downloads every package never synced or expired, and only those.
+        [Fact]
+        public void ReloadingDownloadsThePackagesNeverSyncedOrExpired()
+        {
+            using (var program = Offline.SignedIn())
+            {
+                program.Do("call CheckSuitcases", "answer yes");
+                var screen = program.WaitFor<OfflineDataViewModel>();
+                Offline.Until(() => screen.SuitCases.All(s => s.LastSync.HasValue) && !screen.IsSynchronizing);
+                var first = screen.SuitCases.Select(s => s.LastSync).ToList();
+                Assert.False(screen.SuitCases[0].IsExpired);
+                Assert.True(screen.SuitCases[1].IsExpired);
+
+                program.Do("back", "wait HomeViewModel", "call CheckSuitcases", "answer yes");
+                Offline.Until(() => program.Host.Current is OfflineDataViewModel again && again != screen
+                    && again.SuitCases[1].LastSync > first[1] && !again.IsSynchronizing);
+                Assert.Equal(first[0], ((OfflineDataViewModel)program.Host.Current).SuitCases[0].LastSync);
+            }
+        }
+
+        // J43: a cancelled download frees the screen at once (S7) and keeps the package's last sync.
+        [Fact]
+        public void CancellingADownloadFreesTheScreenAndKeepsTheLastSync()
+        {
+            using (var program = Offline.SignedIn())
+            {
+                program.Do("run LoadOfflineDataCommand");
+                var screen = program.WaitFor<OfflineDataViewModel>();
+                var row = screen.SuitCases[0];
+                using (Offline.HoldServer(program))
+                {
+                    program.Do("run ItemSelectedCommand SuitCases[0]", "run SuitCases[0].CancelDownloadCommand");
+                    Assert.False(row.IsSyncronizing);
+                    Assert.False(screen.IsSynchronizing);
+                    Assert.True(screen.WorkflowsCommand.CanExecute(null));
+                }
+                Offline.Until(() => row.TotalDownloadCount == 1 && !row.IsSyncronizing && !screen.IsSynchronizing);
+                Assert.Null(row.LastSync);
+                Assert.Null(row.SyncInfo);
+            }
+        }
+
+        // J50: Back is disabled while a package downloads; afterwards Home hears that packages were updated.
+        [Fact]
+        public void LeavingTheOfflineScreenTellsHomeOfTheUpdatedPackages()
+        {
+            using (var program = Offline.SignedIn())
+            {
+                program.Do("run LoadOfflineDataCommand");
+                var screen = program.WaitFor<OfflineDataViewModel>();
+                using (Offline.HoldServer(program))
+                {
+                    program.Do("run ItemSelectedCommand SuitCases[0]", "run WorkflowsCommand");
+                    Assert.Same(screen, program.Host.Current);
+                }
+                Offline.Until(() => screen.SuitCases[0].LastSync.HasValue && !screen.IsSynchronizing);
+
+                program.Do("run WorkflowsCommand");
+                Assert.True(program.WaitFor<HomeViewModel>().HasUpdatedSuitcases);
+            }
+        }
+
+        // J52: the ten-minute tick on Home, online, asks to download the expired packages.
+        [Fact]
+        public void TheOfflineTimerAsksToDownloadExpiredPackages()
+        {
+            using (var program = Offline.SignedIn())
+            {
+                program.Do("call StartOfflineTimer");
+                Offline.Tick(App.Instance.OfflinePeriodTimer);
+                program.Do("answer yes");
+                var screen = program.WaitFor<OfflineDataViewModel>();
+                Offline.Until(() => screen.SuitCases.All(s => s.LastSync.HasValue));
+                Assert.Contains("? Offline data expired", program.Output.ToString());
+            }
+        }
+    }
+
+    /// <summary>What the issue-10 tests share: a signed-in program, waiting for background work, a timer's tick, a busy server.</summary>
+    static class Offline
+    {
+        /// <summary>Anna signed in, on Home, the question about automatic reloading answered.</summary>
+        public static TestProgram SignedIn()
+        {
+            var program = TestProgram.Start();
+            program.Do("set ServerAddress " + program.Address, "run TryConnectCommand", "wait EnterViewModel", "set UserName anna", "run EnterCommand",
+                "wait ExternalCredentialsViewModel", "set ExternalCredentialsDataSource[1].Password anna1", "set ExternalCredentialsDataSource[2].Password sap1",
+                "run LoginCommand", "wait HomeViewModel", "answer OK", "wait");
+            return program;
+        }
+
+        /// <summary>Until the background work (a download, a sending) has come to the condition.</summary>
+        public static void Until(Func<bool> condition)
+        {
+            var deadline = DateTime.Now + TestProgram.Patience;
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < deadline, "the condition did not come true");
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>The timer's time has come: its callback runs now (App's offline timer or transaction sender).</summary>
+        public static void Tick(object timer)
+        {
+            timer.GetType().GetMethod("Callback", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(timer, new object[] { null });
+        }
+
+        /// <summary>
+        /// The server is busy until disposed: it answers one request at a time, and this one's body
+        /// never comes; held once a request to it goes unanswered.
+        /// </summary>
+        public static IDisposable HoldServer(TestProgram program)
+        {
+            var client = new TcpClient("127.0.0.1", new Uri(program.Address).Port);
+            var head = Encoding.ASCII.GetBytes("POST /Ping HTTP/1.1\r\nHost: 127.0.0.1\r\nContent-Length: 10\r\n\r\n");
+            client.GetStream().Write(head, 0, head.Length);
+            using (var probe = new HttpClient { Timeout = TimeSpan.FromSeconds(1) })
+                Until(() => !probe.GetAsync(program.Address + "/ServerInfo").ContinueWith(t => t.Status == TaskStatus.RanToCompletion).Result);
+            return client;
+        }
+
+        /// <summary>Anna signs in on another device, which takes her sitting's lock.</summary>
+        public static void SignInElsewhere(TestProgram program)
+        {
+            using (var http = new HttpClient())
+            {
+                var body = "{\"FlowPassword\":\"anna1\",\"ExternalCredentialInfos\":[{\"Domain\":\"SAP\",\"Password\":\"sap1\"}]}";
+                http.PostAsync(program.Address + "/StartSession?USER=anna", new StringContent(body)).Result.EnsureSuccessStatusCode();
+            }
+        }
+    }
+}
