@@ -147,6 +147,23 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
+        // J27 with an execution picked up from a notification: taking the sitting back reopens it (S3).
+        [Fact]
+        public void TakingBackReopensThePickedUpExecution()
+        {
+            using (var program = TestProgram.Start())
+            {
+                program.SignIn();
+                program.Do("run SettingsSelectedCommand", "set PromptOfflineDataRefresh false", "run CloseSettingsCommand", "wait HomeViewModel");
+                program.Do("call StartWorkflowFromNotification c0000000-0000-0000-0000-000000000001 \"#4A90D9\"", "wait ExecutionViewModel", "back", "wait HomeViewModel");
+                Issue8.SignInElsewhere(program.Address);
+                program.Do("run ReloadMenusAndExecutionsCommand", "answer Continue here");
+
+                program.WaitFor<ExecutionViewModel>();
+                Assert.Empty(program.Printed("unhandled"));
+            }
+        }
+
         // J28: a sitting ended on the server signs the user out to Enter, at the next call or the next ping.
         [Fact]
         public void EndedSittingSignsOut()
