@@ -74,7 +74,10 @@ namespace ElbeRix.Flow.Host
 		private readonly UiThread ui;
 		private readonly Questions questions;
 		private readonly ProgressService progress = new ProgressService();
-		private readonly ConnectivityService connectivity = new ConnectivityService();
+		// App is made once per process and the timers its constructor makes keep the services they
+		// resolve then: the network and the preferences are one per process, set afresh by each Start.
+		private static readonly ConnectivityService connectivity = new ConnectivityService();
+		private static KeyValueFile preferences;
 		private Presenter presenter;
 		private IPingService ping;
 
@@ -99,7 +102,8 @@ namespace ElbeRix.Flow.Host
 		/// One command: show [path], set path value, run path [parameter], call path [arguments],
 		/// answer text, back, wait [view model name] [seconds], network on|off. A path starts at
 		/// the current view model (at the shown screen with @) and follows properties, no-argument
-		/// methods and indexes: Menus[0].Items[1], LastExecutionOrNull().Steps[0].
+		/// methods, methods given arguments and indexes: Menus[0].Items[1], LastExecutionOrNull().Steps[0],
+		/// Controls[0].GetControlSubCellViewModel(2).
 		/// </summary>
 		public void Execute(string line)
 		{
@@ -170,11 +174,16 @@ namespace ElbeRix.Flow.Host
 			var folder = options.DataFolder;
 			Directory.CreateDirectory(folder);
 			presenter = new Presenter(ui, Shown);
+			connectivity.Online = true;
+			if (preferences == null)
+				preferences = new KeyValueFile(Path.Combine(folder, "preferences.json"));
+			else
+				preferences.Open(Path.Combine(folder, "preferences.json"));
 			var services = new object[]
 			{
 				presenter, new MvxMessengerHub(), new MvxFileStore(Path.Combine(folder, "files")), new LocationWatcher(questions, options.Location),
 				new DialogService(questions, Print, presenter), new ErrorService(Print), progress, connectivity,
-				new KeyValueFile(Path.Combine(folder, "preferences.json")), new DeviceService(questions, Print, folder), new SignInService(questions)
+				preferences, new DeviceService(questions, Print, folder), new SignInService(questions)
 			};
 			foreach (var service in services)
 				foreach (var type in service.GetType().GetInterfaces())
@@ -231,6 +240,9 @@ namespace ElbeRix.Flow.Host
 		{
 			if (target == null)
 				return "== nothing shown";
+			var formatted = Format(target);
+			if (formatted != target.GetType().Name && !(target is IEnumerable && !(target is string)))
+				return "== " + formatted;
 			var text = new StringBuilder("== " + target.GetType().Name);
 			var top = presenter.TopScreen;
 			if (top != null && top.ViewModel != target)
@@ -284,15 +296,19 @@ namespace ElbeRix.Flow.Host
 			var target = path.StartsWith("@") ? presenter.TopScreen?.ViewModel : CurrentOnUi();
 			foreach (var segment in path.TrimStart('@').Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				var match = Regex.Match(segment, @"^(\w*)(\(\))?((?:\[\d+\])*)$");
+				var match = Regex.Match(segment, @"^(\w*)(\(([^()]*)\))?((?:\[\d+\])*)$");
 				if (!match.Success)
 					throw new ArgumentException("not a path: " + path);
 				var name = match.Groups[1].Value;
 				if (match.Groups[2].Success)
-					target = Method(target, name, 0).Invoke(target, null);
+				{
+					var arguments = match.Groups[3].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+					var method = Method(target, name, arguments.Length);
+					target = method.Invoke(target, method.GetParameters().Select((p, i) => Argument(arguments[i].Trim(), p.ParameterType)).ToArray());
+				}
 				else if (name.Length > 0)
 					target = Member(target, name);
-				foreach (Match index in Regex.Matches(match.Groups[3].Value, @"\d+"))
+				foreach (Match index in Regex.Matches(match.Groups[4].Value, @"\d+"))
 					target = ((IEnumerable)target).Cast<object>().ElementAt(int.Parse(index.Value));
 			}
 			return target;
