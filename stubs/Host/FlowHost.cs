@@ -18,13 +18,15 @@ using Cirrious.MvvmCross.Plugins.Messenger;
 using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client;
 using ElbeRix.Flow.Client.MvvmCross;
+using ElbeRix.Flow.Client.MvvmCross.Helpers;
+using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels;
 using ElbeRix.Flow.Communication.DC;
 using Newtonsoft.Json;
 
 namespace ElbeRix.Flow.Host
 {
-	/// <summary>What the command line sets: --data folder, --client-type Android|iOS|..., --screen small|large, --location lat,lng.</summary>
+	/// <summary>What the command line sets: --data folder, --client-type Android|iOS|..., --screen small|large, --location lat,lng, --mdm server,user, --restore.</summary>
 	public class HostOptions
 	{
 		/// <summary>The device's storage: the file store, preferences and secure store; kept between runs.</summary>
@@ -36,12 +38,18 @@ namespace ElbeRix.Flow.Host
 
 		public string Location { get; set; }
 
+		/// <summary>The managed configuration a device management system hands the app: "server,user".</summary>
+		public string Mdm { get; set; }
+
+		/// <summary>The platform brings the program back after it stopped the process: the screens kept then show again.</summary>
+		public bool Restore { get; set; }
+
 		public TextWriter Output { get; set; } = Console.Out;
 
 		public static HostOptions Parse(string[] args)
 		{
 			var options = new HostOptions();
-			for (var i = 0; i + 1 < args.Length; i += 2)
+			for (var i = 0; i < args.Length; i += 2)
 			{
 				switch (args[i])
 				{
@@ -49,6 +57,8 @@ namespace ElbeRix.Flow.Host
 					case "--client-type": options.ClientType = (SharedClientType)Enum.Parse(typeof(SharedClientType), args[i + 1], true); break;
 					case "--screen": options.LargeScreen = args[i + 1] == "large"; break;
 					case "--location": options.Location = args[i + 1]; break;
+					case "--mdm": options.Mdm = args[i + 1]; break;
+					case "--restore": options.Restore = true; i--; break;
 					default: throw new ArgumentException("unknown option " + args[i]);
 				}
 			}
@@ -69,8 +79,12 @@ namespace ElbeRix.Flow.Host
 		private readonly UiThread ui;
 		private readonly Questions questions;
 		private readonly ProgressService progress = new ProgressService();
-		private readonly ConnectivityService connectivity = new ConnectivityService();
+		// App is made once per process and the timers its constructor makes keep the services they
+		// resolve then: the network and the preferences are one per process, set afresh by each Start.
+		private static readonly ConnectivityService connectivity = new ConnectivityService();
+		private static KeyValueFile preferences;
 		private Presenter presenter;
+		private IPingService ping;
 
 		private FlowHost(HostOptions options)
 		{
@@ -93,7 +107,8 @@ namespace ElbeRix.Flow.Host
 		/// One command: show [path], set path value, run path [parameter], call path [arguments],
 		/// answer text, back, wait [view model name] [seconds], network on|off. A path starts at
 		/// the current view model (at the shown screen with @) and follows properties, no-argument
-		/// methods and indexes: Menus[0].Items[1], LastExecutionOrNull().Steps[0].
+		/// methods, methods given arguments and indexes: Menus[0].Items[1], LastExecutionOrNull().Steps[0],
+		/// Controls[0].GetControlSubCellViewModel(2).
 		/// </summary>
 		public void Execute(string line)
 		{
@@ -153,9 +168,10 @@ namespace ElbeRix.Flow.Host
 			return false;
 		}
 
-		/// <summary>The program ends; the platform keeps its screens and their saved state for the next start.</summary>
+		/// <summary>The program ends; the platform keeps its screens and their saved state, for a start with --restore.</summary>
 		public void Dispose()
 		{
+			ping?.StopPingTimer();
 			ui.Send(_ =>
 			{
 				var screens = presenter.Save();
@@ -169,12 +185,17 @@ namespace ElbeRix.Flow.Host
 		{
 			var folder = options.DataFolder;
 			Directory.CreateDirectory(folder);
-			presenter = new Presenter(ui, shown => { if (shown != null) Print(Describe(CurrentOnUi())); });
+			presenter = new Presenter(ui, Shown);
+			connectivity.Online = true;
+			if (preferences == null)
+				preferences = new KeyValueFile(Path.Combine(folder, "preferences.json"));
+			else
+				preferences.Open(Path.Combine(folder, "preferences.json"));
 			var services = new object[]
 			{
 				presenter, new MvxMessengerHub(), new MvxFileStore(Path.Combine(folder, "files")), new LocationWatcher(questions, options.Location),
 				new DialogService(questions, Print, presenter), new ErrorService(Print), progress, connectivity,
-				new KeyValueFile(Path.Combine(folder, "preferences.json")), new DeviceService(questions, Print, folder), new SignInService(questions)
+				preferences, new DeviceService(questions, Print, folder), new SignInService(questions)
 			};
 			foreach (var service in services)
 				foreach (var type in service.GetType().GetInterfaces())
@@ -186,16 +207,25 @@ namespace ElbeRix.Flow.Host
 			var deviceId = new Guid(MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToString();
 			var app = App.Instance ?? new App(language, deviceId, Environment.MachineName, options.ClientType, options.LargeScreen, 48, new[] { 1f });
 			app.Initialize();
-			// After a restart the platform shows again the screens it kept when the process ended.
+			var mdm = options.Mdm?.Split(new[] { ',' }, 2);
+			if (mdm != null)
+				Mvx.Resolve<IMdmConfigurationManagerService>().SaveMdmConfiguration(new MdmConfiguration(mdm[0], mdm.Length > 1 ? mdm[1] : ""));
+			// Brought back after the process was stopped, the platform shows again the screens it kept then.
 			var saved = Path.Combine(folder, "screens.json");
-			if (File.Exists(saved))
-			{
-				var screens = JsonConvert.DeserializeObject<List<SavedScreen>>(File.ReadAllText(saved));
-				File.Delete(saved);
-				presenter.Restore(screens);
-			}
+			if (options.Restore && File.Exists(saved))
+				presenter.Restore(JsonConvert.DeserializeObject<List<SavedScreen>>(File.ReadAllText(saved)));
 			else
 				Mvx.Resolve<IMvxAppStart>().Start();
+		}
+
+		/// <summary>A signed-in screen keeps the sitting alive, as the platform's views do: the ping timer runs while one is shown.</summary>
+		private void Shown(IMvxViewModel shown)
+		{
+			if (shown == null)
+				return;
+			Print(Describe(CurrentOnUi()));
+			if (shown is LoggedInViewModelBase)
+				(ping = ping ?? Mvx.Resolve<IPingService>()).StartPingTimer((LoggedInViewModelBase)shown);
 		}
 
 		private object CurrentOnUi()
@@ -227,8 +257,9 @@ namespace ElbeRix.Flow.Host
 		{
 			if (target == null)
 				return "== nothing shown";
-			if (target is string || !(target is IEnumerable) && Format(target) != target.GetType().Name)
-				return "== " + Format(target);
+			var formatted = Format(target);
+			if (formatted != target.GetType().Name && !(target is IEnumerable && !(target is string)))
+				return "== " + formatted;
 			var text = new StringBuilder("== " + target.GetType().Name);
 			var top = presenter.TopScreen;
 			if (top != null && top.ViewModel != target)
@@ -282,15 +313,19 @@ namespace ElbeRix.Flow.Host
 			var target = path.StartsWith("@") ? presenter.TopScreen?.ViewModel : CurrentOnUi();
 			foreach (var segment in path.TrimStart('@').Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				var match = Regex.Match(segment, @"^(\w*)(\(\))?((?:\[\d+\])*)$");
+				var match = Regex.Match(segment, @"^(\w*)(\(([^()]*)\))?((?:\[\d+\])*)$");
 				if (!match.Success)
 					throw new ArgumentException("not a path: " + path);
 				var name = match.Groups[1].Value;
 				if (match.Groups[2].Success)
-					target = Method(target, name, 0).Invoke(target, null);
+				{
+					var arguments = match.Groups[3].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+					var method = Method(target, name, arguments.Length);
+					target = method.Invoke(target, method.GetParameters().Select((p, i) => Argument(arguments[i].Trim(), p.ParameterType)).ToArray());
+				}
 				else if (name.Length > 0)
 					target = Member(target, name);
-				foreach (Match index in Regex.Matches(match.Groups[3].Value, @"\d+"))
+				foreach (Match index in Regex.Matches(match.Groups[4].Value, @"\d+"))
 					target = ((IEnumerable)target).Cast<object>().ElementAt(int.Parse(index.Value));
 			}
 			return target;

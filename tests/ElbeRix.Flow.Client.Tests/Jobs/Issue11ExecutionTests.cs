@@ -378,20 +378,28 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J15: after the process is restarted the open execution shows again at its step.
+        // J15: after the process is restarted the job is read back from the device: brought back, its screen shows again at its step; started anew, the menu resumes it.
         [Fact]
-        public void AfterARestartTheExecutionShowsAgain()
+        public void AfterARestartTheJobGoesOnWhereItWas()
         {
             using (var program = Issue11Flow.SignedIn())
             {
                 var execution = program.Open(Issue11Flow.Basic);
                 program.FillOrder();
 
+                program.Options.Restore = true;
                 program.Restart();
                 var restored = program.WaitFor<ExecutionViewModel>();
                 Assert.NotSame(execution, restored);
                 Assert.Equal(execution.JobId, restored.JobId);
                 Assert.Equal("Check", restored.StepTitle());
+
+                program.Options.Restore = false;
+                program.Restart();
+                program.WaitFor<HomeViewModel>();
+                var resumed = program.Open(Issue11Flow.Basic);
+                Assert.Equal(execution.JobId, resumed.JobId);
+                Assert.Equal(new[] { "Order", "Check" }, resumed.Steps.Select(s => ((UserStepViewModel)s.Item).Model.Souvenir.Text));
             }
         }
 
@@ -415,7 +423,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J56: the wrapper's stack of executions (a sub-execution over its parent) is rebuilt after a restart.
+        // J56: the wrapper's stack of executions (a sub-execution over its parent) is rebuilt when the program is brought back after a restart.
         [Fact]
         public void AfterARestartTheStackOfExecutionsIsRebuilt()
         {
@@ -425,6 +433,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 program.Then("set CurrentStepOrNull.Controls[0].Value ACME", "run ActivateItemCommand CurrentStepOrNull.Controls[1].SubTasks[0]");
                 var sub = Assert.IsType<ExecutionViewModel>(program.Host.Current);
 
+                program.Options.Restore = true;
                 program.Restart();
                 var restored = program.WaitFor<ExecutionViewModel>();
                 var stack = restored.MainExecutionWrapperViewModel.ViewModelStack.Cast<ExecutionViewModel>().ToList();
