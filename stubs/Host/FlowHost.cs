@@ -85,6 +85,7 @@ namespace ElbeRix.Flow.Host
 		private static KeyValueFile preferences;
 		private Presenter presenter;
 		private IPingService ping;
+		private bool ended;
 
 		private FlowHost(HostOptions options)
 		{
@@ -172,6 +173,9 @@ namespace ElbeRix.Flow.Host
 		public void Dispose()
 		{
 			ping?.StopPingTimer();
+			if (ended)
+				return;
+			ended = true;
 			ui.Send(_ =>
 			{
 				var screens = presenter.Save();

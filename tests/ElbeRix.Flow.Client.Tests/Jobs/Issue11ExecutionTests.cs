@@ -5,6 +5,7 @@ using Cirrious.CrossCore;
 using ElbeRix.Flow.Client.MvvmCross;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels;
+using ElbeRix.Flow.Client.MvvmCross.ViewModels.Home;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls;
 using ElbeRix.Flow.Client.Runtime;
@@ -21,11 +22,13 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
         public const string SubTasks = "Menu.Menus[0].WorkflowCategories[1].Items[1]";
         public static readonly Guid BasicIdentity = Guid.Parse("a0000000-0000-0000-0000-000000000001");
 
-        /// <summary>Signed in as anna; the device does not prompt about offline data, so the only questions are the jobs' own.</summary>
+        /// <summary>Signed in as anna on a device that has been told about offline data before, so the only questions are the jobs' own.</summary>
         public static TestProgram SignedIn()
         {
             var program = TestProgram.Start();
-            Mvx.Resolve<ISharedPreferencesService>().PutSharedBool("PromptMeIfOfflineDataNeedsRefresh", false);
+            var preferences = Mvx.Resolve<ISharedPreferencesService>();
+            preferences.PutSharedBool("PromptMeIfOfflineDataNeedsRefresh", false);
+            preferences.PutSharedBool(WorkflowMenuCollectionViewModel.HAS_ASKED_FOR_AUTO_RELOAD_SETTING_2, true);
             program.Do("set ServerAddress " + program.Address.Substring("http://".Length), "run TryConnectCommand", "wait EnterViewModel",
                 "set UserName anna", "run EnterCommand", "wait ExternalCredentialsViewModel",
                 "set ExternalCredentialsDataSource[1].Password anna1", "set ExternalCredentialsDataSource[2].Password sap1", "run LoginCommand");
@@ -70,6 +73,23 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             while (!condition() && DateTime.Now < deadline)
                 Thread.Sleep(200);
             return condition();
+        }
+
+        /// <summary>Sub-tasks and check lists: the customer, then the verb sub-task "Add a note"; its job starts in the background, then its execution shows.</summary>
+        public static ExecutionViewModel StartNoteSubTask(this TestProgram program)
+        {
+            program.Do("set CurrentStepOrNull.Controls[0].Value ACME", "run ActivateItemCommand CurrentStepOrNull.Controls[1].SubTasks[0]");
+            Assert.True(Until(() => program.Host.Current is ExecutionViewModel e && e.IsSubWorkflow, 30));
+            program.Do("wait");
+            return (ExecutionViewModel)program.Host.Current;
+        }
+
+        /// <summary>The join step asks the server in the background, which the host's wait does not see: until the job has moved on.</summary>
+        public static void RefreshUntilReleased(this TestProgram program, ExecutionViewModel execution)
+        {
+            program.Do("run CurrentStepOrNull.RefreshHoldStatusCommand");
+            Assert.True(Until(() => execution.CurrentStepOrNull is UserStepViewModel, 30));
+            program.Do("wait");
         }
     }
 
@@ -217,8 +237,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 Assert.Null(App.Instance.State.RuntimeSession.GetRunningJob(untouched.JobId));
 
                 var parent = program.Open(Issue11Flow.SubTasks);
-                program.Then("set CurrentStepOrNull.Controls[0].Value ACME", "run ActivateItemCommand CurrentStepOrNull.Controls[1].SubTasks[0]");
-                var sub = Assert.IsType<ExecutionViewModel>(program.Host.Current);
+                var sub = program.StartNoteSubTask();
                 Assert.True(sub.IsSubWorkflow);
                 Assert.False(sub.MainExecutionWrapperViewModel.BackCurrentExecutionCommand.CanExecute(null));
 
@@ -292,12 +311,10 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 program.ChooseRoute(0);
                 Assert.IsType<JoinStepViewModel>(execution.CurrentStepOrNull);
                 Assert.False(execution.MoveForwardCommand.CanExecute(null));
-
-                program.Then("run CurrentStepOrNull.RefreshHoldStatusCommand");
-                Assert.IsType<JoinStepViewModel>(execution.CurrentStepOrNull);
+                Assert.True(App.Instance.State.RuntimeSession.GetRunningJob(execution.JobId).RefreshHoldStatus().Result);
 
                 program.Server.FinishedExecutions.Add((Guid.NewGuid(), Issue11Flow.BasicIdentity, "ben", "{}"));
-                program.Then("run CurrentStepOrNull.RefreshHoldStatusCommand");
+                program.RefreshUntilReleased(execution);
                 Assert.Contains("toast: Pending tasks completed", program.Output.ToString());
                 Assert.Equal("Done", execution.StepTitle());
 
@@ -333,7 +350,8 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 Assert.Equal(PinnedSize.HalfScreen, wrapper.ContextualViewModel.CurrentPinnedSize);
 
                 program.Server.FinishedExecutions.Add((Guid.NewGuid(), Issue11Flow.BasicIdentity, "ben", "{}"));
-                program.Then("set @PinnedSteps[0].ControlsNotExpanded[1].Value Fragile", "run CurrentStepOrNull.RefreshHoldStatusCommand");
+                program.Do("set @PinnedSteps[0].ControlsNotExpanded[1].Value Fragile");
+                program.RefreshUntilReleased(execution);
                 Assert.Equal("Fragile", ((RecordFieldViewModel)execution.UserStep().Controls[0]).Text);
             }
         }
@@ -430,8 +448,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             using (var program = Issue11Flow.SignedIn())
             {
                 var parent = program.Open(Issue11Flow.SubTasks);
-                program.Then("set CurrentStepOrNull.Controls[0].Value ACME", "run ActivateItemCommand CurrentStepOrNull.Controls[1].SubTasks[0]");
-                var sub = Assert.IsType<ExecutionViewModel>(program.Host.Current);
+                var sub = program.StartNoteSubTask();
 
                 program.Options.Restore = true;
                 program.Restart();
