@@ -63,6 +63,30 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
+        // J41 error path: a package that a paused workflow uses is not downloaded; the screen says so on opening and on the tap.
+        [Fact]
+        public void APackageInUseByAPausedWorkflowIsNotDownloaded()
+        {
+            using (var program = TestProgram.Start())
+            {
+                Pending.SignIn(program);
+                program.Do("run ItemSelectedCommand " + Pending.OfflineWorkflow);
+                var execution = program.WaitFor<ExecutionViewModel>();
+                Issue8.Eventually(() => !execution.IsBusy && execution.CurrentStepOrNull != null);
+                var count = execution.CurrentStepOrNull;
+                program.Do(Pending.Count[0]);
+                program.Do("run CurrentStepOrNull.SelectExitCommand CurrentStepOrNull.Exits[0]");
+                Issue8.Eventually(() => !execution.IsBusy && execution.CurrentStepOrNull != count);
+                program.Do("run @BackCurrentExecutionCommand", "wait HomeViewModel", "run LoadOfflineDataCommand");
+                var screen = program.WaitFor<OfflineDataViewModel>();
+                program.Do("run ItemSelectedCommand SuitCases[0]", "wait");
+
+                Assert.Equal(2, program.Printed("dialog: Offline data in use: A workflow using this data is in progress.").Length);
+                Assert.False(screen.IsSynchronizing);
+                Assert.Null(screen.SuitCases[0].LastSync);
+            }
+        }
+
         // J42: opened to reload, the screen downloads every package never synced or expired, and only those.
         [Fact]
         public void ReloadingDownloadsThePackagesNeverSyncedOrExpired()
