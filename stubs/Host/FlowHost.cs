@@ -20,6 +20,7 @@ using ElbeRix.Flow.Client;
 using ElbeRix.Flow.Client.MvvmCross;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels;
 using ElbeRix.Flow.Communication.DC;
+using Newtonsoft.Json;
 
 namespace ElbeRix.Flow.Host
 {
@@ -90,9 +91,11 @@ namespace ElbeRix.Flow.Host
 
 		/// <summary>
 		/// One command: show [path], set path value, run path [parameter], call path [arguments],
-		/// answer text, back, wait [view model name] [seconds], network on|off. A path starts at
-		/// the current view model (at the shown screen with @) and follows properties, no-argument
-		/// methods and indexes: Menus[0].Items[1], LastExecutionOrNull().Steps[0].
+		/// answer text, back, wait [view model name] [seconds], network on|off, open view model
+		/// name (a screen the platform shows of its own, as for a push notification). A path starts
+		/// at the current view model (at the shown screen with @, at the App's service of that
+		/// interface with $Name) and follows properties, no-argument methods and indexes:
+		/// Menus[0].Items[1], LastExecutionOrNull().Steps[0], $ILaunchFromExternalLinkService.
 		/// </summary>
 		public void Execute(string line)
 		{
@@ -112,7 +115,8 @@ namespace ElbeRix.Flow.Host
 					case "back": ui.Send(_ => presenter.Back(), null); break;
 					case "wait": Wait(words.Skip(1).ToList()); break;
 					case "network": connectivity.Online = words[1] == "on"; break;
-					default: Print("commands: show, set, run, call, answer, back, wait, network"); break;
+					case "open": ui.Send(_ => presenter.ShowViewModel(new MvxViewModelRequest(typeof(App).Assembly.GetTypes().Single(t => t.Name == words[1]), null, null, null)), null); break;
+					default: Print("commands: show, set, run, call, answer, back, wait, network, open"); break;
 				}
 			}
 			catch (Exception e)
@@ -260,6 +264,12 @@ namespace ElbeRix.Flow.Host
 			var target = path.StartsWith("@") ? presenter.TopScreen?.ViewModel : CurrentOnUi();
 			foreach (var segment in path.TrimStart('@').Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
 			{
+				if (segment.StartsWith("$"))
+				{
+					var service = typeof(App).Assembly.GetTypes().Single(t => t.IsInterface && t.Name == segment.Substring(1));
+					target = typeof(Mvx).GetMethod(nameof(Mvx.Resolve)).MakeGenericMethod(service).Invoke(null, null);
+					continue;
+				}
 				var match = Regex.Match(segment, @"^(\w*)(\(\))?((?:\[\d+\])*)$");
 				if (!match.Success)
 					throw new ArgumentException("not a path: " + path);
@@ -324,9 +334,11 @@ namespace ElbeRix.Flow.Host
 				Print(Format(result));
 		}
 
-		/// <summary>A quoted text is a value; otherwise a path when it leads somewhere, else a value.</summary>
+		/// <summary>A quoted text is a value; otherwise a path when it leads somewhere, else a value. A callback prints what it is handed.</summary>
 		private object Argument(string text, Type type)
 		{
+			if (typeof(Delegate).IsAssignableFrom(type))
+				return GetType().GetMethod(nameof(Callback), BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(type.GetGenericArguments()).Invoke(this, null);
 			if (!text.StartsWith("\""))
 			{
 				try
@@ -355,8 +367,12 @@ namespace ElbeRix.Flow.Host
 				return Guid.Parse(text);
 			if (type == typeof(Uri))
 				return new Uri(text);
+			if (text.StartsWith("{"))
+				return JsonConvert.DeserializeObject(text, type);
 			return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		}
+
+		private Action<T> Callback<T>() => value => Print("callback: " + (value is Stream stream ? stream.Length + " bytes" : Format(value)));
 
 		private static string Unquote(string text)
 		{

@@ -403,6 +403,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                 // afterwards, whichever answer the user gives.
                 App.OfflinePeriodTimer.Stop();
                 var dialogResult = await Mvx.Resolve<IDialogService>().ShowDialog(Translations.OfflineDataExpired, Translations.OfflineDataExpiredDescrition, Translations.Yes, Translations.No, false);
+                App.OfflinePeriodTimer.Start();
 
                 if (dialogResult)
                 {
@@ -420,7 +421,6 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                     Mvx.Resolve<ISyncSettingsService>().UpdateLastTimeAsked(DateTime.Now);
                 }
 
-                App.OfflinePeriodTimer.Start();
                 offlineDialogVisible = false;
             }
 

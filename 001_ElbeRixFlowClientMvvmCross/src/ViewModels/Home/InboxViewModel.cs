@@ -246,7 +246,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
         public void ReloadInboxForDate(DateTime selectedDate)
         {
             this.SelectedDate = selectedDate;
-            this.FillInbox(InboxSortedBy.SingleDate);
+            this.sortedBy = InboxSortedBy.SingleDate;
+            this.FillInbox(this.sortedBy);
         }
 
         public void ReloadInbox()

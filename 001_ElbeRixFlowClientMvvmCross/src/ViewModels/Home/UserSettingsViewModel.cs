@@ -32,6 +32,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 		private static string LANGUAGE_CODE_KEY = "LANGUAGE_CODE";
 		private List<string> _languageCodes;
 		private string _currentLanguage;
+		private string _languageBeforeChange;
 		private readonly ISharedPreferencesService _sharedPrefService;
 		private bool _shouldUpdateAutomatically;
 		private bool _promptOfflineDataRefresh;
@@ -388,7 +389,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 				// silent.
 				var notifyChange = !String.IsNullOrWhiteSpace (_currentLanguage) && !string.Equals(_currentLanguage, value);
 				// The field is updated before the command runs because SaveLanguageCode reads
-				// _currentLanguage to find the new code.
+				// _currentLanguage to find the new code; a declined change goes back to the old one.
+				_languageBeforeChange = _currentLanguage;
 				_currentLanguage = value; 
 				if(notifyChange)
 				{
@@ -412,7 +414,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 
 		/// <summary>
 		/// Any failure while confirming or saving is shown as a user message and is not rethrown.
-		/// If the user declines, the picker keeps the new name even though nothing was stored.
+		/// If the user declines, the picker goes back to the language it showed before.
 		/// </summary>
 		private async Task ChangeLanguageCode()
 		{
@@ -465,6 +467,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 				// session language matches it.
 				_sharedPrefService.PutSharedString (LANGUAGE_CODE_KEY, _currentLanguage);
 				RaisePropertyChanged (() => this.PendingLanguageChange);
+			}
+			else
+			{
+				_currentLanguage = _languageBeforeChange;
+				RaisePropertyChanged (() => CurrentLanguage);
 			}
 		}
 		#endregion
