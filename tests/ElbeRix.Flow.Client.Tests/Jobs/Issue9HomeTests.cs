@@ -12,34 +12,16 @@ using Xunit;
 
 namespace ElbeRix.Flow.Client.Tests.Jobs
 {
-    /// <summary>Issue 9: the signed-in program and what the tests of the home, inbox and settings jobs share.</summary>
+    /// <summary>What the issue-9 tests share: what was printed, another user's device.</summary>
     internal static class Issue9
     {
-        /// <summary>Signed in as anna on a new device: Home shown, the offline-workflows question answered unless asked not to.</summary>
-        public static TestProgram SignedIn(bool answerAutoReloadQuestion = true)
-        {
-            var program = TestProgram.Start();
-            program.Do("set ServerAddress " + program.Address.Substring("http://".Length), "run TryConnectCommand", "wait EnterViewModel",
-                "set UserName anna", "run EnterCommand", "wait ExternalCredentialsViewModel",
-                "set ExternalCredentialsDataSource[1].Password anna1", "set ExternalCredentialsDataSource[2].Password sap1", "run LoginCommand");
-            program.WaitFor<HomeViewModel>();
-            if (answerAutoReloadQuestion)
-                program.Do("answer OK", "wait");
-            return program;
-        }
-
-        public static void Saw(TestProgram program, string text) => Assert.True(program.Output.ToString().Contains(text), "no " + text + " in:\n" + program.Output);
-
-        public static int Count(TestProgram program, string text) => Regex.Matches(program.Output.ToString(), Regex.Escape(text)).Count;
-
-        public static void Until(Func<bool> condition)
+        /// <summary>The text was printed, or is within the patience.</summary>
+        public static void Saw(TestProgram program, string text)
         {
             var deadline = DateTime.Now + TestProgram.Patience;
-            while (!condition())
-            {
-                Assert.True(DateTime.Now < deadline, "timed out");
+            while (!program.Output.ToString().Contains(text) && DateTime.Now < deadline)
                 Thread.Sleep(50);
-            }
+            Assert.True(program.Output.ToString().Contains(text), "no " + text + " in:\n" + program.Output);
         }
 
         /// <summary>Ben signs in on his own device and takes the execution from the inbox.</summary>
@@ -61,9 +43,9 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
         [Fact]
         public void ReloadingShowsWhatChangedOnTheServerAndIsRefusedOffline()
         {
-            using (var program = Issue9.SignedIn())
+            using (var program = TestProgram.Start())
             {
-                var home = (HomeViewModel)program.Host.Current;
+                var home = program.SignIn();
                 var menu = home.Menu.Menus.Single();
                 Assert.Equal(new[] { "Basics", "Lists and planning", "Offline", "Server" }, menu.WorkflowCategories.Select(c => c.CategoryTitle));
                 Assert.Equal(2, ((InboxMenuItemViewModel)menu.UncategorizedItems.Single()).BadgeValue);
@@ -81,8 +63,9 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
         [Fact]
         public void AFailedReloadKeepsTheMenus()
         {
-            using (var program = Issue9.SignedIn())
+            using (var program = TestProgram.Start())
             {
+                program.SignIn();
                 program.Server.Dispose();
                 program.Do("run ReloadMenusAndExecutionsCommand", "wait");
                 Issue9.Saw(program, "network error");
@@ -90,12 +73,30 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
+        // J14: a workflow of the menu opens its execution; chosen again while it runs, the same execution.
+        [Fact]
+        public void AMenuWorkflowOpensItsExecutionAndResumesIt()
+        {
+            using (var program = TestProgram.Start())
+            {
+                program.SignIn();
+                program.Do("run ItemSelectedCommand Menu.Menus[0].WorkflowCategories[0].Items[0]");
+                var execution = program.WaitFor<ExecutionViewModel>();
+                Assert.Equal("Basic steps", execution.Title);
+                Assert.Equal("#4A90D9", execution.ThemeColor);
+
+                program.Do("back", "wait HomeViewModel", "run ItemSelectedCommand Menu.Menus[0].WorkflowCategories[0].Items[0]");
+                Assert.Equal(execution.JobId, program.WaitFor<ExecutionViewModel>().JobId);
+            }
+        }
+
         // J15, J38: an inbox of the menu opens with its executions, and closes back to Home.
         [Fact]
         public void AnInboxOpensWithItsExecutionsAndCloses()
         {
-            using (var program = Issue9.SignedIn())
+            using (var program = TestProgram.Start())
             {
+                program.SignIn();
                 program.Do("run ItemSelectedCommand Menu.Menus[0].UncategorizedItems[0]");
                 var inbox = program.WaitFor<InboxViewModel>();
                 Assert.Equal("My tasks", inbox.Title);
@@ -110,8 +111,9 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
         [Fact]
         public void ChoosingAMenuGroupTogglesIt()
         {
-            using (var program = Issue9.SignedIn())
+            using (var program = TestProgram.Start())
             {
+                program.SignIn();
                 var home = (HomeViewModel)program.Host.Current;
                 var toggled = Guid.Empty;
                 home.MenuToggled += (sender, e) => toggled = e.Value;
@@ -121,12 +123,36 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
+        // J17: a running execution can be removed from the menu after confirming; one not running cannot.
+        [Fact]
+        public void ARunningExecutionIsRemovedFromTheMenu()
+        {
+            const string basicSteps = "Menu.Menus[0].WorkflowCategories[0].Items[0]";
+            using (var program = TestProgram.Start())
+            {
+                var home = program.SignIn();
+                program.Do("run ItemSelectedCommand " + basicSteps);
+                var first = program.WaitFor<ExecutionViewModel>().JobId;
+                program.Do("back", "wait HomeViewModel", "run ItemContextualMenuCommand Menu.Menus[0].WorkflowCategories[0].Items[1]",
+                    "run ItemContextualMenuCommand " + basicSteps, "answer Remove", "wait");
+                Issue9.Saw(program, "ItemContextualMenuCommand is disabled");
+                Issue9.Saw(program, "? Remove the started execution?: Basic steps");
+                Assert.False(((StartableWorkflowViewModel)home.Menu.Menus[0].AllItems[0]).IsRunning);
+
+                program.Do("run ItemSelectedCommand " + basicSteps);
+                Assert.NotEqual(first, program.WaitFor<ExecutionViewModel>().JobId);
+            }
+        }
+
         // J18, J22: the offline-workflows question turns automatic reloading off; "Open settings" shows it so.
         [Fact]
         public void TheAutoReloadQuestionOpensTheSettings()
         {
-            using (var program = Issue9.SignedIn(answerAutoReloadQuestion: false))
+            using (var program = TestProgram.Start())
             {
+                program.Do("set ServerAddress " + program.Address, "run TryConnectCommand", "wait EnterViewModel", "set UserName anna", "run EnterCommand",
+                    "wait ExternalCredentialsViewModel", "set ExternalCredentialsDataSource[1].Password anna1", "set ExternalCredentialsDataSource[2].Password sap1", "run LoginCommand");
+                program.WaitFor<HomeViewModel>();
                 Issue9.Saw(program, "? Offline workflows: Automatic reloading was turned off");
                 program.Do("answer Open settings");
                 var settings = program.WaitFor<UserSettingsViewModel>();
@@ -139,8 +165,9 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
         [Fact]
         public void AboutAndOfflineDataOpenAsModalScreens()
         {
-            using (var program = Issue9.SignedIn())
+            using (var program = TestProgram.Start())
             {
+                program.SignIn();
                 program.Do("run AboutSelectedCommand");
                 var about = program.WaitFor<AboutViewModel>();
                 Assert.Equal("Flow stand-in", about.ServerName);
@@ -149,7 +176,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
 
                 var offline = program.WaitFor<OfflineDataViewModel>();
                 Assert.Equal(2, offline.SuitCases.Count);
-                Assert.Equal(2, Issue9.Count(program, " (modal)"));
+                Assert.Equal(2, program.Printed("== ").Count(l => l.EndsWith(" (modal)")));
             }
         }
 
@@ -157,14 +184,15 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
         [Fact]
         public void ExpiredOfflineDataIsOfferedAndNoHoldsForAWhile()
         {
-            using (var program = Issue9.SignedIn())
+            using (var program = TestProgram.Start())
             {
+                program.SignIn();
                 program.Do("run ReloadMenusAndExecutionsCommand", "answer yes");
                 var offline = program.WaitFor<OfflineDataViewModel>();
-                Issue9.Until(() => offline.SuitCases.All(s => s.LastSync.HasValue));
+                Issue8.Eventually(() => offline.SuitCases.All(s => s.LastSync.HasValue));
 
                 program.Do("back", "run ReloadMenusAndExecutionsCommand", "answer no", "wait", "run ReloadMenusAndExecutionsCommand", "wait");
-                Assert.Equal(2, Issue9.Count(program, "? Offline data expired"));
+                Assert.Equal(2, program.Printed("? Offline data expired").Length);
                 Assert.IsType<HomeViewModel>(program.Host.Current);
             }
         }
@@ -173,10 +201,33 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
         [Fact]
         public void TheBrandingLogoIsHandedToTheView()
         {
-            using (var program = Issue9.SignedIn())
+            using (var program = TestProgram.Start())
             {
+                program.SignIn();
                 program.Do("call GetLogoContent print false", "wait");
                 Assert.Matches("callback: [1-9][0-9]* bytes", program.Output.ToString());
+            }
+        }
+
+        // J24: a notification of an execution handed over opens it, on Home and through the pick-up screen; a bad or foreign identity opens nothing.
+        [Fact]
+        public void AHandedOverExecutionOpensFromANotification()
+        {
+            using (var program = TestProgram.Start())
+            {
+                var home = program.SignIn();
+                program.Do("call StartWorkflowFromNotification nonsense #4A90D9", "call StartWorkflowFromNotification c0000000-0000-0000-0000-000000000004 #4A90D9");
+                Issue9.Saw(program, "failed: Unrecognized Guid format");
+                Issue9.Saw(program, "The execution is not in your inbox.");
+                Assert.Same(home, program.Host.Current);
+
+                program.Do("call StartWorkflowFromNotification c0000000-0000-0000-0000-000000000001 #4A90D9");
+                Assert.Equal(Guid.Parse("c0000000-0000-0000-0000-000000000001"), program.WaitFor<ExecutionViewModel>().JobId);
+
+                program.Do("open PickUpExecutionViewModel", "run TryLoadExecutionCommand {\"ExecutionId\":\"c0000000-0000-0000-0000-000000000002\",\"ThemeColor\":\"#7B68EE\"}");
+                var execution = program.WaitFor<ExecutionViewModel>();
+                Assert.Equal(Guid.Parse("c0000000-0000-0000-0000-000000000002"), execution.JobId);
+                Assert.Equal("#7B68EE", execution.ThemeColor);
             }
         }
 
@@ -184,8 +235,9 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
         [Fact]
         public void AHelpRequestNotificationOpensTheOfflineData()
         {
-            using (var program = Issue9.SignedIn())
+            using (var program = TestProgram.Start())
             {
+                program.SignIn();
                 program.Do("call OpenHelpRequest 1");
                 program.WaitFor<OfflineDataViewModel>();
                 program.Do("back", "open PickUpExecutionViewModel", "run TryShowHelpRequestCommand {\"IsHelpRequest\":\"True\"}");
@@ -193,28 +245,37 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J31: a link without a server contact is refused; before sign-in it waits, and is offered once after it.
+        // J31: a link without a server contact is refused; before sign-in it waits, is offered once after it and starts its workflow.
         [Fact]
-        public void AWorkflowLinkWaitsForTheSignIn()
+        public void AWorkflowLinkWaitsForTheSignInAndStartsItsWorkflow()
         {
             const string link = "call $ILaunchFromExternalLinkService.LaunchWorkFlowLinkOrSaveForLaterExcecution flow://runworkflow?workflowID=a0000000-0000-0000-0000-000000000001";
             using (var program = TestProgram.Start())
             {
                 program.Do(link, "wait");
                 Issue9.Saw(program, "dialog: No Flow server connection");
-            }
-            using (var program = Issue9.SignedIn())
-            {
-                program.Do("run LogoutMenuCommand", "answer yes");
-                program.WaitFor<EnterViewModel>();
-                program.Do(link, "wait");
+                program.Do("set ServerAddress " + program.Address, "run TryConnectCommand", "wait EnterViewModel", link, "wait");
                 Issue9.Saw(program, "dialog: No signed in");
-                Assert.NotNull(App.StartWorkflowLinkOrNull);
 
-                program.Do("run EnterCommand", "wait ExternalCredentialsViewModel", "set ExternalCredentialsDataSource[1].Password anna1",
-                    "set ExternalCredentialsDataSource[2].Password sap1", "run LoginCommand", "wait HomeViewModel", "run ReloadMenusAndExecutionsCommand", "answer no", "answer Abort", "wait");
-                Issue9.Saw(program, "? Awaiting excecution");
+                program.SignIn();
+                program.Do("run ReloadMenusAndExecutionsCommand", "answer no", "answer Run");
+                var execution = program.WaitFor<ExecutionViewModel>();
+                Assert.Equal("Basic steps", execution.Title);
                 Assert.Null(App.StartWorkflowLinkOrNull);
+            }
+        }
+
+        // J31 error paths: signed in, a link with a bad workflowID or another host starts nothing.
+        [Fact]
+        public void ALinkToNoWorkflowStartsNothing()
+        {
+            using (var program = TestProgram.Start())
+            {
+                var home = program.SignIn();
+                program.Do("call $ILaunchFromExternalLinkService.LaunchWorkFlowLinkOrSaveForLaterExcecution flow://runworkflow?workflowID=none", "wait",
+                    "call $ILaunchFromExternalLinkService.LaunchWorkFlowLinkOrSaveForLaterExcecution flow://elsewhere?workflowID=a0000000-0000-0000-0000-000000000001", "wait");
+                Assert.Same(home, program.Host.Current);
+                Assert.DoesNotContain("failed", program.Output.ToString());
             }
         }
     }
