@@ -104,8 +104,9 @@ namespace ElbeRix.Flow.Host
 		/// answer text, back, wait [view model name] [seconds], network on|off, open view model
 		/// name (a screen the platform shows of its own, as for a push notification). A path starts
 		/// at the current view model (at the shown screen with @, at the App's service of that
-		/// interface with $Name) and follows properties, no-argument methods and indexes:
-		/// Menus[0].Items[1], LastExecutionOrNull().Steps[0], $ILaunchFromExternalLinkService.
+		/// interface with $Name) and follows properties, no-argument methods, methods given
+		/// arguments and indexes: Menus[0].Items[1], LastExecutionOrNull().Steps[0],
+		/// Controls[0].GetControlSubCellViewModel(2), $ILaunchFromExternalLinkService.
 		/// </summary>
 		public void Execute(string line)
 		{
@@ -243,6 +244,9 @@ namespace ElbeRix.Flow.Host
 		{
 			if (target == null)
 				return "== nothing shown";
+			var formatted = Format(target);
+			if (formatted != target.GetType().Name && !(target is IEnumerable && !(target is string)))
+				return "== " + formatted;
 			var text = new StringBuilder("== " + target.GetType().Name);
 			var top = presenter.TopScreen;
 			if (top != null && top.ViewModel != target)
@@ -302,15 +306,19 @@ namespace ElbeRix.Flow.Host
 					target = typeof(Mvx).GetMethod(nameof(Mvx.Resolve)).MakeGenericMethod(service).Invoke(null, null);
 					continue;
 				}
-				var match = Regex.Match(segment, @"^(\w*)(\(\))?((?:\[\d+\])*)$");
+				var match = Regex.Match(segment, @"^(\w*)(\(([^()]*)\))?((?:\[\d+\])*)$");
 				if (!match.Success)
 					throw new ArgumentException("not a path: " + path);
 				var name = match.Groups[1].Value;
 				if (match.Groups[2].Success)
-					target = Method(target, name, 0).Invoke(target, null);
+				{
+					var arguments = match.Groups[3].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+					var method = Method(target, name, arguments.Length);
+					target = method.Invoke(target, method.GetParameters().Select((p, i) => Argument(arguments[i].Trim(), p.ParameterType)).ToArray());
+				}
 				else if (name.Length > 0)
 					target = Member(target, name);
-				foreach (Match index in Regex.Matches(match.Groups[3].Value, @"\d+"))
+				foreach (Match index in Regex.Matches(match.Groups[4].Value, @"\d+"))
 					target = ((IEnumerable)target).Cast<object>().ElementAt(int.Parse(index.Value));
 			}
 			return target;
