@@ -204,7 +204,8 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             using (var program = TestProgram.Start())
             {
                 program.SignIn();
-                program.Do("call GetLogoContent print false", "wait");
+                program.Do("call GetLogoContent print false");
+                Issue9.Saw(program, "callback: ");
                 Assert.Matches("callback: [1-9][0-9]* bytes", program.Output.ToString());
             }
         }
