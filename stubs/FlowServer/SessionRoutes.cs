@@ -65,7 +65,8 @@ namespace ElbeRix.Flow.Server
 			routes["UserOptions"] = r => { userOptions[SittingOf(r).Login] = r.BodyAs<SharedUserOptions>(); return null; };
 			routes["DeviceToken"] = r => { SittingOf(r).DeviceToken = r.Arg("TOKEN"); return null; };
 
-			// The OpenID sign-in service: a user name and password give tokens, a refresh token new ones.
+			// The OpenID sign-in service: a user name and password give tokens, a refresh token new ones
+			// (it stays valid, so a client that kept an older one can still refresh).
 			routes["openid/token"] = r =>
 			{
 				var body = JObject.Parse(r.Body);
@@ -79,7 +80,6 @@ namespace ElbeRix.Flow.Server
 				var refreshToken = (string)JObject.Parse(r.Body)["RefreshToken"] ?? "";
 				var user = FindUser(ValidToken(refreshToken))
 					?? throw new Failure(HttpStatusCode.BadRequest, "UserError", "The refresh token is not valid.");
-				tokens.Remove(refreshToken);
 				return Tokens(user);
 			};
 		}

@@ -231,7 +231,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J59: once signed in with OpenID, server calls carry the access token, refreshed when it has expired.
+        // J59: once signed in with OpenID, server calls carry the access token, refreshed when it has expired, also after a restart.
         [Fact]
         public void OpenIdBearerTokenIsRefreshed()
         {
@@ -247,6 +247,9 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
 
                 program.Do("run ReloadMenusAndExecutionsCommand", "wait");
                 Assert.NotEqual(tokens.AccessToken, App.Instance.State.Session.FlowSession.OpenIdAuthenticationInfo.AccessToken);
+                program.Restart();
+                program.WaitFor<HomeViewModel>();
+                program.Do("run ReloadMenusAndExecutionsCommand", "wait");
                 Assert.DoesNotContain("error:", program.Output.ToString());
             }
         }
