@@ -84,11 +84,14 @@ namespace ElbeRix.Flow.Host
 		/// <summary>The latest presenter's top screen, for App's timers keep the presenter of the host that made App.</summary>
 		public IMvxView GetTopActivityView() => latest.TopScreen;
 
-		/// <summary>The platform's back button: the top screen goes.</summary>
+		/// <summary>The platform's back button: the top screen goes (a sub-task screen on top of the wrapper's stack, else the screen).</summary>
 		public void Back()
 		{
 			var top = TopScreen;
-			if (top != null)
+			var wrapper = top?.ViewModel as MainExecutionWrapperViewModel;
+			if (wrapper != null && wrapper.ViewModelStack.Count > 0 && wrapper.ViewModelStack.Peek() is SubTaskViewModel)
+				Close(wrapper.ViewModelStack.Peek());
+			else if (top != null)
 				Remove(top.ViewModel);
 		}
 
