@@ -80,6 +80,7 @@ namespace ElbeRix.Flow.Host
 		private static KeyValueFile preferences;
 		private Presenter presenter;
 		private IPingService ping;
+		private MvxSubscriptionToken fileRefused;
 
 		private FlowHost(HostOptions options)
 		{
@@ -189,6 +190,7 @@ namespace ElbeRix.Flow.Host
 				foreach (var type in service.GetType().GetInterfaces())
 					Mvx.RegisterSingleton(type, service);
 			Mvx.RegisterSingleton<IClientSecureStorage>(new KeyValueFile(Path.Combine(folder, "secure.json")));
+			fileRefused = Mvx.Resolve<IMvxMessenger>().Subscribe<FIleAlreadyExistsInListMessage>(m => Print("toast: " + m.Sender));
 
 			var culture = CultureInfo.CurrentUICulture;
 			var language = culture.Equals(CultureInfo.InvariantCulture) ? "en" : culture.TwoLetterISOLanguageName;
@@ -395,6 +397,10 @@ namespace ElbeRix.Flow.Host
 				return Guid.Parse(text);
 			if (type == typeof(Uri))
 				return new Uri(text);
+			if (type == typeof(Stream))
+				return File.OpenRead(text);
+			if (type.IsAssignableFrom(typeof(int[])))
+				return text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
 			return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		}
 

@@ -48,16 +48,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
                 }
             }
         }
-        /// <summary>
-        /// Writes the model directly and skips ModelValue, so IsAcceptable is not raised here.
-        /// </summary>
         public void ClearValue()
         {
             if (!AllowEmpty)
                 throw new InvalidOperationException("Can't clear value.");
-            Model.Value = default(DateTime);
-            RaisePropertyChanged("ValueText");
-            RaisePropertyChanged("CanRemove");
+            ModelValue = default(DateTime);
         }
         public override bool ShouldTakeFullTabletWidth { get { return false; } }
         public bool HasValue { get { return Model.Value != default(DateTime); } }
@@ -71,6 +66,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
                 Model.Value = value.Date;
                 RaisePropertyChanged("ValueText");
                 RaisePropertyChanged("CanRemove");
+                RaisePropertyChanged("IsAcceptable");
             }
         }
     }

@@ -140,7 +140,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
 
                 Model.ExternalAppCallbackValues = new Dictionary<string, string>();
 
-                Model.IsSuccess = true;
+                Model.IsSuccess = false;
             }
 
             OnComplete();

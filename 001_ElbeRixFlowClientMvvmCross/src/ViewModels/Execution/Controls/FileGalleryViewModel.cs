@@ -98,7 +98,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
                     FileReferences.Add(fileReference);
                     // Model.Value is rebuilt from the view models so the stored list always
                     // matches the displayed order.
-                    Model.Value = FileReferences.Select(file => file.File).ToList();
+                    ModelValue = FileReferences.Select(file => file.File).ToList();
                     RaisePropertyChanged(() => FileReferences);
                     Refresh();
                 }
@@ -114,7 +114,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
         public void DeleteFileReference(FileReferenceViewModel fileReference)
         {
             FileReferences.Remove(fileReference);
-            Model.Value = FileReferences.Select(file => file.File).ToList();
+            ModelValue = FileReferences.Select(file => file.File).ToList();
             RaisePropertyChanged(() => FileReferences);
             Refresh();
         }

@@ -26,8 +26,6 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
         public FileReferenceViewModel(FileReference file, FileGalleryViewModel fileGalleryViewModel, bool isNew, int index)
         {
             this.IsNew = isNew;
-            // The index is fixed at creation and used only for the prefix; FileIndex gives the
-            // current position after deletions.
             this.index = index;
             File = file;
             FileGalleryViewModel = fileGalleryViewModel;
@@ -90,8 +88,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
 
 		public string SubControlPrefix {
 			get {
-				// Index padded to three digits, e.g. prefix "C1_" and index 7 give "C1_007_".
-				return FileGalleryViewModel.ControlIndexPrefix + index.ToString("D3") + 
+				// The current position padded to three digits, e.g. prefix "C1_" and position 7 give
+				// "C1_007_".
+				return FileGalleryViewModel.ControlIndexPrefix + FileIndex.ToString("D3") + 
 										"_";
 			}
 		}
@@ -103,9 +102,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
             if (split.Length == 1)
                 return true;
             var imageExtensions = ".jpg,.jpeg,.png,.gif,.bmp,.tif,.tiff,.mov,.mp4,.m4v";
-		    // Contains does a substring test on the joined list, so an extension such as "jp" or
-		    // "p" also counts as media; matching is case-insensitive through ToLower.
-		    return !imageExtensions.Contains(split.Last().ToLower()); 
+		    // Matching is case-insensitive through ToLower.
+		    return !imageExtensions.Split(',').Contains("." + split.Last().ToLower()); 
         }
 
         public void ItemClicked()

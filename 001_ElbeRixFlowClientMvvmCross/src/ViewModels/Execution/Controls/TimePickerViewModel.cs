@@ -49,7 +49,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
             }
             set
             {
-                Model.Value = Value;
+                Model.Prompt = value;
             }
         }
 
@@ -88,10 +88,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
             set
             {
                 // When AllowEmpty is set, blank or whitespace input writes an empty string to the
-                // model directly, with no change events.
+                // model.
                 if (AllowEmpty && string.IsNullOrWhiteSpace(value))
                 {
                     ModelValue = string.Empty;
+                    RaiseValueChanged();
                     return;
                 }
 
