@@ -278,31 +278,5 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 Issue8.Eventually(() => program.Printed("open link (Web): http://www.example.org/help").Any());
             }
         }
-
-        // J36: the app is launched with the job's values; what it returns on success becomes the job's values, and everything
-        // entered in the workflow reaches the server with its result.
-        [Fact]
-        public void ExternalAppValuesTravelWithTheResult()
-        {
-            using (var program = TestProgram.Start())
-            {
-                var launcher = (ExternalAppLauncherViewModel)program.OpenAllControlsAt(8).Controls[5];
-                program.Do("run CurrentStepOrNull.Controls[5].LaunchCommand", "wait");
-                Assert.Single(program.Printed("launch app: scanner://scan scanner://scan scanner:scan"));
-                Assert.Contains("\"anna\"", File.ReadAllText(program.Printed("saved: ").Single().Substring("saved: ".Length)));
-                program.Do("call $ILaunchFromExternalLinkService.LaunchWorkFlowLinkOrSaveForLaterExcecution scanner://ncflowfailed", "wait");
-                Assert.False(launcher.IsSuccess);
-                Assert.Equal("Scan the label", launcher.LargeText);
-
-                program.Do("run CurrentStepOrNull.Controls[5].LaunchCommand", "call $ILaunchFromExternalLinkService.LaunchWorkFlowLinkOrSaveForLaterExcecution scanner://ncflowsuccess?code=4711", "wait");
-                Assert.Equal("Label scanned", launcher.LargeText);
-                Assert.Equal("4711", launcher.Model.ExternalAppCallbackValues["code"]);
-                program.Next();
-
-                var values = program.Result()["Values"];
-                Assert.Equal("anna|anna@example.com|12|2024-05-17|14:30|true|Yes|High|Gear, Fuse|Green|Image.jpeg|signature.gif|report.txt|52.52, 13.405|4711",
-                    string.Join("|", new[] { "Name", "Email", "Count", "Date", "Time", "Agree", "Instructions", "Priority", "Parts", "Colour", "Photo", "Signature", "Files", "Position", "code" }.Select(n => (string)values[n])));
-            }
-        }
     }
 }

@@ -147,6 +147,7 @@ namespace ElbeRix.Flow.Client.Runtime
 
 		void Finish(IJobListener listener)
 		{
+			var files = FilesJson();
 			End();
 			var result = new RecordTrinket(Values.ToDictionary(v => v.Key, v => (Trinket)new StringTrinket(v.Value)));
 			if (ParentIdentity != Guid.Empty)
@@ -163,9 +164,17 @@ namespace ElbeRix.Flow.Client.Runtime
 					["WorkflowIdentity"] = WorkflowIdentity,
 					["ExecutionIdentity"] = ExecutionIdentity,
 					["Values"] = JObject.Parse(values.ToString()),
+					["Files"] = files,
 				}.ToString());
 			}
 			listener.OnFinished(result, workflow.NextWorkflow);
+		}
+
+		/// <summary>The contents of the files the items hold, by the items' names (the values hold the files' names).</summary>
+		JObject FilesJson()
+		{
+			return new JObject(trail.SelectMany(s => s.Items).Where(i => i.Name != null && i.Files.Any()).GroupBy(i => i.Name)
+				.Select(g => new JProperty(g.Key, new JArray(g.Last().Files.Select(f => new JObject { ["Name"] = f.Name, ["Content"] = f.Contents() })))));
 		}
 
 		void SubTaskFinished(Guid subTaskIdentity, Guid errandIdentity, IDictionary<string, string> values)

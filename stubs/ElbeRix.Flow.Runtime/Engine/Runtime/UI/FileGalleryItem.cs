@@ -22,6 +22,8 @@ namespace ElbeRix.Flow.Engine.Runtime.UI
 
 		internal override bool IsWide => true;
 
+		internal override IEnumerable<FileReference> Files => Value;
+
 		internal override void Attach(Job job)
 		{
 			base.Attach(job);

@@ -15,5 +15,16 @@ namespace ElbeRix.Flow.Engine.Runtime.UI
 		internal IPersistentStorage Storage { get; set; }
 
 		public Stream Read() => Storage.ReadEntry(Entry);
+
+		/// <summary>The whole file, as it goes with the job's result.</summary>
+		internal byte[] Contents()
+		{
+			using (var stream = Read())
+			using (var bytes = new MemoryStream())
+			{
+				stream.CopyTo(bytes);
+				return bytes.ToArray();
+			}
+		}
 	}
 }

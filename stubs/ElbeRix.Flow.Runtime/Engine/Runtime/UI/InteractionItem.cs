@@ -34,6 +34,9 @@ namespace ElbeRix.Flow.Engine.Runtime.UI
 			}
 		}
 
+		/// <summary>The files the item holds; their contents go with the job's result.</summary>
+		internal virtual IEnumerable<FileReference> Files => Enumerable.Empty<FileReference>();
+
 		/// <summary>Takes the job's value of the item's name.</summary>
 		internal virtual void Fill(string value) { }
 

@@ -14,6 +14,8 @@ namespace ElbeRix.Flow.Engine.Runtime.UI
 
 		internal override string Output => Value?.Name;
 
+		internal override IEnumerable<FileReference> Files => Value == null ? base.Files : new[] { Value };
+
 		internal override void Attach(Job job)
 		{
 			base.Attach(job);
