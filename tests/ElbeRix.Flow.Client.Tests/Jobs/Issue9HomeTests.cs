@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using ElbeRix.Flow.Client.MvvmCross;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels;
+using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Home;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -277,6 +278,26 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                     "call $ILaunchFromExternalLinkService.LaunchWorkFlowLinkOrSaveForLaterExcecution flow://elsewhere?workflowID=a0000000-0000-0000-0000-000000000001", "wait");
                 Assert.Same(home, program.Host.Current);
                 Assert.DoesNotContain("failed", program.Output.ToString());
+            }
+        }
+
+        // J32: back from the external app, its values go into the running workflow's launcher, also when the link names the workflow; a failed return says so.
+        [Fact]
+        public void ReturningFromTheExternalAppFillsItsControl()
+        {
+            const string back = "call $ILaunchFromExternalLinkService.LaunchWorkFlowLinkOrSaveForLaterExcecution flow://";
+            using (var program = TestProgram.Start())
+            {
+                var step = program.OpenAllControlsAt(8);
+                var launcher = (ExternalAppLauncherViewModel)step.Controls[5];
+                program.Do("run CurrentStepOrNull.Controls[5].LaunchCommand", back + "ncflowsuccess?workflowID=a0000000-0000-0000-0000-000000000002&code=4711", "wait");
+                Assert.True(launcher.IsSuccess);
+                Assert.Equal("4711", launcher.Model.ExternalAppCallbackValues["code"]);
+                Assert.Same(step, program.Step());
+
+                program.Do("run CurrentStepOrNull.Controls[5].LaunchCommand", back + "ncflowfailed", "wait");
+                Assert.False(launcher.IsSuccess);
+                Assert.Empty(launcher.Model.ExternalAppCallbackValues);
             }
         }
     }

@@ -58,10 +58,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services.Interfaces
                 var controlId = sharedPrefsService.GetSharedString(SharedPrefsKeys.CONTROL_TO_UPDATE_ID);
 
                 // An empty string counts as no paused workflow, and empty is what
-                // ResetWorkFlowLink writes. Add throws if the decoded query already carries a
-                // workflowID key.
+                // ResetWorkFlowLink writes. The paused workflow wins over a workflowID the link
+                // itself carries.
                 if (!String.IsNullOrEmpty(workloadId))
-                    parameters.Add("workflowID", workloadId);
+                    parameters["workflowID"] = workloadId;
 
                 // The extension is built only for the two resume hosts and only when a control id
                 // is stored. For example, an ncflowfailed link with a stored GUID gives an
