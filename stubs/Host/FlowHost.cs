@@ -22,6 +22,7 @@ using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels;
 using ElbeRix.Flow.Communication.DC;
+using Newtonsoft.Json;
 
 namespace ElbeRix.Flow.Host
 {
@@ -80,6 +81,7 @@ namespace ElbeRix.Flow.Host
 		private static KeyValueFile preferences;
 		private Presenter presenter;
 		private IPingService ping;
+		private MvxSubscriptionToken fileRefused;
 
 		private FlowHost(HostOptions options)
 		{
@@ -100,9 +102,12 @@ namespace ElbeRix.Flow.Host
 
 		/// <summary>
 		/// One command: show [path], set path value, run path [parameter], call path [arguments],
-		/// answer text, back, wait [view model name] [seconds], network on|off. A path starts at
-		/// the current view model (at the shown screen with @) and follows properties, no-argument
-		/// methods and indexes: Menus[0].Items[1], LastExecutionOrNull().Steps[0].
+		/// answer text, back, wait [view model name] [seconds], network on|off, open view model
+		/// name (a screen the platform shows of its own, as for a push notification). A path starts
+		/// at the current view model (at the shown screen with @, at the App's service of that
+		/// interface with $Name) and follows properties, no-argument methods, methods given
+		/// arguments and indexes: Menus[0].Items[1], LastExecutionOrNull().Steps[0],
+		/// Controls[0].GetControlSubCellViewModel(2), $ILaunchFromExternalLinkService.
 		/// </summary>
 		public void Execute(string line)
 		{
@@ -122,7 +127,8 @@ namespace ElbeRix.Flow.Host
 					case "back": ui.Send(_ => presenter.Back(), null); break;
 					case "wait": Wait(words.Skip(1).ToList()); break;
 					case "network": connectivity.Online = words[1] == "on"; break;
-					default: Print("commands: show, set, run, call, answer, back, wait, network"); break;
+					case "open": ui.Send(_ => presenter.ShowViewModel(new MvxViewModelRequest(typeof(App).Assembly.GetTypes().Single(t => t.Name == words[1]), null, null, null)), null); break;
+					default: Print("commands: show, set, run, call, answer, back, wait, network, open"); break;
 				}
 			}
 			catch (Exception e)
@@ -188,6 +194,7 @@ namespace ElbeRix.Flow.Host
 				foreach (var type in service.GetType().GetInterfaces())
 					Mvx.RegisterSingleton(type, service);
 			Mvx.RegisterSingleton<IClientSecureStorage>(new KeyValueFile(Path.Combine(folder, "secure.json")));
+			fileRefused = Mvx.Resolve<IMvxMessenger>().Subscribe<FIleAlreadyExistsInListMessage>(m => Print("toast: " + m.Sender));
 
 			var culture = CultureInfo.CurrentUICulture;
 			var language = culture.Equals(CultureInfo.InvariantCulture) ? "en" : culture.TwoLetterISOLanguageName;
@@ -239,6 +246,9 @@ namespace ElbeRix.Flow.Host
 		{
 			if (target == null)
 				return "== nothing shown";
+			var formatted = Format(target);
+			if (formatted != target.GetType().Name && !(target is IEnumerable && !(target is string)))
+				return "== " + formatted;
 			var text = new StringBuilder("== " + target.GetType().Name);
 			var top = presenter.TopScreen;
 			if (top != null && top.ViewModel != target)
@@ -292,15 +302,25 @@ namespace ElbeRix.Flow.Host
 			var target = path.StartsWith("@") ? presenter.TopScreen?.ViewModel : CurrentOnUi();
 			foreach (var segment in path.TrimStart('@').Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				var match = Regex.Match(segment, @"^(\w*)(\(\))?((?:\[\d+\])*)$");
+				if (segment.StartsWith("$"))
+				{
+					var service = typeof(App).Assembly.GetTypes().Single(t => t.IsInterface && t.Name == segment.Substring(1));
+					target = typeof(Mvx).GetMethod(nameof(Mvx.Resolve)).MakeGenericMethod(service).Invoke(null, null);
+					continue;
+				}
+				var match = Regex.Match(segment, @"^(\w*)(\(([^()]*)\))?((?:\[\d+\])*)$");
 				if (!match.Success)
 					throw new ArgumentException("not a path: " + path);
 				var name = match.Groups[1].Value;
 				if (match.Groups[2].Success)
-					target = Method(target, name, 0).Invoke(target, null);
+				{
+					var arguments = match.Groups[3].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+					var method = Method(target, name, arguments.Length);
+					target = method.Invoke(target, method.GetParameters().Select((p, i) => Argument(arguments[i].Trim(), p.ParameterType)).ToArray());
+				}
 				else if (name.Length > 0)
 					target = Member(target, name);
-				foreach (Match index in Regex.Matches(match.Groups[3].Value, @"\d+"))
+				foreach (Match index in Regex.Matches(match.Groups[4].Value, @"\d+"))
 					target = ((IEnumerable)target).Cast<object>().ElementAt(int.Parse(index.Value));
 			}
 			return target;
@@ -356,9 +376,11 @@ namespace ElbeRix.Flow.Host
 				Print(Format(result));
 		}
 
-		/// <summary>A quoted text is a value; otherwise a path when it leads somewhere, else a value.</summary>
+		/// <summary>A quoted text is a value; otherwise a path when it leads somewhere, else a value. A callback prints what it is handed.</summary>
 		private object Argument(string text, Type type)
 		{
+			if (typeof(Delegate).IsAssignableFrom(type))
+				return GetType().GetMethod(nameof(Callback), BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(type.GetGenericArguments()).Invoke(this, null);
 			if (!text.StartsWith("\""))
 			{
 				try
@@ -387,8 +409,16 @@ namespace ElbeRix.Flow.Host
 				return Guid.Parse(text);
 			if (type == typeof(Uri))
 				return new Uri(text);
+			if (text.StartsWith("{"))
+				return JsonConvert.DeserializeObject(text, type);
+			if (type == typeof(Stream))
+				return File.OpenRead(text);
+			if (type.IsAssignableFrom(typeof(int[])))
+				return text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
 			return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		}
+
+		private Action<T> Callback<T>() => value => Print("callback: " + (value is Stream stream ? stream.Length + " bytes" : Format(value)));
 
 		private static string Unquote(string text)
 		{
