@@ -145,20 +145,28 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J27: rows of several groups are selected together; none selected is not acceptable.
+        // J27: rows of several groups are selected together, a single choice shows its row; none selected is not acceptable.
         [Fact]
-        public void ListRowsAreSelectedAcrossGroups()
+        public void ListRowsAreSelected()
         {
             using (var program = TestProgram.Start())
             {
-                var list = (ListSelectionViewModel)program.OpenAllControlsAt(4).Controls[1];
+                var step = program.OpenAllControlsAt(4);
+                var list = (ListSelectionViewModel)step.Controls[1];
                 Assert.Equal(new[] { "Mechanics", "Electrics" }, list.ListGroups.Select(g => g.Text));
                 program.Do("call CurrentStepOrNull.Controls[1].SetModelValue 1,2");
                 Assert.Equal(new[] { "Belt", "Fuse" }, list.SelectedRows.Select(r => r.LargeText));
                 Assert.Equal(new[] { 1, 2 }, list.Model.Rows.SelectedIndices);
+                Assert.Equal("Select an item", list.LargeText);
                 Assert.True(list.IsAcceptable);
                 program.Do("call CurrentStepOrNull.Controls[1].SetModelValue \"\"");
                 Assert.False(list.IsAcceptable);
+
+                var site = (ListSelectionViewModel)step.Controls[2];
+                program.Do("call CurrentStepOrNull.Controls[2].SetModelValue 1");
+                Assert.Equal("South", site.LargeText);
+                Assert.Equal("Building B", site.SmallText);
+                Assert.True(site.IsAcceptable);
             }
         }
 
@@ -276,6 +284,34 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 program.Do("run CurrentStepOrNull.Controls[2].FollowLinkCommand", "run ActivateItemCommand CurrentStepOrNull.Controls[4].GetControlSubCellViewModel(2)");
                 Assert.Single(program.Printed("open link (Web): https://www.example.org/manual"));
                 Issue8.Eventually(() => program.Printed("open link (Web): http://www.example.org/help").Any());
+            }
+        }
+
+        // J36: the app is launched with the job's values; what it returns on success becomes the job's values, and everything
+        // entered in the workflow reaches the server with its result.
+        [Fact]
+        public void ExternalAppValuesTravelWithTheResult()
+        {
+            using (var program = TestProgram.Start())
+            {
+                var launcher = (ExternalAppLauncherViewModel)program.OpenAllControlsAt(8).Controls[5];
+                program.Do("run CurrentStepOrNull.Controls[5].LaunchCommand", "wait");
+                Assert.Single(program.Printed("launch app: scanner://scan scanner://scan scanner:scan"));
+                Assert.Contains("\"anna\"", File.ReadAllText(program.Printed("saved: ").Single().Substring("saved: ".Length)));
+                program.Do("call $ILaunchFromExternalLinkService.LaunchWorkFlowLinkOrSaveForLaterExcecution scanner://ncflowfailed", "wait");
+                Assert.False(launcher.IsSuccess);
+                Assert.Equal("Scan the label", launcher.LargeText);
+
+                program.Do("run CurrentStepOrNull.Controls[5].LaunchCommand", "call $ILaunchFromExternalLinkService.LaunchWorkFlowLinkOrSaveForLaterExcecution scanner://ncflowsuccess?code=4711", "wait");
+                Assert.Equal("Label scanned", launcher.LargeText);
+                Assert.Equal("4711", launcher.Model.ExternalAppCallbackValues["code"]);
+                program.Next();
+
+                var result = program.Result();
+                Assert.Equal("content of photo.jpg", System.Text.Encoding.UTF8.GetString((byte[])result["Files"]["Photo"][0]["Content"]));
+                var values = result["Values"];
+                Assert.Equal("anna|anna@example.com|12|2024-05-17|14:30|true|Yes|High|Gear, Fuse|South|Green|Image.jpeg|signature.gif|report.txt|52.52, 13.405|4711",
+                    string.Join("|", new[] { "Name", "Email", "Count", "Date", "Time", "Agree", "Instructions", "Priority", "Parts", "Site", "Colour", "Photo", "Signature", "Files", "Position", "code" }.Select(n => (string)values[n])));
             }
         }
     }

@@ -21,7 +21,8 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             new[] { "set CurrentStepOrNull.Controls[0].DisplayValue 12" },
             new[] { "set CurrentStepOrNull.Controls[0].ValueText 2024-05-17", "set CurrentStepOrNull.Controls[1].ValueText 14:30" },
             new[] { "set CurrentStepOrNull.Controls[0].Value true", "run CurrentStepOrNull.Controls[1].SelectOptionTwoCommand" },
-            new[] { "set CurrentStepOrNull.Controls[0].SelectedIndex 3", "call CurrentStepOrNull.Controls[1].SetModelValue 0,2" },
+            new[] { "set CurrentStepOrNull.Controls[0].SelectedIndex 3", "call CurrentStepOrNull.Controls[1].SetModelValue 0,2",
+                "call CurrentStepOrNull.Controls[2].SetModelValue 1" },
             new[] { "run CurrentStepOrNull.Controls[0].Cells[1].ItemSelectedCommand" },
             new[]
             {
