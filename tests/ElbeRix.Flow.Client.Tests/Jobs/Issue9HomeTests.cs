@@ -267,17 +267,20 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J31 error paths: signed in, a link with a bad workflowID or another host starts nothing.
+        // J31 error paths: signed in, a link with a bad workflowID or another host starts nothing; a good one starts its workflow at once.
         [Fact]
-        public void ALinkToNoWorkflowStartsNothing()
+        public void OnlyALinkToAWorkflowStartsIt()
         {
+            const string link = "call $ILaunchFromExternalLinkService.LaunchWorkFlowLinkOrSaveForLaterExcecution flow://";
             using (var program = TestProgram.Start())
             {
                 var home = program.SignIn();
-                program.Do("call $ILaunchFromExternalLinkService.LaunchWorkFlowLinkOrSaveForLaterExcecution flow://runworkflow?workflowID=none", "wait",
-                    "call $ILaunchFromExternalLinkService.LaunchWorkFlowLinkOrSaveForLaterExcecution flow://elsewhere?workflowID=a0000000-0000-0000-0000-000000000001", "wait");
+                program.Do(link + "runworkflow?workflowID=none", "wait", link + "elsewhere?workflowID=a0000000-0000-0000-0000-000000000001", "wait");
                 Assert.Same(home, program.Host.Current);
                 Assert.DoesNotContain("failed", program.Output.ToString());
+
+                program.Do(link + "runworkflow?workflowID=a0000000-0000-0000-0000-000000000001&order=4711");
+                Assert.Equal("Basic steps", program.WaitFor<ExecutionViewModel>().Title);
             }
         }
 
