@@ -25,6 +25,13 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             Assert.True(program.Output.ToString().Contains(text), "no " + text + " in:\n" + program.Output);
         }
 
+        /// <summary>The administrator sends the help request on the execution back with a comment.</summary>
+        public static void AnswerHelpRequest(TestProgram program, string execution, string comment)
+        {
+            using (var http = new HttpClient())
+                http.PostAsync(program.Address + "/AnswerHelpRequest?EXECUTION=" + execution + "&STATUS=SentBack&COMMENT=" + comment, null).Result.EnsureSuccessStatusCode();
+        }
+
         /// <summary>Ben signs in on his own device and takes the execution from the inbox.</summary>
         public static void BenTakes(TestProgram program, string execution)
         {
@@ -233,17 +240,23 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J25: a help-request notification opens the offline data, from Home and from the pick-up screen.
+        // J25: a notification of a help request's answer opens the offline data with it, from Home and through the pick-up screen.
         [Fact]
-        public void AHelpRequestNotificationOpensTheOfflineData()
+        public void AHelpRequestNotificationShowsTheAnswer()
         {
             using (var program = TestProgram.Start())
             {
-                program.SignIn();
-                program.Do("call OpenHelpRequest 1");
-                program.WaitFor<OfflineDataViewModel>();
-                program.Do("back", "open PickUpExecutionViewModel", "run TryShowHelpRequestCommand {\"IsHelpRequest\":\"True\"}");
-                program.WaitFor<OfflineDataViewModel>();
+                var row = Pending.Failed(program);
+                program.Do("run PendingHandovers[0].AskForHelpCommand");
+                Issue8.Eventually(() => row.HasHelpRequest);
+                Issue9.AnswerHelpRequest(program, row.Identifier, "Prices%20updated");
+                program.Do("back", "wait HomeViewModel", "call OpenHelpRequest " + row.Identifier);
+                Assert.Equal("Prices updated", program.WaitFor<OfflineDataViewModel>().PendingHandovers.Single().HelpRequestResponseComment);
+
+                Issue9.AnswerHelpRequest(program, row.Identifier, "Use%20list%207");
+                program.Do("open PickUpExecutionViewModel", "run TryShowHelpRequestCommand {\"IsHelpRequest\":\"True\"}");
+                var screen = program.WaitFor<OfflineDataViewModel>();
+                Issue8.Eventually(() => screen.PendingHandovers.Single().HelpRequestResponseComment == "Use list 7");
             }
         }
 
