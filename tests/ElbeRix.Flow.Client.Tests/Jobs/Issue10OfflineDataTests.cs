@@ -74,6 +74,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 var execution = program.WaitFor<ExecutionViewModel>();
                 Issue8.Eventually(() => !execution.IsBusy && execution.CurrentStepOrNull != null);
                 var count = execution.CurrentStepOrNull;
+                program.Do("wait");
                 program.Do(Pending.Count[0]);
                 program.Do("run CurrentStepOrNull.SelectExitCommand CurrentStepOrNull.Exits[0]");
                 Issue8.Eventually(() => !execution.IsBusy && execution.CurrentStepOrNull != count);

@@ -139,7 +139,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 program.Do("run LoadOfflineDataCommand");
                 var screen = program.WaitFor<OfflineDataViewModel>();
                 program.Do("run ItemSelectedCommand SuitCases[0]");
-                Issue8.Eventually(() => screen.SuitCases[0].LastSync.HasValue);
+                Issue8.Eventually(() => screen.SuitCases[0].LastSync.HasValue && !screen.IsSynchronizing);
                 program.Do("run WorkflowsCommand", "wait HomeViewModel", "network off");
                 Pending.Finish(program, Pending.OfflineWorkflow, false, Pending.Count);
                 Pending.Send();
@@ -186,6 +186,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             {
                 Issue8.Eventually(() => !execution.IsBusy && execution.CurrentStepOrNull != null && execution.CurrentStepOrNull != last);
                 last = execution.CurrentStepOrNull;
+                program.Do("wait");
                 program.Do(inputs);
                 program.Do("run CurrentStepOrNull.SelectExitCommand CurrentStepOrNull.Exits[0]");
             }
