@@ -231,12 +231,12 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             {
                 var location = (LocationInputViewModel)program.OpenAllControlsAt(7).Controls[0];
                 program.Do("answer nowhere");
-                Issue8.Eventually(() => location.Value != null);
+                Issue8.Eventually(() => location.Model.Value != null && location.DisplayText != "Acquiring position...");
                 Assert.Equal("unknown", location.DisplayText);
                 Assert.True(location.IsAcceptable);
 
                 program.Do("call CurrentStepOrNull.Controls[0].UpdateLocation", "answer 52.52,13.405");
-                Issue8.Eventually(() => location.Value != "");
+                Issue8.Eventually(() => !string.IsNullOrEmpty(location.Model.Value));
                 Assert.Equal("52.52, 13.405", location.Model.Value);
                 Assert.Equal(13.405, location.Coordinates.Longitude);
             }

@@ -61,7 +61,8 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             using (var program = TestProgram.Start())
             {
                 program.Do("set ServerAddress " + program.Address, "run TryConnectCommand", "wait EnterViewModel");
-                program.Do("run LoginWithOpenIdCommand", "answer anna wrong", "wait");
+                program.Do("run LoginWithOpenIdCommand", "answer anna wrong");
+                Issue8.Eventually(() => program.Printed("dialog: OpenID: Wrong user name or password.").Length > 0);
                 Assert.Single(program.Printed("dialog: OpenID: Wrong user name or password."));
 
                 program.Do("run LoginWithOpenIdCommand", "answer anna@example.com anna1", "wait ExternalCredentialsViewModel");
