@@ -1,26 +1,7 @@
 // Stand-in for the maker's workflow engine: a photo taken or chosen by the user, kept as a file.
-using Newtonsoft.Json;
-
 namespace ElbeRix.Flow.Engine.Runtime.UI
 {
-	public class CameraInputItem : InputInteractionItem
+	public class CameraInputItem : SingleFileInputItem
 	{
-		[JsonIgnore]
-		public FilingAssistant FilingAssistant { get; private set; }
-
-		public FileReference Value { get; set; }
-
-		public override bool IsOutputAcceptable => Value != null || AllowEmpty;
-
-		internal override string Output => Value?.Name;
-
-		internal override IEnumerable<FileReference> Files => Value == null ? base.Files : new[] { Value };
-
-		internal override void Attach(Job job)
-		{
-			base.Attach(job);
-			FilingAssistant = job.FilingAssistant;
-			FilingAssistant.Attach(Value);
-		}
 	}
 }
