@@ -73,18 +73,8 @@ namespace ElbeRix.Flow.Client.Runtime
 		/// <summary>The outputs of the trail's items, without the start values.</summary>
 		IEnumerable<KeyValuePair<string, string>> OwnValues => trail.SelectMany(s => s.Items).SelectMany(i => i.Outputs);
 
-		/// <summary>The job's files lie in the subsector FilesSector of the session's job storage (beside the state entry, which bears the execution identity).</summary>
-		internal FilingAssistant FilingAssistant => filingAssistant ?? (filingAssistant = new FilingAssistant(session.JobStorage.Subsector(FilesSector)));
-
-		string FilesSector => ExecutionIdentity + ".files";
-
-		/// <summary>The job is over on this device: its files go.</summary>
-		void End()
-		{
-			ended = true;
-			if (session.JobStorage.SubsectorsIds.Contains(FilesSector))
-				session.JobStorage.DeleteSubsector(FilesSector);
-		}
+		/// <summary>The job's files lie in their subsector of the session's job storage (beside the state entry, which bears the execution identity); they go when the session forgets the job.</summary>
+		internal FilingAssistant FilingAssistant => filingAssistant ?? (filingAssistant = new FilingAssistant(session.JobStorage.Subsector(RuntimeSession.FilesSector(ExecutionIdentity))));
 
 		public void MoveForward(IJobListener listener)
 		{
@@ -110,7 +100,7 @@ namespace ElbeRix.Flow.Client.Runtime
 				if (exit.Handover)
 				{
 					var state = GetStateJson();
-					End();
+					ended = true;
 					session.JobEnded(this, state);
 					listener.OnHandover();
 					return;
@@ -147,8 +137,8 @@ namespace ElbeRix.Flow.Client.Runtime
 
 		void Finish(IJobListener listener)
 		{
-			var files = FilesJson();
-			End();
+			var files = ParentIdentity == Guid.Empty ? FilesJson() : null;
+			ended = true;
 			var result = new RecordTrinket(Values.ToDictionary(v => v.Key, v => (Trinket)new StringTrinket(v.Value)));
 			if (ParentIdentity != Guid.Empty)
 			{
@@ -227,7 +217,7 @@ namespace ElbeRix.Flow.Client.Runtime
 		{
 			if (ended)
 				return;
-			End();
+			ended = true;
 			session.JobEnded(this, null);
 		}
 

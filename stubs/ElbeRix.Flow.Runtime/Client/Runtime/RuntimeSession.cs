@@ -214,6 +214,9 @@ namespace ElbeRix.Flow.Client.Runtime
 			return job;
 		}
 
+		/// <summary>The subsector of the job storage that holds a job's files (the file storage keeps entries and subsectors in one folder, so not under the state entry's name).</summary>
+		internal static string FilesSector(Guid executionIdentity) => executionIdentity + ".files";
+
 		void Forget(Guid executionIdentity)
 		{
 			var id = executionIdentity.ToString();
@@ -221,8 +224,8 @@ namespace ElbeRix.Flow.Client.Runtime
 				jobs.Remove(executionIdentity);
 			if (JobStorage.ContainsEntry(id))
 				JobStorage.DeleteEntry(id);
-			if (JobStorage.SubsectorsIds.Contains(id))
-				JobStorage.DeleteSubsector(id);
+			if (JobStorage.SubsectorsIds.Contains(FilesSector(executionIdentity)))
+				JobStorage.DeleteSubsector(FilesSector(executionIdentity));
 			foreach (var local in Data.LocalJobs.Where(l => l.Value == executionIdentity).ToList())
 				Data.LocalJobs.Remove(local.Key);
 		}
