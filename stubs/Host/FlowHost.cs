@@ -325,7 +325,7 @@ namespace ElbeRix.Flow.Host
 				if (segment.StartsWith("$"))
 				{
 					var service = typeof(App).Assembly.GetTypes().Single(t => t.IsInterface && t.Name == segment.Substring(1));
-					target = typeof(Mvx).GetMethod(nameof(Mvx.Resolve)).MakeGenericMethod(service).Invoke(null, null);
+					target = Mvx.Resolve(service);
 					continue;
 				}
 				var match = Regex.Match(segment, @"^(\w*)(\(([^()]*)\))?((?:\[\d+\])*)$");

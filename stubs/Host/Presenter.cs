@@ -55,11 +55,9 @@ namespace ElbeRix.Flow.Host
 		private readonly List<Screen> history = new List<Screen>();
 		private bool clearOnNextShow;
 		private bool nextModal;
-		private static Presenter latest;
 
 		public Presenter(UiThread ui, Action<IMvxViewModel> screenChanged)
 		{
-			latest = this;
 			this.ui = ui;
 			this.screenChanged = screenChanged;
 		}
@@ -97,7 +95,7 @@ namespace ElbeRix.Flow.Host
 		}
 
 		/// <summary>The latest presenter's top screen, for App's timers keep the presenter of the host that made App.</summary>
-		public IMvxView GetTopActivityView() => latest.TopScreen;
+		public IMvxView GetTopActivityView() => ((Presenter)Instance).TopScreen;
 
 		/// <summary>The platform's back button: the top screen goes (a sub-task screen on top of the wrapper's stack, else the screen).</summary>
 		public void Back()

@@ -7,11 +7,12 @@ port="${1:-5000}"
 shift || true
 dotnet build ElbeRix.Flow.sln -nologo -v q >&2
 # A server already listening on the port is used as it is (its sittings outlive the client's restarts).
-if ! (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; then
+listening() { (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; }
+if ! listening; then
 	dotnet stubs/FlowServer/bin/Debug/net10.0/FlowServer.dll "$port" >&2 &
 	server=$!
 	trap 'kill $server' EXIT
-	until (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; do sleep 0.2; done
+	until listening; do sleep 0.2; done
 fi
 export FLOW_PIN_SERVICE_URL="http://127.0.0.1:$port/PinWebService/PinCodeService.svc"
 dotnet stubs/Host/bin/Debug/net10.0/ElbeRix.Flow.Host.dll "$@"

@@ -73,7 +73,7 @@ namespace Cirrious.CrossCore
 			}
 		}
 
-		private static object Resolve(Type type)
+		public static object Resolve(Type type)
 		{
 			Func<object> resolver;
 			lock (resolvers)
