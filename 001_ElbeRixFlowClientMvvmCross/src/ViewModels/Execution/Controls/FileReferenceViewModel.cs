@@ -19,14 +19,12 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
     {
         public readonly FileReference File;
         public readonly FileGalleryViewModel FileGalleryViewModel;
-        private readonly int index; 
         public readonly Guid FileId;
         private readonly IFileReferenceService fileReferencService;
 
         public FileReferenceViewModel(FileReference file, FileGalleryViewModel fileGalleryViewModel, bool isNew, int index)
         {
             this.IsNew = isNew;
-            this.index = index;
             File = file;
             FileGalleryViewModel = fileGalleryViewModel;
             fileReferencService = Mvx.Resolve<IFileReferenceService>();

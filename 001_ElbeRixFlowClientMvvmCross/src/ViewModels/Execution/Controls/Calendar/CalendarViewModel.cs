@@ -688,7 +688,6 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
                     if (row != null)
                     {
                         this.DeleteRow(row);
-                        this.cellCache.ResetCache();
                     }
                 }
 
