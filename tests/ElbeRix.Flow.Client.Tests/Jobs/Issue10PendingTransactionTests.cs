@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Net.Http;
 using System.Reflection;
 using ElbeRix.Flow.Client.MvvmCross;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels;
@@ -117,8 +116,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 var row = Pending.Failed(program);
                 program.Do("run PendingHandovers[0].AskForHelpCommand");
                 Issue8.Eventually(() => row.HasHelpRequest);
-                using (var http = new HttpClient())
-                    http.PostAsync(program.Address + "/AnswerHelpRequest?EXECUTION=" + row.Identifier + "&STATUS=SentBack&COMMENT=Prices%20updated", null).Result.EnsureSuccessStatusCode();
+                Issue9.AnswerHelpRequest(program, row.Identifier, "Prices%20updated");
 
                 program.Do("run RefreshHelpRequestsCommand", "wait");
                 Issue8.Eventually(() => row.GetHelpRequestText == "Sent back to you");

@@ -13,6 +13,20 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
     {
         const string SubTasks = "CurrentStepOrNull.Controls[1].SubTasks";
 
+        /// <summary>Opens the item-creation sub-task and creates an item by its first run, with the values typed into the run's inputs (item, amount).</summary>
+        static ItemCreationSubTaskViewModel CreateItem(TestProgram program, params string[] values)
+        {
+            Issue13.Open(program, 1);
+            program.Do("run ActivateItemCommand " + SubTasks + "[1]");
+            var items = program.WaitFor<ItemCreationSubTaskViewModel>();
+            program.Do("run StartCommand");
+            Issue13.Nested(program);
+            program.Do(values.Select((value, i) => "set CurrentStepOrNull.Controls[" + (i + 1) + "].Value " + value).ToArray());
+            program.Do("run CurrentStepOrNull.Exits[0].ExitSelectedCommand");
+            program.WaitFor<ItemCreationSubTaskViewModel>();
+            return items;
+        }
+
         // J39: a verb sub-task runs as a nested execution with the step's values, as often as it may.
         [Fact]
         public void VerbSubTaskRunsAsNestedWorkflow()
@@ -45,13 +59,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
         {
             using (var program = TestProgram.Start())
             {
-                Issue13.Open(program, 1);
-                program.Do("run ActivateItemCommand " + SubTasks + "[1]");
-                var items = program.WaitFor<ItemCreationSubTaskViewModel>();
-                program.Do("run StartCommand");
-                Issue13.Nested(program);
-                program.Do("set CurrentStepOrNull.Controls[1].Value Bolts", "set CurrentStepOrNull.Controls[2].Value 4", "run CurrentStepOrNull.Exits[0].ExitSelectedCommand");
-                program.WaitFor<ItemCreationSubTaskViewModel>();
+                var items = CreateItem(program, "Bolts", "4");
                 Assert.Equal("Bolts", items.Items.Single().Text);
 
                 program.Do("run StartNewOrRevertCreatedSubtaskCommand Items[0]");
@@ -74,13 +82,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
         {
             using (var program = TestProgram.Start())
             {
-                Issue13.Open(program, 1);
-                program.Do("run ActivateItemCommand " + SubTasks + "[1]");
-                var items = program.WaitFor<ItemCreationSubTaskViewModel>();
-                program.Do("run StartCommand");
-                Issue13.Nested(program);
-                program.Do("set CurrentStepOrNull.Controls[1].Value Bolts", "run CurrentStepOrNull.Exits[0].ExitSelectedCommand");
-                program.WaitFor<ItemCreationSubTaskViewModel>();
+                var items = CreateItem(program, "Bolts");
 
                 program.Server.Dispose();
                 program.Do("run StartNewOrRevertCreatedSubtaskCommand Items[0]", "wait");
