@@ -169,7 +169,7 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
         public static void UpgradeValuePre630(this SharedCustomProperty prop)
         {
             // This throws if Columns is null, and it runs before the value upgrade.
-            prop.Columns = prop.Columns.Replace(",", $"{UnitSeparator}") ;
+            prop.Columns = string.Join($"{UnitSeparator}", prop.Columns.Split(',').Select(c => c.Trim()));
             prop.Value = UpgradeValuePre630(prop.Value);            
         }
 
@@ -177,12 +177,11 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
         {
             // A value that already contains RecordSeparator is left untouched, so running the
             // upgrade twice is harmless. A null value throws.
+            // The lines are taken as the legacy reader takes them: "\r" trimmed and blank lines skipped.
             if (propValue.Contains("\n") && !propValue.Contains($"{RecordSeparator}"))
             {
-                propValue = propValue.Replace($"\n\r", $"{RecordSeparator}");
-                propValue = propValue.Replace($"\r\n", $"{RecordSeparator}");
-                propValue = propValue.Replace("\n", $"{RecordSeparator}");
-                propValue = propValue.Replace($",", $"{UnitSeparator}");
+                var lines = propValue.Split('\n').Select(v => v.Trim('\r')).Where(r => !string.IsNullOrEmpty(r));
+                propValue = string.Join($"{RecordSeparator}", lines).Replace($",", $"{UnitSeparator}");
             }
             return propValue;
         }

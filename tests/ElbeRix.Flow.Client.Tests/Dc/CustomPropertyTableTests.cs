@@ -57,14 +57,17 @@ namespace ElbeRix.Flow.Client.Tests.Dc
         [Theory]
         [InlineData("Name,Age\r\nAnn,31")]
         [InlineData("Name,Age\nAnn,31")]
+        [InlineData("Name,Age\r\n\r\nAnn,31\r\n")]
         public void Pre630ValueIsUpgradedOnceToTheSeparatorFormat(string legacy)
         {
-            var prop = new SharedCustomProperty { Columns = "Name,Age", Value = legacy };
+            var prop = new SharedCustomProperty { Columns = "Name, Age", Value = legacy };
+            var legacyTable = prop.ValueAs2DStrings();
 
             prop.UpgradeValuePre630();
             prop.UpgradeValuePre630();
 
             Assert.Equal(new[] { "Name", "Age" }, prop.ColumnArray());
+            Assert.Equal(legacyTable, prop.ValueAs2DStrings());
             Assert.Equal("Name\u001FAge\u001EAnn\u001F31", prop.Value);
             Assert.Equal(new[] { "Name", "Age" }, SharedCustomPropertyExtensions.GetColumns(prop.Value));
         }
