@@ -100,7 +100,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 		{
 			if (!model.HasHelpRequest)
 				return false;
-			// A reply is shown only after the request has left WaitingForResponse and has a
+			// A reply is shown only after the request has left New and has a
 			// non-blank comment.
 			return model.HelpRequestStatus != SharedHelpRequestStatus.New && !string.IsNullOrWhiteSpace(model.HelpRequestResponseComment);
 		}
@@ -125,6 +125,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 								   try
 									   {
 								   	    model.Delete();
+								   	    App.Instance.SaveState(App.Instance.State.RuntimeSession);
 									   }
 								   catch (System.Exception exception)
 									   {
@@ -334,7 +335,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 		public bool ShouldShowTryAgain()
 		{
 			// Retry follows the same rule as delete and is also blocked when the request was
-			// cancelled; Dismissed still allows it.
+			// cancelled by the administrator; CancelledByUser still allows it.
 			return (ShouldShowDelete() && model.HelpRequestStatus != SharedHelpRequestStatus.CancelledByAdministrator);
 		}
 
@@ -355,7 +356,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 				case SharedHelpRequestStatus.RetriedWithErrors:
 					return translations.HelpRequestRetriedWithErrors;
 				case SharedHelpRequestStatus.CancelledByAdministrator:
-				// Cancelled and Dismissed show the same text.
+				// CancelledByAdministrator and CancelledByUser show the same text.
 				case SharedHelpRequestStatus.CancelledByUser:
 					return translations.HelpRequestCancelled;
 				default:
@@ -394,7 +395,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 				return BLUE;
 			if (model.HelpRequestStatus != SharedHelpRequestStatus.SentBack)
 				return BLUE;
-			// Green only when the request status is SentBackStatus and retry is allowed.
+			// Green only when the request status is SentBack and retry is allowed.
 			return "#0E7F2A";
 		}
 

@@ -67,7 +67,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J47: deleting a failed transaction asks first; declined it stays, confirmed it is gone for good.
+        // J47: deleting a failed transaction asks first; declined it stays, confirmed it is gone for good, also after a restart.
         [Fact]
         public void DeletingAFailedTransactionAsksFirst()
         {
@@ -81,8 +81,9 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
 
                 program.Do("run PendingHandovers[0].DeleteHandoverCommand", "answer yes", "wait");
                 Assert.Empty(screen.PendingHandovers);
-                program.Do("run WorkflowsCommand", "wait HomeViewModel", "run LoadOfflineDataCommand");
-                Issue8.Eventually(() => program.Host.Current is OfflineDataViewModel again && again != screen);
+                program.Restart();
+                program.WaitFor<HomeViewModel>();
+                program.Do("run LoadOfflineDataCommand");
                 Assert.Empty(program.WaitFor<OfflineDataViewModel>().PendingHandovers);
             }
         }
