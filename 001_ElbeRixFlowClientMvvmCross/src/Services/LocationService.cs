@@ -43,12 +43,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services
                 locationWatcher.Start(new MvxLocationOptions { TimeBetweenUpdates = TimeSpan.FromSeconds(1.0) },
                                                         success, error);
 
-                await Task.Delay(timeoutMilliseconds);
-                var returnedLocation = locationWatcher.CurrentLocation;
-
                 // If tcs has already completed, WhenAny returns it at once instead of waiting out
                 // the delay.
                 var finishedTask = await Task.WhenAny(Task.Delay(timeoutMilliseconds), tcs.Task);
+                var returnedLocation = locationWatcher.CurrentLocation;
                 return finishedTask == tcs.Task
                            ? tcs.Task.Result
                            : returnedLocation;

@@ -223,7 +223,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J31: the watcher's position becomes the value; a failed one shows the failure text, which the item allows.
+        // J31: the watcher's position becomes the value as soon as it comes; a failed one shows the failure text, which the item allows.
         [Fact]
         public void LocationComesFromTheWatcher()
         {
@@ -235,8 +235,10 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 Assert.Equal("unknown", location.DisplayText);
                 Assert.True(location.IsAcceptable);
 
+                var asked = DateTime.Now;
                 program.Do("call CurrentStepOrNull.Controls[0].UpdateLocation", "answer 52.52,13.405");
                 Issue8.Eventually(() => !string.IsNullOrEmpty(location.Model.Value));
+                Assert.True(DateTime.Now - asked < TimeSpan.FromSeconds(4), "the location waited out the timeout");
                 Assert.Equal("52.52, 13.405", location.Model.Value);
                 Assert.Equal(13.405, location.Coordinates.Longitude);
             }
