@@ -21,7 +21,7 @@ namespace ElbeRix.Flow.Client
 
 		public string TechnicalInfo { get; set; }
 
-		public bool IsUserError { get; }
+		public bool IsUserError { get; set; }
 
 		public bool IsNetworkError { get; set; }
 

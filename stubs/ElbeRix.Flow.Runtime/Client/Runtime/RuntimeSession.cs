@@ -189,7 +189,7 @@ namespace ElbeRix.Flow.Client.Runtime
 		{
 			var entry = Data.Executions.FirstOrDefault(e => e.Info.ExecutionIdentity == executionIdentity);
 			if (entry == null)
-				return GetRunningJob(executionIdentity) ?? throw new FlowClientUserMessageException("The execution is not in your inbox.");
+				return GetRunningJob(executionIdentity) ?? throw new FlowClientUserMessageException("The execution is not in your inbox.") { IsUserError = true };
 			return Take(entry);
 		}
 
