@@ -280,7 +280,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 		{
 			get
 			{
-				return false;
+				return Mvx.Resolve<IMdmConfigurationManagerService>().GetMdmConfigurationOrNull() != null;
 			}
 		}
 

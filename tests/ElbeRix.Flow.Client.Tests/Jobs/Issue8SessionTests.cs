@@ -22,7 +22,8 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
         {
             using (var program = TestProgram.Start())
             {
-                program.Do("set ServerAddress " + program.Address, "run TryConnectCommand", "wait EnterViewModel");
+                program.Do("set ServerAddress " + program.Address, "run TryConnectCommand");
+                Assert.False(program.WaitFor<EnterViewModel>().HasMDMConfiguration);
                 program.Do("set UserName ben", "run EnterCommand", "wait ExternalCredentialsViewModel");
                 var credentials = program.WaitFor<ExternalCredentialsViewModel>();
                 Assert.Equal(2, credentials.ExternalCredentialsDataSource.Count);
@@ -219,12 +220,14 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J58: a device management configuration takes away log out.
+        // J58: a device management configuration shows on the Enter screen and takes away log out.
         [Fact]
         public void MdmConfigurationDisablesLogOut()
         {
             using (var program = TestProgram.Start("--mdm", "http://flow.example,anna"))
             {
+                program.Do("set ServerAddress " + program.Address, "run TryConnectCommand");
+                Assert.True(program.WaitFor<EnterViewModel>().HasMDMConfiguration);
                 var home = program.SignIn();
                 Assert.True(home.HaveMdmConfiguration);
                 program.Do("run LogoutMenuCommand");
