@@ -92,7 +92,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J41: a check-list item is completed by its run, on the check list's own screen and flattened into a step.
+        // J41: a check-list item is completed by its run, on the check list's own screen and flattened into a step, where a run of its own adds an item.
         [Fact]
         public void CheckListItemsAreCompletedByTheirRuns()
         {
@@ -121,6 +121,13 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 Assert.True(lights.IsCompleted);
                 Assert.Equal("Lights", lights.Blurbs.Single().Value);
                 Assert.False(((ExecutionViewModel)program.Host.Current).ActivateItemCommand.CanExecute(lights));
+
+                program.Do("run CurrentStepOrNull.Controls[0].SubTaskViewModel.StartCommand");
+                Issue13.Nested(program);
+                program.Do("set CurrentStepOrNull.Controls[1].Value Mirrors", "run CurrentStepOrNull.Exits[0].ExitSelectedCommand", "wait");
+                Assert.Equal("+ CHECK", checks.SubTaskViewModel.NewText);
+                Assert.Equal("Mirrors", checks.SubTaskViewModel.Items.Last().Text);
+                Assert.Equal("Mirrors", ((CheckListItemViewModel)checks.GetControlSubCellViewModel(4)).Text);
             }
         }
     }

@@ -103,8 +103,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
         {
             get
             {
-                // Item view models are built once and cached, so later changes to Model.Items are
-                // not reflected here.
+                // Item view models are built once and cached; OnSubtaskFinished drops the cache
+                // when a run may have added an item to Model.Items.
                 if (items == null)
                     items = Model.Items.Select((errand, index) => new CheckListItemViewModel(errand, IconString, ThemeColor, wrapper, index)).ToList();
                 return items;
@@ -117,8 +117,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
         }
 
         /// <summary>
-        /// Only a finish for one of this list's items triggers a refresh, and then every item
-        /// re-raises, since completing one may change the others' enabled state.
+        /// A finish for one of this list's items re-raises every item, since completing one may
+        /// change the others' enabled state. Any other finish may have added an item, so the items
+        /// are built anew and the step's cells are reset.
         /// </summary>
         protected override void OnSubtaskFinished(SubTaskFinishedMessage message)
         {
@@ -132,6 +133,13 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
                     itemViewModel.RaisePropertyChanged(() => itemViewModel.Blurbs);
                     itemViewModel.RaisePropertyChanged(() => itemViewModel.Text);
                 }
+            }
+            else
+            {
+                items = null;
+                RaisePropertyChanged(() => Items);
+                if (wrapper != null)
+                    Mvx.Resolve<IMvxMessenger>().Publish(new ControlSubcellChangedMessage(wrapper));
             }
         }
 
