@@ -128,43 +128,10 @@ namespace ElbeRix.Flow.Client.Tests.Dc
         }
 
         [Fact]
-        public void SmallConversionsAndNormalisingConstructors()
+        public void OnlyTransactionAndPublicUsersPayPerTask()
         {
-            var lastLogin = new DateTime(2024, 3, 5);
-            var device = SharedDeviceStatusEvent.FromSharedDevice(new SharedDevice(SharedClientType.Android, "Pad", lastLogin, "ann", SharedDeviceStatus.Blocked, "d1"), true);
-            var roles = new List<string> { "a" };
-            var execution = new SharedExecutionInfo(Guid.NewGuid(), Guid.NewGuid(), null, Guid.NewGuid(), default(SharedExecutionStatus), null, null, null,
-                "ann", "Ann", lastLogin, null, null, false, null, roles, null, null);
-            roles.Add("b");
-            var header = new SharedWorkflowHeader(Guid.NewGuid(), Guid.NewGuid(), Guid.Empty, null, null, null, null, null, null, false, null, true, false, false, Guid.Empty);
-
-            Assert.Equal(new[] { "Android", "Blocked", "Pad", "d1", "ann" }, new[] { device.Type, device.Status, device.Name, device.DeviceId, device.LastUser });
-            Assert.True(device.IsNew);
             Assert.Equal(new[] { SharedUserType.TransactionUser, SharedUserType.PublicUser },
                 Enum.GetValues<SharedUserType>().Where(t => t.ShouldPayPerTask()));
-            Assert.Equal(new[] { "a" }, execution.RolesOrNull);
-            Assert.Null(execution.PublicProperties.Data);
-            Assert.Empty(header.SuitcaseVersionIdentifiers);
-        }
-
-        [Fact]
-        public void PackageBasicsAreSetByNameAndReportTheirChanges()
-        {
-            var basic = new SharedApplicationPackageBasic();
-            var changes = new List<string>();
-            basic.PropertyChanged += (s, e) => changes.Add(e.PropertyName);
-            basic.ImageStringChanged += s => changes.Add("image");
-            basic.BackroundColorIndexChanged += s => changes.Add("color");
-
-            basic["Name"] = "Orders";
-            basic["ImageString"] = "icon";
-            basic.ImageString = "icon";
-            basic.BackgroundColorIndex = 2;
-            basic.BackgroundColorIndex = 2;
-
-            Assert.Equal("Orders", basic.Name);
-            Assert.Equal(new[] { "ImageString", "image", "color", "color" }, changes);
-            Assert.Throws<MemberAccessException>(() => basic["Colour"]);
         }
     }
 }

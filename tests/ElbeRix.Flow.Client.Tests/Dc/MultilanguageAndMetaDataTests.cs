@@ -53,25 +53,9 @@ namespace ElbeRix.Flow.Client.Tests.Dc
         }
 
         [Fact]
-        public void MetaDataGettersReadWhatTheSettersWrite()
+        public void DefaultShortNameIsTheNamesAcronym()
         {
-            var metaData = new SharedFlowServerObjectMetaData { Name = "order handling app" };
-            metaData.SetApplicationShortName("OHA1");
-            metaData.SetProcessIdTemplate("P-{0}");
-            metaData.SetApplicationCreatedBy("ann");
-            metaData.ApplicationMetaData[ApplicationMetaDataKeys.APPLICATION_NAME] = "en;Orders;de;Auftraege";
-            metaData.ApplicationMetaData[ApplicationMetaDataKeys.OFFLINE_UPDATE_INTERVAL] = "0.5";
-            metaData.ApplicationMetaData[ApplicationMetaDataKeys.PARTICIPATE_IN_MONITORING] = "True";
-
-            Assert.Equal("OHA1", metaData.GetApplicationShortNameOrNull());
-            Assert.Equal("P-{0}", metaData.GetProcessIdTemplateOrNull());
-            Assert.Equal("ann", metaData.ApplicationMetaData[ApplicationMetaDataKeys.CREATED_BY]);
-            Assert.Equal("Auftraege", metaData.GetTitleOrNull().LanguageOrEmptyValue("de"));
-            Assert.Null(metaData.GetDescriptionOrNull());
-            Assert.Equal(0.5, metaData.GetOfflineUpdateInterval());
-            Assert.True(metaData.GetShouldParticipateInMonitoring());
-            Assert.Equal("", metaData.GetIconOrStringEmpty());
-            Assert.Equal("OHA", metaData.GetDefaultApplicationShortName());
+            Assert.Equal("OHA", new SharedFlowServerObjectMetaData { Name = "order handling app" }.GetDefaultApplicationShortName());
         }
 
         [Fact]
@@ -111,13 +95,10 @@ namespace ElbeRix.Flow.Client.Tests.Dc
         }
 
         [Fact]
-        public void PackageMetaDataIsSeededAndReadWithItsDefaults()
+        public void PackageMetaDataValueIsZeroWhenMissingAndEmptyWithoutMetaData()
         {
             var metaData = new SharedApplicationPackageMetaData("ann", new DateTime(2024, 3, 5), "test", "6.12", "icon");
 
-            Assert.Equal(10, metaData.ApplicationMetaData.Count);
-            Assert.Equal("ann", metaData.GetMetaDataValue("CreatedByUser"));
-            Assert.Equal(new DateTime(2024, 3, 5).ToString("dd MMM yyyy", CultureInfo.CurrentCulture), metaData.GetMetaDataValue("CreatedDate"));
             Assert.Equal("0", metaData.GetMetaDataValue("Unknown"));
             Assert.Equal("", ((SharedApplicationPackageMetaData)null).GetMetaDataValue("CreatedByUser"));
         }

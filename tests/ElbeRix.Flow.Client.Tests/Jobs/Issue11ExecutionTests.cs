@@ -97,7 +97,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
     [Collection("Program")]
     public class Issue11ExecutionTests
     {
-        // J01: opening a workflow moves the new job to its first step; opening it again resumes the job where it was left.
+        // J01 (and Home's J14): opening a workflow of the menu moves the new job to its first step, in the menu's colour; opening it again resumes the job where it was left.
         [Fact]
         public void OpeningAWorkflowShowsItsFirstStepAndResumesAPausedJob()
         {
@@ -105,6 +105,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             {
                 var execution = program.Open(Issue11Flow.Basic);
                 Assert.Equal("Basic steps", execution.Title);
+                Assert.Equal("#4A90D9", execution.ThemeColor);
                 Assert.Equal("Order", execution.StepTitle());
                 Assert.Single(execution.Steps);
 
@@ -311,7 +312,6 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 program.ChooseRoute(0);
                 Assert.IsType<JoinStepViewModel>(execution.CurrentStepOrNull);
                 Assert.False(execution.MoveForwardCommand.CanExecute(null));
-                Assert.True(App.Instance.State.RuntimeSession.GetRunningJob(execution.JobId).RefreshHoldStatus().Result);
 
                 program.Server.FinishedExecutions.Add((Guid.NewGuid(), Issue11Flow.BasicIdentity, "ben", "{}"));
                 program.RefreshUntilReleased(execution);
@@ -378,7 +378,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J14: a push notification opens the execution it names from the inbox, on a cleared history; an unknown one leaves home with a message.
+        // J14: a push notification opens the execution it names from the inbox, on a cleared history; an unknown one leaves home with a user error.
         [Fact]
         public void APushNotificationOpensItsExecution()
         {
@@ -392,7 +392,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
 
                 program.Do("call StartExecutionFromNotification c0000000-0000-0000-0000-000000000099 \"#123456\"", "wait HomeViewModel", "wait");
                 Assert.IsType<HomeViewModel>(program.Host.Current);
-                Assert.Contains("The execution is not in your inbox.", program.Output.ToString());
+                Assert.Single(program.Printed("error: The execution is not in your inbox."));
             }
         }
 

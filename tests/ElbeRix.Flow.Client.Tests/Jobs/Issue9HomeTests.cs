@@ -81,23 +81,6 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J14: a workflow of the menu opens its execution; chosen again while it runs, the same execution.
-        [Fact]
-        public void AMenuWorkflowOpensItsExecutionAndResumesIt()
-        {
-            using (var program = TestProgram.Start())
-            {
-                program.SignIn();
-                program.Do("run ItemSelectedCommand Menu.Menus[0].WorkflowCategories[0].Items[0]");
-                var execution = program.WaitFor<ExecutionViewModel>();
-                Assert.Equal("Basic steps", execution.Title);
-                Assert.Equal("#4A90D9", execution.ThemeColor);
-
-                program.Do("back", "wait HomeViewModel", "run ItemSelectedCommand Menu.Menus[0].WorkflowCategories[0].Items[0]");
-                Assert.Equal(execution.JobId, program.WaitFor<ExecutionViewModel>().JobId);
-            }
-        }
-
         // J15, J38: an inbox of the menu opens with its executions, and closes back to Home.
         [Fact]
         public void AnInboxOpensWithItsExecutionsAndCloses()
