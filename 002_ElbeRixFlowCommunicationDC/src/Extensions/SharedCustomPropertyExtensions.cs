@@ -89,8 +89,7 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
             // A legacy value without RecordSeparator is split into lines instead, tolerating
             // "\r\n", and blank lines are skipped.
             var separated = value.Contains(RecordSeparator.ToString());
-            var lines = separated ? value.Split(RecordSeparator).ToArray()
-                 : value.Split('\n').Select(v => v.Trim('\r')).Where(r => !string.IsNullOrEmpty(r)).ToArray();
+            var lines = separated ? value.Split(RecordSeparator).ToArray() : GetLegacyLines(value);
 
             if (lines.Length == 0) return new string[0, 0];
 
@@ -115,6 +114,14 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// The lines of a legacy value: split on "\n", tolerating "\r\n", with blank lines skipped.
+        /// </summary>
+        private static string[] GetLegacyLines(string value)
+        {
+            return value.Split('\n').Select(v => v.Trim('\r')).Where(r => !string.IsNullOrEmpty(r)).ToArray();
         }
 
         public static IEnumerable<IEnumerable<string>> GetRows(this SharedCustomProperty prop, string overrideValue)
@@ -177,11 +184,10 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
         {
             // A value that already contains RecordSeparator is left untouched, so running the
             // upgrade twice is harmless. A null value throws.
-            // The lines are taken as the legacy reader takes them: "\r" trimmed and blank lines skipped.
+            // The lines are taken as the legacy reader takes them.
             if (propValue.Contains("\n") && !propValue.Contains($"{RecordSeparator}"))
             {
-                var lines = propValue.Split('\n').Select(v => v.Trim('\r')).Where(r => !string.IsNullOrEmpty(r));
-                propValue = string.Join($"{RecordSeparator}", lines).Replace($",", $"{UnitSeparator}");
+                propValue = string.Join($"{RecordSeparator}", GetLegacyLines(propValue)).Replace($",", $"{UnitSeparator}");
             }
             return propValue;
         }
