@@ -3,8 +3,8 @@
  * on a thread-pool task. A TransactionStatusChangeMessage is published before and after each
  * action. The run stops at the first action that says the workflow should not continue. If
  * anything ran, the main thread is asked to save the session state. The timer is one-shot, and the
- * task calls Start again at its end whether or not anything ran. TryPause stops polling only when
- * no run is in progress.
+ * task calls Start again at its end whether or not anything ran, unless TryPause cleared the timer
+ * meanwhile. TryPause stops polling only when no run is in progress.
  */
 using System;
 using System.Linq;
@@ -75,47 +75,55 @@ namespace ElbeRix.Flow.Client.MvvmCross.Helpers
             var messenger = Mvx.Resolve<IMvxMessenger>();
             Task.Run(() =>
                 {
-                    if (connectivityService.IsConnected())
+                    try
                     {
-                        RuntimeSession session = sessionFunc.Invoke();
-                        var runAftermath = false;
-                        if (session != null)
+                        if (connectivityService.IsConnected())
                         {
-                            isExecuting = true;
-                            // ToArray takes a snapshot, so actions that change the session's
-                            // pending list while executing cannot disturb the loop.
-                            foreach (var act in session.PendingActions().ToArray())
+                            RuntimeSession session = sessionFunc.Invoke();
+                            var runAftermath = false;
+                            if (session != null)
                             {
-                                // Actions in any other status are passed over, not retried.
-                                if (act.Status == PendingWorkflowActionStatus.Pending)
+                                isExecuting = true;
+                                // ToArray takes a snapshot, so actions that change the session's
+                                // pending list while executing cannot disturb the loop.
+                                foreach (var act in session.PendingActions().ToArray())
                                 {
-                                    bool continueWorkflow;
-                                    messenger.Publish(new TransactionStatusChangeMessage(this,
-                                        act.Identifier));
-                                    // A continueWorkflow of false ends this run; the remaining
-                                    // pending actions wait for a later tick.
-                                    act.Execute(out continueWorkflow);
-                                    messenger.Publish(new TransactionStatusChangeMessage(this,
-                                        act.Identifier));
-                                    // Set only when an action actually executed, so idle ticks do
-                                    // not save state.
-                                    runAftermath = true;
-                                    if (!continueWorkflow)
-                                        break;
+                                    // Actions in any other status are passed over, not retried.
+                                    if (act.Status == PendingWorkflowActionStatus.Pending)
+                                    {
+                                        bool continueWorkflow;
+                                        messenger.Publish(new TransactionStatusChangeMessage(this,
+                                            act.Identifier));
+                                        // A continueWorkflow of false ends this run; the remaining
+                                        // pending actions wait for a later tick.
+                                        act.Execute(out continueWorkflow);
+                                        messenger.Publish(new TransactionStatusChangeMessage(this,
+                                            act.Identifier));
+                                        // Set only when an action actually executed, so idle ticks do
+                                        // not save state.
+                                        runAftermath = true;
+                                        if (!continueWorkflow)
+                                            break;
+                                    }
+                                }
+                                if (runAftermath)
+                                {
+                                    // The save is only queued to the main thread; isExecuting is
+                                    // cleared in the finally below without waiting for it.
+                                    MvxSingleton<IMvxMainThreadDispatcher>.Instance.RequestMainThreadAction(() => App.Instance.SaveState(session));
                                 }
                             }
-                            if (runAftermath)
-                            {
-                                // The save is only queued to the main thread; isExecuting is
-                                // cleared below without waiting for it.
-                                MvxSingleton<IMvxMainThreadDispatcher>.Instance.RequestMainThreadAction(() => App.Instance.SaveState(session));
-                            }
-                            isExecuting = false;
                         }
                     }
-                    // Re-arms after the work, including ticks spent offline or with no session, so
-                    // the next tick is 20 s after this one ends.
-                    Start();
+                    finally
+                    {
+                        // Cleared and re-armed even when an action throws. Re-arms after the work,
+                        // including ticks spent offline or with no session, so the next tick is
+                        // 20 s after this one ends; not after a TryPause that cleared the timer.
+                        isExecuting = false;
+                        if (timer != null)
+                            Start();
+                    }
                 });
         }
     }

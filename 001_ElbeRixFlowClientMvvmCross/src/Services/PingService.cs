@@ -32,17 +32,20 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services
       {
         this.isRunning = true;
         this.tokenSource = new CancellationTokenSource();
+        // Each loop keeps its own token, so a loop stopped and replaced by a quick restart ends
+        // instead of running beside the new one.
+        var token = this.tokenSource.Token;
 
         Task.Run(async () =>
         {
-          while (this.isRunning)
+          while (this.isRunning && !token.IsCancellationRequested)
           {
             try
             {
               ActuallyPingServer();
               // One ping every 20 seconds; cancelling the token ends the wait early so
               // StopPingTimer takes effect at once instead of after the delay.
-              await Task.Delay(20000, this.tokenSource.Token);
+              await Task.Delay(20000, token);
             }
             catch
             {
@@ -87,8 +90,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services
         }
         else if (ex.IsInactiveSittingError)
         {
-          // vm is captured before this point but may be null if the timer was stopped meanwhile.
-          MvxSingleton<IMvxMainThreadDispatcher>.Instance.RequestMainThreadAction(() => vm.InvalidSitting = true);
+          // vm is captured before this point and is null if the timer was stopped meanwhile; then
+          // no view model is told.
+          if (vm != null)
+            MvxSingleton<IMvxMainThreadDispatcher>.Instance.RequestMainThreadAction(() => vm.InvalidSitting = true);
         }
       }
       catch

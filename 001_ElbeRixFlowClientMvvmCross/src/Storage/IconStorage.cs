@@ -67,6 +67,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.Storage
             }
             catch 
             { 
+                // A fetch that failed part way leaves no partial file that would count as the icon.
+                var path = fileStore.PathCombine(this.root, GetIconName(iconName, (int)(this.IconSize * scale)));
+                if (fileStore.Exists(path))
+                    fileStore.DeleteFile(path);
             }
         }
 

@@ -117,13 +117,14 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
         public event EventHandler<MvxValueEventArgs<Guid>> MenuToggled;
 
 		/// <summary>
-		/// Only the link and inbox refresh subscriptions are released here; the transaction and
-		/// offline-closed tokens are not unsubscribed.
+		/// Releases the link, inbox refresh, transaction and offline-closed subscriptions.
 		/// </summary>
 		public void Kill()
 		{
 			Mvx.Resolve<IMvxMessenger>().Unsubscribe<StartOrContinueWorkflowMessage>(_linkedWorkflowToken);
 		    Mvx.Resolve<IMvxMessenger>().Unsubscribe<InboxRefreshMessage>(inboxRefreshToken);
+		    Mvx.Resolve<IMvxMessenger>().Unsubscribe<TransactionStatusChangeMessage>(_transactionToken);
+		    Mvx.Resolve<IMvxMessenger>().Unsubscribe<OfflineViewClosedMessage>(_offlineClosedToken);
 		}
 
         public void KillInboxRefresh()
@@ -291,9 +292,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
         public IMvxCommand AboutSelectedCommand { get; private set; }
         public IMvxCommand LoadOfflineDataCommand { get; private set; }
         /// <summary>
-        /// NoWarning is true exactly when attention is needed, and SuitcaseWarning is its inverse.
+        /// NoWarning is true exactly when no attention is needed, and SuitcaseWarning is its inverse.
         /// </summary>
-        public bool NoWarning => OfflineViewNeedAttention;
+        public bool NoWarning => !OfflineViewNeedAttention;
         public bool SuitcaseWarning => !NoWarning;
 
         public void StopOfflineTimer()

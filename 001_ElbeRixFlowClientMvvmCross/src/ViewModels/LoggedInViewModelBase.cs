@@ -80,9 +80,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                     try
                     {
                         this.App.State.RuntimeSession.TakeBackSitting();
-                        // Cleared only after the takeover call returned without throwing; if it
-                        // throws, the flag stays set and a later true assignment will not reopen
-                        // the countdown dialog.
+                        // Cleared only after the takeover call returned without throwing; a
+                        // session error clears it below.
                         this.InvalidSitting = false;
                         if (this.PendingExecutionId != Guid.Empty)
                         {
@@ -109,15 +108,17 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                     }
                     catch (SessionException ex)
                     {
-                        // Only MustLogout leads to sign-out; any other SessionException is
-                        // rethrown inside the task and is not observed by the caller.
+                        // Only MustLogout leads to sign-out; any other SessionException is shown,
+                        // and the flag is cleared so that the next report of the takeover opens
+                        // the countdown dialog again.
                         if (ex.Level == SessionExceptionLevel.MustLogout)
                         {
                             this.Logout();
                         }
                         else
                         {
-                            throw;
+                            this.invalidSitting = false;
+                            this.InvokeOnMainThread(() => Mvx.Resolve<IErrorService>().ShowUserError(ex.Message));
                         }
                     }
                 });

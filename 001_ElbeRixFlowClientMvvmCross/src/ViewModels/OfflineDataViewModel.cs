@@ -131,10 +131,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
             // the workflow list to reload even if later syncs fail.
             this.hasUpdatedSuitcases = this.hasUpdatedSuitcases || msg.Completed;
 
-            // Saving only once no suitcase is still syncing and the message carries new content
+            // Saving only once no suitcase is still syncing, and any of them has brought new content,
             // avoids writing the runtime session once per package while several downloads run in
-            // parallel.
-            if(!IsSynchronizing && msg.ContentSet)
+            // parallel; the last one to end may have brought none.
+            if(!IsSynchronizing && this.hasUpdatedSuitcases)
             {
                 this.App.SaveState(this.App.State.RuntimeSession);
             }

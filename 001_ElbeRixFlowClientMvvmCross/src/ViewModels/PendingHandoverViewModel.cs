@@ -282,6 +282,12 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 				RaisePropertyChanged("TryAgainEnabled");
 				RaisePropertyChanged("DeleteColor");
 				RaisePropertyChanged("TryAgainColor");
+				RaisePropertyChanged("ActionParts");
+				RaisePropertyChanged("ErrorMessageArrowVisible");
+				// Retry and delete follow ErrorMessageArrowVisible; they do not exist yet during the
+				// first refresh, in the constructor.
+				TryAgainCommand?.RaiseCanExecuteChanged();
+				DeleteHandoverCommand?.RaiseCanExecuteChanged();
 			});
 		}
 

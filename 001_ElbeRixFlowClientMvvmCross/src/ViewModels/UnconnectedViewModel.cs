@@ -124,8 +124,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                 return false;
             }
 
-            // Exactly four ASCII digits, and only while the cloud service was reported online. The
-            // PIN command is not re-queried when IsConnectedToFlowCloud changes.
+            // Exactly four ASCII digits, and only while the cloud service was reported online.
             return new Regex("^[0-9]{4}$").IsMatch(PinCode) && IsConnectedToFlowCloud;
         }
 
@@ -243,6 +242,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
             {
                 isConnectedToFlowCLoud = value;
                 RaisePropertyChanged(() => IsConnectedToFlowCloud);
+                // The PIN command's can-execute depends on the cloud being online.
+                EnterServerPinCodeCommand?.RaiseCanExecuteChanged();
             }
         }
 

@@ -68,15 +68,17 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
             return ConvertValueStringTo2DArray(prop.Value);
         }
         /// <summary>
-        /// The first record is the header row. Unlike the 2D conversion, a null value throws here.
+        /// The first record is the header row, read as the 2D conversion reads it, legacy lines and
+        /// commas included. Unlike the 2D conversion, a null value throws here.
         /// </summary>
         public static string[] GetColumns(string value)
         {
-            var records = value.Split(RecordSeparator).ToArray();
+            var separated = value.Contains(RecordSeparator.ToString());
+            var records = separated ? value.Split(RecordSeparator).ToArray() : GetLegacyLines(value);
             if (records.Length == 0)
                 return new string[0];
 
-            return records[0].Split(UnitSeparator).Select(c => c.Trim()).ToArray();
+            return GetUnitsFromRow(records[0], separated).Select(c => c.Trim()).ToArray();
         }
         /// <summary>
         /// Row 0 of the result holds the headers, and the header count fixes the column count.

@@ -6,8 +6,12 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Cirrious.CrossCore;
+using Cirrious.MvvmCross.Plugins.Messenger;
 using ElbeRix.Flow.Client.MvvmCross;
+using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace ElbeRix.Flow.Client.Tests.Jobs
@@ -88,6 +92,34 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
+        // J41: packages downloaded side by side are kept over a restart, also when the last one to end is cancelled.
+        [Fact]
+        public void APackageDownloadedBesideACancelledOneIsKept()
+        {
+            using (var server = Issue8.ServerWith(data => data["Suitcases"][1]["Workflows"] = new JArray(Enumerable.Repeat(data["Suitcases"][1]["Workflows"][0], 1000))))
+            using (var program = TestProgram.Start())
+            {
+                program.SignIn(server.Address);
+                program.Do("run LoadOfflineDataCommand");
+                var screen = program.WaitFor<OfflineDataViewModel>();
+                // Heard after the screen has handled the same message.
+                var ended = 0;
+                Mvx.Resolve<IMvxMessenger>().Subscribe<SuitcaseStatusChangedMessage>(m => Interlocked.Increment(ref ended), MvxReference.Strong);
+                program.Do("run ItemSelectedCommand SuitCases[1]");
+                Issue8.Eventually(() => screen.SuitCases[1].CurrentDownloadCount > 0);
+                program.Do("run ItemSelectedCommand SuitCases[0]");
+                Issue8.Eventually(() => screen.SuitCases[0].LastSync.HasValue);
+                Assert.True(screen.SuitCases[1].IsSyncronizing);
+                program.Do("run SuitCases[1].CancelDownloadCommand");
+                Issue8.Eventually(() => ended == 2);
+
+                program.Restart();
+                program.WaitFor<HomeViewModel>();
+                program.Do("run LoadOfflineDataCommand");
+                Assert.Equal(screen.SuitCases[0].LastSync, program.WaitFor<OfflineDataViewModel>().SuitCases[0].LastSync);
+            }
+        }
+
         // J42: opened to reload, the screen downloads every package never synced or expired, and only those.
         [Fact]
         public void ReloadingDownloadsThePackagesNeverSyncedOrExpired()
@@ -132,15 +164,18 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J50: Back is disabled while a package downloads; afterwards Home hears that packages were updated.
+        // J50: Back is disabled while a package downloads; afterwards Home hears that packages were updated, and still warns of the one never synced.
         [Fact]
         public void LeavingTheOfflineScreenTellsHomeOfTheUpdatedPackages()
         {
             using (var program = TestProgram.Start())
             {
-                program.SignIn();
+                var home = program.SignIn();
+                var raised = new System.Collections.Concurrent.ConcurrentQueue<string>();
+                home.StatusViewModel.PropertyChanged += (s, e) => raised.Enqueue("Home." + e.PropertyName);
                 program.Do("run LoadOfflineDataCommand");
                 var screen = program.WaitFor<OfflineDataViewModel>();
+                screen.StatusViewModel.PropertyChanged += (s, e) => raised.Enqueue(e.PropertyName);
                 using (Offline.HoldServer(program))
                 {
                     program.Do("run ItemSelectedCommand SuitCases[0]", "run WorkflowsCommand");
@@ -149,7 +184,12 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 Issue8.Eventually(() => screen.SuitCases[0].LastSync.HasValue && !screen.IsSynchronizing);
 
                 program.Do("run WorkflowsCommand");
-                Assert.True(program.WaitFor<HomeViewModel>().HasUpdatedSuitcases);
+                Assert.Same(home, program.WaitFor<HomeViewModel>());
+                Assert.True(home.HasUpdatedSuitcases);
+                Assert.True(home.SuitcaseWarning);
+                Assert.False(home.NoWarning);
+                // Bound headers hear of the arrow that the download hid, and of Home's refreshed texts.
+                Issue8.Eventually(() => new[] { "ShowArrow", "Home.UserName", "Home.OfflineDataText" }.All(raised.Contains));
             }
         }
 

@@ -49,7 +49,10 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             {
                 program.SignIn();
                 var inbox = OpenInbox(program);
+                var raised = new System.Collections.Concurrent.ConcurrentQueue<string>();
+                inbox.PropertyChanged += (s, e) => raised.Enqueue(e.PropertyName);
                 program.Do("run SortByDateDescCommand");
+                Issue8.Eventually(() => raised.Contains("IsSortedByDateDesc"));
                 Assert.Equal(new[] { "-", "Inspect machine M12", "-", "Check delivery 4711" }, Titles(inbox));
                 Assert.Equal(new DateTime(2024, 5, 3).ToString("d"), ((InboxHeaderViewModel)inbox.Items[0]).HeaderText);
                 program.Do("run SortByDateAscCommand");

@@ -24,11 +24,14 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
       UserName = userName;
       ServerName = serverName;
       OfflineDataText = offlineDataText.ToUpper();
-      // Only HaveOfflineData and SuitcaseWarning raise change notifications; the other refreshed
-      // values update bindings only when they are read again.
       LoadOfflineView = loadOfflineView;
       SuitcaseWarning = suitcaseWarning;
       HaveOfflineData = haveOfflineData;
+      // The other refreshed values have no setters that notify, so they are raised here.
+      RaisePropertyChanged("UserName");
+      RaisePropertyChanged("ServerName");
+      RaisePropertyChanged("OfflineDataText");
+      RaisePropertyChanged("LoadOfflineView");
     }
 
     public string UserName { get; private set; }
@@ -56,9 +59,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
       {
         suitcaseWarning = value;
         RaisePropertyChanged("SuitcaseWarning");
-        // NoWarning depends on SuitcaseWarning, so both are raised. ShowArrow also depends on it
-        // but is not raised.
+        // NoWarning and ShowArrow depend on SuitcaseWarning, so they are raised too.
         RaisePropertyChanged("NoWarning");
+        RaisePropertyChanged("ShowArrow");
       }
     }
 
@@ -80,8 +83,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
     {
       IsSynchronizing = value;
       RaisePropertyChanged(() => IsSynchronizing);
-      // WorkflowsTextColor depends on IsSynchronizing, so both notifications are raised together.
+      // WorkflowsTextColor and ShowArrow depend on IsSynchronizing, so they are raised together.
       RaisePropertyChanged(() => WorkflowsTextColor);
+      RaisePropertyChanged(() => ShowArrow);
     }
   }
 }

@@ -344,6 +344,14 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 
             this.Items.Reset(resumableWorkflows);
             this.RaisePropertyChanged("BadgeValue");
+            // The order may have changed, so the properties derived from it are raised too.
+            this.RaisePropertyChanged("SortedBy");
+            this.RaisePropertyChanged("IsSortedByDateAsc");
+            this.RaisePropertyChanged("IsSortedByDateDesc");
+            this.RaisePropertyChanged("IsSortedByImportance");
+            this.RaisePropertyChanged("IsSortedByStarred");
+            this.RaisePropertyChanged("IsSortedBySingleDate");
+            this.RaisePropertyChanged("IsSortedByDefault");
         }
 
         private IEnumerable<InboxItemViewModel> SortBySingleDate()

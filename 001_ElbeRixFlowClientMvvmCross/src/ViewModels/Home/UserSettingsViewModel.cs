@@ -366,7 +366,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 				{
 					return false;
 				}
-				else if(string.Equals(_languages.Single (lan => lan.Code == App.State.Session.LanguageCode).Name, lang))
+				// A session language that the server does not list matches no stored name.
+				else if(string.Equals(_languages.FirstOrDefault (lan => lan.Code == App.State.Session.LanguageCode)?.Name, lang))
 				{
 					return false;
 				}
