@@ -121,6 +121,13 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                             this.InvokeOnMainThread(() => Mvx.Resolve<IErrorService>().ShowUserError(ex.Message));
                         }
                     }
+                    catch (FlowClientUserMessageException ex)
+                    {
+                        // A failed call, such as an unreachable server, is shown as a session error
+                        // is, and the next report of the takeover opens the dialog again.
+                        this.invalidSitting = false;
+                        this.InvokeOnMainThread(() => Mvx.Resolve<IErrorService>().ShowUserMessageException(ex));
+                    }
                 });
             }
         }

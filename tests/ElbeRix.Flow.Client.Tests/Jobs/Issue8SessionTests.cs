@@ -149,6 +149,23 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
+        // J27 error path: a take-back that cannot reach the server says so, and the next report of the takeover asks again.
+        [Fact]
+        public void AFailedTakeBackSaysSoAndIsOfferedAgain()
+        {
+            using (var program = TestProgram.Start())
+            {
+                var home = program.SignIn();
+                Issue8.SignInElsewhere(program.Address);
+                program.Do("run ReloadMenusAndExecutionsCommand");
+                Issue9.Saw(program, "Continue here");
+                program.Server.Dispose();
+                program.Do("answer Continue here");
+                Issue9.Saw(program, "network error: The Flow server could not be reached.");
+                Assert.False(home.InvalidSitting);
+            }
+        }
+
         // J27 with an execution picked up from a notification: taking the sitting back reopens it (S3).
         [Fact]
         public void TakingBackReopensThePickedUpExecution()
