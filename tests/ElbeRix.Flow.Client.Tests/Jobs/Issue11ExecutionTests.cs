@@ -328,14 +328,17 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             }
         }
 
-        // J12, J55: a pinned step stays in the wrapper's panel; its inputs write to the job, its panel grows, shrinks and expands one step at a time.
+        // J12, J55: a pinned step stays in the wrapper's panel, whose bar shows once it comes; its inputs write to the job, its panel grows, shrinks and expands one step at a time.
         [Fact]
         public void APinnedStepStaysAtHand()
         {
             using (var program = Issue11Flow.SignedIn())
             {
                 var execution = program.Open(Issue11Flow.Special);
+                var raised = Issue12.Raised(execution.MainExecutionWrapperViewModel.ContextualViewModel);
                 program.ChooseRoute(0);
+                Assert.Contains("IsMinimalPinnedBarVisible", raised);
+                Assert.Contains("IsSmallerButtonVisible", raised);
                 var wrapper = execution.MainExecutionWrapperViewModel;
                 var pinned = wrapper.PinnedSteps.Single();
                 Assert.Same(pinned, wrapper.FocusedPinnedStep);

@@ -20,14 +20,16 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
             // empty collection it starts at Hidden.
             CurrentPinnedSize = HasPinnedSteps ? PinnedSize.HalfScreen : PinnedSize.Hidden;
             InitializeCommands();
-            // HasPinnedSteps is computed from the collection, so bindings only learn of adds and
-            // removes through this handler.
+            // HasPinnedSteps and the flags built on it are computed from the collection, so bindings
+            // only learn of adds and removes through this handler.
             PinnedSteps.CollectionChanged += PinnedSteps_CollectionChanged;
         }
 
         void PinnedSteps_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             RaisePropertyChanged(() => HasPinnedSteps);
+            RaisePropertyChanged(() => IsSmallerButtonVisible);
+            RaisePropertyChanged(() => IsMinimalPinnedBarVisible);
         }
 
         private void InitializeCommands()
