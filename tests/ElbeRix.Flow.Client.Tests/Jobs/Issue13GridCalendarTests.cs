@@ -5,6 +5,7 @@ using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView;
 using ElbeRix.Flow.Engine.Runtime.UI.Grid;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace ElbeRix.Flow.Client.Tests.Jobs
@@ -145,15 +146,35 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 Assert.Equal(new[] { "Inventory", "Meeting", "Drive" }, Issue13.Entries(calendar));
             }
         }
+
+        // J38: the summary tiles, one for each numeric column, lie two to a row: five take three rows.
+        [Fact]
+        public void CalendarTilesTakeTheRowsTheyFill()
+        {
+            using (var server = Issue8.ServerWith(data =>
+            {
+                var columns = (JArray)data.SelectToken("Workflows[?(@.Title=='Grid and calendar')].Steps[?(@.Id=='calendar')].Items[0].Columns");
+                foreach (var title in new[] { "Travel", "Pause", "Overtime", "Standby" })
+                    columns.Add(JObject.FromObject(new { Kind = "Numeric", Title = title }));
+            }))
+            using (var program = TestProgram.Start())
+            {
+                Issue13.Open(program, 0, server.Address);
+                program.Do("run CurrentStepOrNull.Exits[0].ExitSelectedCommand", "wait");
+                var tiles = (CalendarBlurbsViewModel)Issue13.Step(program).Controls[0].GetControlSubCellViewModel(1);
+                Assert.Equal(5, tiles.Blurbs.Count());
+                Assert.Equal(3 * 85, tiles.GridHeight);
+            }
+        }
     }
 
     /// <summary>The steps the issue-13 tests share.</summary>
     static class Issue13
     {
-        /// <summary>Signs in and starts the workflow of the "Lists and planning" category: 0 grid and calendar, 1 sub-tasks and check lists.</summary>
-        public static UserStepViewModel Open(TestProgram program, int item)
+        /// <summary>Signs in (at the address, if one is given) and starts the workflow of the "Lists and planning" category: 0 grid and calendar, 1 sub-tasks and check lists.</summary>
+        public static UserStepViewModel Open(TestProgram program, int item, string address = null)
         {
-            program.SignIn();
+            program.SignIn(address);
             program.Do("run ItemSelectedCommand Menu.Menus[0].WorkflowCategories[1].Items[" + item + "]");
             return (UserStepViewModel)program.WaitFor<ExecutionViewModel>().CurrentStepOrNull;
         }

@@ -108,8 +108,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
 
         /// <summary>
         /// Tiles are laid out two per row at 85 each, so 1–2 tiles give 85 and no tiles give 0.
-        /// Math.Round on a decimal rounds half to even, so 3 tiles give round(1.5)=2 → 170 and 5
-        /// tiles give round(2.5)=2 → 170.
+        /// An odd count rounds up to a row of its own, so 3 tiles give ceiling(1.5)=2 → 170 and 5
+        /// tiles give ceiling(2.5)=3 → 255.
         /// </summary>
         private int CalculateBlurbsGridHeight()
         {
@@ -117,7 +117,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
 
             if (this.Blurbs.Count() > 2)
             {
-                return (int)(Math.Round(this.Blurbs.Count() / 2.0M) * entryHeight);
+                return (int)(Math.Ceiling(this.Blurbs.Count() / 2.0M) * entryHeight);
             }
             else if (this.Blurbs.Count() >= 1 && this.Blurbs.Count() <= 2)
             {
@@ -525,8 +525,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
         public bool EditableRow(GridRow row)
         {
             var rowDate = DateTime.Parse(row[0].DisplayText, CultureInfo.InvariantCulture);
-            // This returns IsReadOnlyDay directly.
-            return this.Model.IsReadOnlyDay(rowDate);
+            // A row is editable unless its day is read-only.
+            return !this.Model.IsReadOnlyDay(rowDate);
         }
 
         public void DeleteRow(GridRow row)
@@ -669,9 +669,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
             var newItems = localData.Except(coreData); // remove deleted ones
             foreach (var item in newItems)
             {
-                // This uses the same column-0 date, and the lookup throws if that day key is
-                // missing.
-                var d = DateTime.Parse(item[0].DisplayText, CultureInfo.InvariantCulture);
+                // This uses the same column-0 date, without its time as the day keys are, and the
+                // lookup throws if that day key is missing.
+                var d = DateTime.Parse(item[0].DisplayText, CultureInfo.InvariantCulture).Date;
                 this.rows[d].Remove(item);
             }
         }
