@@ -140,9 +140,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             }
 
             /// <summary>
-            /// Only one cell holds focus at a time. Setting true clears the backing field of every
-            /// cell directly, so the other cells raise no IsFocused change and bound views may keep
-            /// showing the old focus.
+            /// Only one cell holds focus at a time. Setting true clears the focus of every cell
+            /// through this property, so the other cells raise their IsFocused change too.
             /// </summary>
             public bool IsFocused
             {
@@ -151,7 +150,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                 {
                     if (value == true)
                     {
-                        gridRowDetailView.Cells.ForEach(gridCell => gridCell.isFocused = false);
+                        gridRowDetailView.Cells.ForEach(gridCell => gridCell.IsFocused = false);
                     }
                     isFocused = value;
                     RaisePropertyChanged("IsFocused");

@@ -264,22 +264,17 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
 
         private void RefreshGrid(GridUpdateMessage message)
         {
-            // This branch runs for every GridUpdateMessage, before the identity check below, so it
-            // also acts on messages meant for other grids. Single throws if CurrentRowId is not
-            // exactly one visible row. It opens the row two places after the current one, and
-            // nothing if that row does not exist.
-            if (message.DetailViewCloseAction == GridUpdateMessage.CloseAction.MoveNext)
+            // For MoveNext the next row is found here, before the row may be deleted below, and
+            // only for a message meant for this grid. Single throws if CurrentRowId is not exactly
+            // one visible row. It opens the row after the current one, and nothing if that row does
+            // not exist.
+            if (message.DetailViewCloseAction == GridUpdateMessage.CloseAction.MoveNext && message.GridIdentity == MyGuid)
             {
                 var visRow = Model.Rows.VisibleRows.Single(visRow => visRow.Identifier == message.CurrentRowId);
                 var next = Model.Rows.VisibleRows.NextItemOrNull(visRow);
                 if (next != null)
                 {
-                    var nextNext = Model.Rows.VisibleRows.NextItemOrNull(next);
-                    if (nextNext != null)
-                    {
-                        ShowRowDetailView(nextNext);
-                    }
-
+                    ShowRowDetailView(next);
                 }
             }
             // Every grid instance receives the message, so only the grid whose MyGuid was sent to
@@ -293,8 +288,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                 this.Model.DeleteRow(message.CurrentRowId);
             }
             // When the current row is kept, the detail view moves on to the next visible row, if
-            // there is one.
-            if (!message.ShouldDelete && message.CurrentRowId != Guid.Empty)
+            // there is one; for MoveNext the branch above has already opened it.
+            if (!message.ShouldDelete && message.CurrentRowId != Guid.Empty && message.DetailViewCloseAction != GridUpdateMessage.CloseAction.MoveNext)
             {
                 var visRow = Model.Rows.VisibleRows.Single(visRow => visRow.Identifier == message.CurrentRowId);
                 var next = Model.Rows.VisibleRows.NextItemOrNull(visRow);
