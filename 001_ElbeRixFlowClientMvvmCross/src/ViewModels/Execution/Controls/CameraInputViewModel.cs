@@ -31,14 +31,16 @@
     
             public byte[] Thumbnail {
                 get {
-                    // Read is called here and again below, so a value with content opens two
-                    // streams per access. An empty array stands for "no image".
-                    if (Model.Value?.Read() == null)
-                        return new byte[]{};
-                    else {
-                        var ms = Model.Value.Read();
-                        // The stream is decoded at a 100 by 100 sampling size.
-                        return Cirrious.CrossCore.Mvx.Resolve<IImageService>().DecodeSampledBitmapFromResource(ms, 100, 100);
+                    // Read is called once per access, and the stream is closed once decoded. An
+                    // empty array stands for "no image".
+                    using (var ms = Model.Value?.Read())
+                    {
+                        if (ms == null)
+                            return new byte[]{};
+                        else {
+                            // The stream is decoded at a 100 by 100 sampling size.
+                            return Cirrious.CrossCore.Mvx.Resolve<IImageService>().DecodeSampledBitmapFromResource(ms, 100, 100);
+                        }
                     }
                 }
             }
@@ -145,8 +147,9 @@
                     {
                         var result = await Mvx.Resolve<ICameraInputService>().TakeOrSelectPicture(false);
                         // A cancelled or empty result gives a null stream, which SetPicture
-                        // ignores.
-                        await SetPicture(result?.MediaStream);
+                        // ignores; a stream is closed once it is copied.
+                        using (result?.MediaStream)
+                            await SetPicture(result?.MediaStream);
                     })));
                 }
             }

@@ -57,13 +57,16 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
                     try
                     {
                         await GetLocation();
-                        // If GetLocation throws, IsUpdating stays true and the acquiring text
-                        // remains shown.
-                        IsUpdating = false;
-                        RaisePropertyChanged(() => DisplayText);
                     }
                     catch (Exception)
                     {
+                    }
+                    finally
+                    {
+                        // Cleared even if GetLocation throws, so the acquiring text does not
+                        // remain shown.
+                        IsUpdating = false;
+                        RaisePropertyChanged(() => DisplayText);
                     }
                 });
         }

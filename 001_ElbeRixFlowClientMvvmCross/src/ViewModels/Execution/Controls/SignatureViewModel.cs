@@ -35,7 +35,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
             {
                 if (Model.Value == null) return null;
                 var ms = new MemoryStream();
-                Model.Value.Read().CopyTo(ms);
+                using (var stream = Model.Value.Read())
+                    stream.CopyTo(ms);
                 return ms.ToArray();
             }
         }
