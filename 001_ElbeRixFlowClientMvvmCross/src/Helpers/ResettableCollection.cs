@@ -88,13 +88,15 @@ namespace ElbeRix.Flow.Client.MvvmCross.Helpers
 
 		public void InsertRange(IEnumerable<T> range, int startPosition)
 		{
+			// Taken as a list once, so the event lists the items rather than the sequence as one item.
+			var items = range.ToList();
 			int currentPosition = startPosition;
-			foreach (var rangeItem in range)
+			foreach (var rangeItem in items)
 			{
 				Items.Insert(currentPosition, rangeItem);
 				currentPosition++;
 			}
-			OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, range, startPosition));
+			OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, items, startPosition));
 		}
 
 		/// <summary>

@@ -16,8 +16,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.Helpers
         public void Clear()
         {
             // Iterates a copy, so a subscription's Dispose cannot disturb the enumeration; null
-            // entries are skipped.
-            foreach (var s in this.subs?.ToArray())
+            // entries are skipped, and after Dispose there is nothing to iterate.
+            foreach (var s in this.subs?.ToArray() ?? new IDisposable[0])
                 s?.Dispose();
 
             this.subs?.Clear();
