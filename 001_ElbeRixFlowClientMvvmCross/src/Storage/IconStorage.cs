@@ -50,6 +50,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Storage
 
         public void FetchIcon(string iconName, ElbeRix.Framework.Communication.IRemoteChannel remoteChannel, float scale)
         {
+            var path = fileStore.PathCombine(this.root, GetIconName(iconName, (int)(this.IconSize * scale)));
             try
             {
                 // The server is asked for the same size-suffixed name that is used as the local
@@ -59,7 +60,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Storage
 
                 using (var inputStream = remoteChannel.Get("GetIcon", arguments))
                 {
-                    fileStore.WriteFile(fileStore.PathCombine(this.root, GetIconName(iconName, (int)(this.IconSize * scale))), (outputStream) =>
+                    fileStore.WriteFile(path, (outputStream) =>
                     {
                         inputStream.ResponseBody.CopyTo(outputStream);
                     });
@@ -68,7 +69,6 @@ namespace ElbeRix.Flow.Client.MvvmCross.Storage
             catch 
             { 
                 // A fetch that failed part way leaves no partial file that would count as the icon.
-                var path = fileStore.PathCombine(this.root, GetIconName(iconName, (int)(this.IconSize * scale)));
                 if (fileStore.Exists(path))
                     fileStore.DeleteFile(path);
             }
