@@ -171,11 +171,10 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             using (var program = TestProgram.Start())
             {
                 var home = program.SignIn();
-                var raised = new System.Collections.Concurrent.ConcurrentQueue<string>();
-                home.StatusViewModel.PropertyChanged += (s, e) => raised.Enqueue("Home." + e.PropertyName);
+                var homeRaised = Issue12.Raised(home.StatusViewModel);
                 program.Do("run LoadOfflineDataCommand");
                 var screen = program.WaitFor<OfflineDataViewModel>();
-                screen.StatusViewModel.PropertyChanged += (s, e) => raised.Enqueue(e.PropertyName);
+                var screenRaised = Issue12.Raised(screen.StatusViewModel);
                 using (Offline.HoldServer(program))
                 {
                     program.Do("run ItemSelectedCommand SuitCases[0]", "run WorkflowsCommand");
@@ -189,7 +188,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 Assert.True(home.SuitcaseWarning);
                 Assert.False(home.NoWarning);
                 // Bound headers hear of the arrow that the download hid, and of Home's refreshed texts.
-                Issue8.Eventually(() => new[] { "ShowArrow", "Home.UserName", "Home.OfflineDataText" }.All(raised.Contains));
+                Issue8.Eventually(() => screenRaised.Contains("ShowArrow") && homeRaised.Contains("UserName") && homeRaised.Contains("OfflineDataText"));
             }
         }
 

@@ -25,9 +25,9 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 Assert.Equal(new[] { "Waiting", "Waiting" }, rows.Select(r => r.StatusText));
                 Assert.Equal("#808080", rows[0].StatusTextViewColor);
                 Assert.Equal(new[] { "Failing on the server", "Offline workflow" }, rows.Select(r => r.ActionParts.Single().Text));
-                var raised = new System.Collections.Concurrent.ConcurrentQueue<string>();
-                rows[0].PropertyChanged += (s, e) => raised.Enqueue(e.PropertyName);
-                rows[0].TryAgainCommand.CanExecuteChanged += (s, e) => raised.Enqueue("TryAgainCommand");
+                var raised = Issue12.Raised(rows[0]);
+                var retryOffered = false;
+                rows[0].TryAgainCommand.CanExecuteChanged += (s, e) => retryOffered = true;
 
                 program.Do("network on");
                 Pending.Send();
@@ -35,7 +35,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
                 Assert.Equal(new[] { "#FFA500", "#009900" }, rows.Select(r => r.StatusTextViewColor));
                 Assert.Equal("Error, see the details", rows[0].StatusText);
                 // A bound view hears of the new parts, the error arrow and the retry that is now offered.
-                Issue8.Eventually(() => new[] { "ActionParts", "ErrorMessageArrowVisible", "TryAgainCommand" }.All(raised.Contains));
+                Issue8.Eventually(() => raised.Contains("ActionParts") && raised.Contains("ErrorMessageArrowVisible") && retryOffered);
             }
         }
 

@@ -49,8 +49,7 @@ namespace ElbeRix.Flow.Client.Tests.Jobs
             {
                 program.SignIn();
                 var inbox = OpenInbox(program);
-                var raised = new System.Collections.Concurrent.ConcurrentQueue<string>();
-                inbox.PropertyChanged += (s, e) => raised.Enqueue(e.PropertyName);
+                var raised = Issue12.Raised(inbox);
                 program.Do("run SortByDateDescCommand");
                 Issue8.Eventually(() => raised.Contains("IsSortedByDateDesc"));
                 Assert.Equal(new[] { "-", "Inspect machine M12", "-", "Check delivery 4711" }, Titles(inbox));
