@@ -10,10 +10,9 @@ using System.Collections.Generic;
 using System.Linq;
 using ElbeRix.Coding;
 using ElbeRix.Flow.Communication.DC.Administration;
+using ElbeRix.Flow.Communication.DC.Archive.SharedServerInfo;
 using ElbeRix.Framework;
 using ElbeRix.Framework.Json.BackwordCompatibility;
-using F = ElbeRix.Coding.FeatureFlags;
-using Arch = ElbeRix.Flow.Communication.DC.Archive.SharedServerInfo;
 
 namespace ElbeRix.Flow.Communication.DC
 {
@@ -47,7 +46,7 @@ namespace ElbeRix.Flow.Communication.DC
 
 		public override IBcSerializable GetFromPreviousVersion(BcJObject jObject)
 		{
-			var oldServerInfo = Arch.SharedServerInfoVer1.GetFromPreviousVersion(jObject);
+			var oldServerInfo = SharedServerInfoVer1.GetFromPreviousVersion(jObject);
 			var algsAssemblyVersion = new NcAssemblyVersion
 			{
 				Major = oldServerInfo.VersionFirstPosition != 0 ? oldServerInfo.VersionFirstPosition : 6,
@@ -87,7 +86,7 @@ namespace ElbeRix.Flow.Communication.DC
 				NcAssemblyVersion = v,
 				AzureClientId = "",
 				AzureTenant = "",
-				Features = F.FeatureSet.Local.ToString(),
+				Features = FeatureFlags.FeatureSet.Local.ToString(),
 			};
 		}
 	}
