@@ -47,7 +47,7 @@ namespace ElbeRix.Flow.Communication.DC
 		public override IBcSerializable GetFromPreviousVersion(BcJObject jObject)
 		{
 			var oldServerInfo = SharedServerInfoVer1.GetFromPreviousVersion(jObject);
-			var algsAssemblyVersion = new NcAssemblyVersion
+			var assemblyVersionFromPositions = new NcAssemblyVersion
 			{
 				Major = oldServerInfo.VersionFirstPosition != 0 ? oldServerInfo.VersionFirstPosition : 6,
 				Minor = oldServerInfo.VersionSecondPosition,
@@ -58,7 +58,7 @@ namespace ElbeRix.Flow.Communication.DC
 			// If the old record has its own assembly version object, that object wins over the
 			// separate fields, and its parts are copied into a new NcAssemblyVersion instead of
 			// sharing the old instance.
-			var v = oldServerInfo.NcAssemblyVersion == null ? algsAssemblyVersion : new NcAssemblyVersion
+			var assemblyVersion = oldServerInfo.NcAssemblyVersion == null ? assemblyVersionFromPositions : new NcAssemblyVersion
 			{
 				Major = oldServerInfo.NcAssemblyVersion.Major,
 				Minor = oldServerInfo.NcAssemblyVersion.Minor,
@@ -83,7 +83,7 @@ namespace ElbeRix.Flow.Communication.DC
 				HelpLinkDescription = oldServerInfo.HelpLinkDescription,
 				HelpEmailAddress = oldServerInfo.HelpEmailAddress,
 				TranslationsXml = oldServerInfo.TranslationsXml,
-				NcAssemblyVersion = v,
+				NcAssemblyVersion = assemblyVersion,
 				AzureClientId = "",
 				AzureTenant = "",
 				Features = FeatureFlags.FeatureSet.Local.ToString(),
