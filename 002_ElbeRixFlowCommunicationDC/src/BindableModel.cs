@@ -15,8 +15,7 @@ namespace ElbeRix.Flow.Communication.DC
 
 		public void InvokePropertyChanged(PropertyChangedEventArgs e)
 		{
-			var h = PropertyChanged;
-			h?.Invoke(this, e);
+			PropertyChanged?.Invoke(this, e);
 		}
 
 		public PropertyInfo GetPropertyInfo(string propertyName)

@@ -32,9 +32,7 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
             }
 
             // An empty translation list yields an empty string.
-            var serializedTranslations = String.Join(";", translations);
-
-            return serializedTranslations;
+            return String.Join(";", translations);
         }
 
         /// <summary>
