@@ -30,15 +30,15 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
         /// it stands. A legacy row without it is split on commas and each cell is trimmed, so
         /// "a, b" gives "a" and "b".
         /// </summary>
-        private static string[] GetUnitsFromRow(string columns, bool separated = false)
+        private static string[] GetUnitsFromRow(string row, bool separated = false)
         {
-            if (columns == null)
+            if (row == null)
                 return new string[0];
 
-            if (separated || columns.Contains(UnitSeparator.ToString()))
-                return columns.Split(UnitSeparator);
+            if (separated || row.Contains(UnitSeparator.ToString()))
+                return row.Split(UnitSeparator);
 
-            return columns.Split(',').Select(c => c.Trim()).ToArray();
+            return row.Split(',').Select(c => c.Trim()).ToArray();
         }
 
         /// <summary>
