@@ -74,7 +74,7 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
         public static string[] GetColumns(string value)
         {
             var separated = value.Contains(RecordSeparator.ToString());
-            var records = separated ? value.Split(RecordSeparator).ToArray() : GetLegacyLines(value);
+            var records = separated ? value.Split(RecordSeparator) : GetLegacyLines(value);
             if (records.Length == 0)
                 return new string[0];
 
@@ -91,7 +91,7 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
             // A legacy value without RecordSeparator is split into lines instead, tolerating
             // "\r\n", and blank lines are skipped.
             var separated = value.Contains(RecordSeparator.ToString());
-            var lines = separated ? value.Split(RecordSeparator).ToArray() : GetLegacyLines(value);
+            var lines = separated ? value.Split(RecordSeparator) : GetLegacyLines(value);
 
             if (lines.Length == 0) return new string[0, 0];
 
