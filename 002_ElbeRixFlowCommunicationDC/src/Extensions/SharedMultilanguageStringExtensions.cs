@@ -45,13 +45,13 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
 
             // An empty input gives one empty part, so the result holds one translation with empty
             // code and value.
-            var deserializedTranslations = simpleString.Split(';');
+            var parts = simpleString.Split(';');
 
             // With an odd number of parts, the last code is kept with an empty value.
-            for (var i = 0; i < deserializedTranslations.Length; i += 2)
+            for (var i = 0; i < parts.Length; i += 2)
             {
-                var languageCode = deserializedTranslations[i].Replace('\u2600', ';');
-                var value = (deserializedTranslations.Length > i + 1 ? deserializedTranslations[i + 1].Replace('\u2600', ';') : string.Empty);
+                var languageCode = parts[i].Replace('\u2600', ';');
+                var value = (parts.Length > i + 1 ? parts[i + 1].Replace('\u2600', ';') : string.Empty);
                 sharedString.Translations.Add(new SharedTranslation
                 {
                     LanguageCode = languageCode,
