@@ -84,10 +84,10 @@ namespace ElbeRix.Flow.Communication
 		/// </summary>
 		public TUnpacked Unpack(IPackingKit kit, System.Action<PackingContext> contextAction)
 		{
-			var c = kit.CreatePackingContext();
-			c.Push(kit);
-			contextAction(c);
-			return c.ReadAndUnpack<TUnpacked>(Data);
+			var context = kit.CreatePackingContext();
+			context.Push(kit);
+			contextAction(context);
+			return context.ReadAndUnpack<TUnpacked>(Data);
 		}
 	}
 }
