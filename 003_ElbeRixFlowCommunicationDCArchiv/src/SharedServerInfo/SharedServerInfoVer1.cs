@@ -1,4 +1,3 @@
-using ElbeRix.Flow.Communication.DC.Archive.SharedServerInfo;
 using ElbeRix.Framework.Json.BackwordCompatibility;
 using System;
 
