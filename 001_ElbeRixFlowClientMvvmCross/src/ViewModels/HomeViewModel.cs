@@ -17,7 +17,6 @@ using ElbeRix.Flow.Communication.DC.Administration.Branding;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Flow.Strings;
-using StartMenuHeaderViewModel = ElbeRix.Flow.Client.MvvmCross.ViewModels.Home.HomeScreenHeaderViewModel;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 {
@@ -32,7 +31,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
         private MvxSubscriptionToken inboxRefreshToken;
         private bool offlineDialogVisible = false;
         private bool isReloading = false;
-        private StartMenuHeaderViewModel _statusViewModel;
+        private HomeScreenHeaderViewModel _statusViewModel;
 
         public RuntimeSessionExceptionHandlingBus SessionBus { get; }
         public BrandingSessionExceptionHandlingBus BrandingBus { get; }
@@ -86,7 +85,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
             // to it keep the same instance.
             if (_statusViewModel == null)
             {
-                _statusViewModel = new StartMenuHeaderViewModel(UserName, ServerName, OfflineDataText,
+                _statusViewModel = new HomeScreenHeaderViewModel(UserName, ServerName, OfflineDataText,
                     LoadOfflineDataCommand, OfflineViewNeedAttention, anySuitcases, false);
             }
             else
@@ -274,7 +273,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
         }
 
-        public StartMenuHeaderViewModel StatusViewModel
+        public HomeScreenHeaderViewModel StatusViewModel
         {
             get { return _statusViewModel; }
             set
