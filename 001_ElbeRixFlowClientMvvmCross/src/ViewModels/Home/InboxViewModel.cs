@@ -9,7 +9,6 @@ using ElbeRix.Framework.Util;
 using Cirrious.MvvmCross.ViewModels;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.Plugins.Messenger;
-using App = ElbeRix.Flow.Client.MvvmCross.App;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 {

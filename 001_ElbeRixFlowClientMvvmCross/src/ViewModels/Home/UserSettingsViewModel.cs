@@ -11,7 +11,6 @@ using ElbeRix.Flow.Strings;
 using ElbeRix.Framework;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
-using FlowClientUserMessageException = ElbeRix.Flow.Client.FlowClientUserMessageException;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 {
