@@ -423,7 +423,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                     .Where(s => removedStepInstanceIdentities.Contains(s.Item.Model.Identity))
                     .ToList();
                 Steps.RemoveRange(removedStepViewModels);
-                if (CurrentStepOrNull as UserStepViewModel is UserStepViewModel userStep)
+                if (CurrentStepOrNull is UserStepViewModel userStep)
                 {
                     userStep.SouvenirOrNull = null;
                     userStep.SubScribeForControlCompleted();
@@ -444,7 +444,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
         {
             InvokeOnMainThread(() =>
             {
-                if (CurrentStepOrNull as UserStepViewModel is UserStepViewModel userStep)
+                if (CurrentStepOrNull is UserStepViewModel userStep)
                 {
                     userStep.UnSubscribeForControlCompleted();
                 }
@@ -635,7 +635,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
         private async Task MoveForward()
         {
             MainExecutionWrapperViewModel.OnExitStep();
-            if (CurrentStepOrNull as UserStepViewModel is UserStepViewModel)
+            if (CurrentStepOrNull is UserStepViewModel)
             {
                 UserStepCompletedEvent?.Invoke(this, EventArgs.Empty);
             }

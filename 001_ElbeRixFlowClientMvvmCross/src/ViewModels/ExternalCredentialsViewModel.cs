@@ -36,7 +36,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
             InitializeCommands();
             // Lazy so the translations XML is parsed only on first use, after App.State holds a
             // server contact; the constructor must not read it directly.
-            translations = new Lazy<Translations>(() => new Translations(XDocument.Parse(this.Contact.ServerInfo.TranslationsXml), ((FlowClientState<RuntimeSession>)this.App.State).FlowClient.LanguageCode), false);
+            translations = new Lazy<Translations>(() => new Translations(XDocument.Parse(this.Contact.ServerInfo.TranslationsXml), this.App.State.FlowClient.LanguageCode), false);
         }
 
         #endregion
@@ -48,7 +48,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
         public FlowServerContact Contact
         {
-            get { return ((FlowClientState<RuntimeSession>)this.App.State).ServerContact; }
+            get { return this.App.State.ServerContact; }
         }
 
         public Translations Translations
