@@ -146,7 +146,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
         {
             get
             {
-                return new IconSpec(this.IconString, 0.7f);
+                return new IconSpec(this.IconString, InboxExecutionViewModel.TABLET_INBOX_ICON_SCALE);
             }
         }
 
@@ -158,7 +158,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
                 {
                     return null;
                 }
-                return App.Instance.IconStorage.GetNativeIconPath(IconString, 0.7f);
+                return App.Instance.IconStorage.GetNativeIconPath(IconString, InboxExecutionViewModel.TABLET_INBOX_ICON_SCALE);
             }
         }
 
