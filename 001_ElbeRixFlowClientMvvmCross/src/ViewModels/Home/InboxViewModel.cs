@@ -332,7 +332,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
                     resumableWorkflows = this.SortBySingleDate();
                     break;
                 default:
-                    resumableWorkflows = resumableWorkflows = this.SortDefault();
+                    resumableWorkflows = this.SortDefault();
                     break;
             }
 
