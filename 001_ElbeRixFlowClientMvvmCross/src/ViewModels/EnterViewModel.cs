@@ -517,7 +517,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
 		private async Task LoginWithOpenId()
 		{
-			var enableSyncFromLogin = Mvx.Resolve<IOpenIdAuthenticationService>();
+			var openIdAuthenticationService = Mvx.Resolve<IOpenIdAuthenticationService>();
 		
 			// True from server 6.12 up, for example 7.0 or 6.12; 6.11 and older start the session
 			// directly with the identity token instead.
@@ -525,7 +525,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
 			try
 			{
-				this.openIdAuthenticationInfo = await enableSyncFromLogin.Authenticate(this.Contact.OpenIdConfiguration, false);
+				this.openIdAuthenticationInfo = await openIdAuthenticationService.Authenticate(this.Contact.OpenIdConfiguration, false);
 			}
 			catch (Exception e)
 			{
@@ -543,11 +543,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 			{
 				// Newer servers continue through the external credentials screen, which gets the
 				// user name and the serialized sign-on info.
-				this.EnterWithcredentials();
+				this.EnterWithCredentials();
 			}
 			else
 			{
-				await this.StartSessionWithopenId();
+				await this.StartSessionWithOpenId();
 
 				// Written even when the session start returned null, because only exceptions stop
 				// this method before this line.
@@ -555,7 +555,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 			}
 		}
 
-		private void EnterWithcredentials()
+		private void EnterWithCredentials()
 		{			
 			this.UserName = this.openIdAuthenticationInfo.Email;
 			this.IdToken = this.openIdAuthenticationInfo.IdentityToken;
@@ -563,7 +563,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 			this.Enter(true);
 		}
 
-		private async Task StartSessionWithopenId()
+		private async Task StartSessionWithOpenId()
 		{
 			var runtimeSession = await Mvx.Resolve<IProgressService>().WaitFor(() =>
 			{
