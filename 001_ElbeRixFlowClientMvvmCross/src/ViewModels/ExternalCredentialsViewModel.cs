@@ -121,14 +121,14 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
         {
             // Deferred query: each enumeration builds new row view models, so the header and the
             // AddRange below work from a fresh enumeration of the same credentials.
-            var externalCredentialDataSouce = this.externalCredentials.Select(credential => new ExternalCredentialViewModel(credential, this));
+            var externalCredentialDataSource = this.externalCredentials.Select(credential => new ExternalCredentialViewModel(credential, this));
 
-            if (externalCredentialDataSouce.Any())
+            if (externalCredentialDataSource.Any())
             {
                 // The header row goes first and only when there is at least one credential, so an
                 // empty list shows no header.
                 ExternalCredentialsDataSource.Add(new ExternalCredentialHeaderViewModel { CredentialHeader = Translations.SystemCredentials });
-                ExternalCredentialsDataSource.AddRange(externalCredentialDataSouce);
+                ExternalCredentialsDataSource.AddRange(externalCredentialDataSource);
             }
 
             base.RaisePropertyChanged("ExternalCredentialsDataSource");
@@ -155,9 +155,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
             // Every credential, the Flow one included, needs a non-empty password before Login is
             // enabled.
-            return externalCredentials.All(externalCredentail =>
+            return externalCredentials.All(externalCredential =>
                                          {
-                                             return !string.IsNullOrEmpty(externalCredentail.Password);
+                                             return !string.IsNullOrEmpty(externalCredential.Password);
                                          });
         }
 
@@ -165,9 +165,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
         {
             Exception exc = null;
             // Save the username in the shared preferences
-            var ss = Mvx.Resolve<ISharedPreferencesService>();
+            var preferences = Mvx.Resolve<ISharedPreferencesService>();
             // Saved before the attempt, so the user name is remembered even when sign-in fails.
-            ss.PutSharedString(this.LastUserNameKey, this.UserName);
+            preferences.PutSharedString(this.LastUserNameKey, this.UserName);
             try
             {
                 // The work runs inside WaitFor with errors caught into exc and null returned, so
@@ -207,8 +207,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
                 // Both flags are reset on every successful login so the auto-reload prompts are
                 // asked again.
-                ss.PutSharedBool("HAS_ASKED_FOR_AUTO_RELOAD_SETTING_2", false);
-                ss.PutSharedBool("HAS_ASKED_FOR_AUTO_RELOAD_SETTING_NO_OFFLINE", false);
+                preferences.PutSharedBool("HAS_ASKED_FOR_AUTO_RELOAD_SETTING_2", false);
+                preferences.PutSharedBool("HAS_ASKED_FOR_AUTO_RELOAD_SETTING_NO_OFFLINE", false);
                 this.App.SaveState(session);
                 this.App.SaveServerAddress(new ServerDropDownViewModel { ServerName = Contact.InstallationName, Url = Contact.FlowClient.ServerAddress});
                 // History is cleared before showing Home so back navigation cannot return to the
@@ -261,21 +261,21 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                 // A null result with no exception throws here and ends in the empty sequence from
                 // the catch below.
                 var flowCredentialRequired = requiredCredentials.FlowPasswordRequired;
-                var externalCredentilas = new List<SharedExternalCredential>();
+                var credentials = new List<SharedExternalCredential>();
 
                 // With OpenID the identity token replaces the Flow password, so no Flow row is
                 // added.
                 if (flowCredentialRequired && !UseOpenId)
                 {
-                    externalCredentilas.Add(new SharedExternalCredential
+                    credentials.Add(new SharedExternalCredential
                     {
                         Domain = "Flow",
                         UserName = this.UserName,
                         IsFlowDomain = true
                     });
                 }
-                externalCredentilas.AddRange(requiredCredentials.ExternalCredentials);
-                return externalCredentilas;
+                credentials.AddRange(requiredCredentials.ExternalCredentials);
+                return credentials;
 
             }catch(Exception)
             {}
