@@ -32,7 +32,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
         private Guid owningChecklistItemId;
         private readonly ITopActivityViewConverter topActivityViewConverter;
         private bool hasExpandedPinned;
-        private readonly IFileReferenceService fileReferencService;
+        private readonly IFileReferenceService fileReferenceService;
         private IMachineStepService machineStepService;
         private bool isCancelled;
         /// <summary>
@@ -74,7 +74,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
         public ExecutionViewModel()
         {
             machineStepService = Mvx.Resolve<IMachineStepService>();
-            fileReferencService = Mvx.Resolve<IFileReferenceService>();
+            fileReferenceService = Mvx.Resolve<IFileReferenceService>();
             topActivityViewConverter = Mvx.Resolve<ITopActivityViewConverter>();
             Steps = new ResettableCollection<WithCommand<StepViewModelBase>>();
             InitializeCommands();
@@ -559,14 +559,14 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
             ActivateItemCommand = new MvxCommand<object>(vm => ActivateItem(vm), vm => CanActivateItem(vm));
             ItemLongClickCommand = new MvxCommand<object>(vm => ItemLongClick(vm), vm => CanLongClickItem(vm));
             CancelCommand = new MvxCommand(Cancel, CanCancel);
-            SubworkflowPausCommand = new AsyncCommand(PausSubworkflow, CanPausSubworkflow);
+            SubworkflowPausCommand = new AsyncCommand(PauseSubworkflow, CanPauseSubworkflow);
             BackCommand = new AsyncCommand(Back, CanBack);
             ShowHistoryCommand = new MvxCommand(ShowHistory);
             HideHistoryCommand = new MvxCommand(HideHistory);
             ToggleHistoryCommand = new MvxCommand(ToggleHistory);
         }
 
-        private async Task PausSubworkflow()
+        private async Task PauseSubworkflow()
         {
             await PauseWorkFlow();
         }
@@ -575,7 +575,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
         /// Pausing as a subworkflow is possible only when another execution lies beneath this one
         /// on the wrapper's stack.
         /// </summary>
-        private bool CanPausSubworkflow()
+        private bool CanPauseSubworkflow()
         {
             
             return MainExecutionWrapperViewModel.ViewModelStack.OfType<ExecutionViewModel>().Count() > 1;
@@ -693,7 +693,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                 return row.RowSelectedCommand.CanExecute();
             if (viewModel is FileReferenceViewModel)
                 return true;
-            if(viewModel is FileReferenceCommandViewModel addRameCommand && addRameCommand.ItemClickCommand.CanExecute())
+            if(viewModel is FileReferenceCommandViewModel addFileCell && addFileCell.ItemClickCommand.CanExecute())
                 return true;
             if (viewModel is CalendarItemViewModel)
                 return true;
@@ -812,13 +812,13 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                         .OfType<UserStepViewModel>()
                         .ForEach(userStep => userStep.UnSubscribeForControlCompleted());
 
-                    var removedPinnedVmIdentities = this.MainExecutionWrapperViewModel.PinnedSteps.Where(s => removedStepInstanceIdentities.Contains(s.Model.Identity)).ToList();
+                    var removedPinnedSteps = this.MainExecutionWrapperViewModel.PinnedSteps.Where(s => removedStepInstanceIdentities.Contains(s.Model.Identity)).ToList();
 
 
                     souvenir.Parent.SouvenirOrNull = null;
                     souvenir.Parent.SubScribeForControlCompleted();
                     Steps.RemoveRange(removedStepViewModels);
-                    MainExecutionWrapperViewModel.PinnedSteps.RemoveRange(removedPinnedVmIdentities,false);
+                    MainExecutionWrapperViewModel.PinnedSteps.RemoveRange(removedPinnedSteps,false);
                     MainExecutionWrapperViewModel.FocusedPinnedStep = null;
                     MainExecutionWrapperViewModel.HideHistory();
                     RaisePropertyChanged(() => IsHistoryButtonEnabled);
