@@ -158,7 +158,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 		{
 			get
 			{
-				return GetSyncSynInfoText();
+				return GetSyncInfoText();
 			}
 		}
 
@@ -190,7 +190,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 			}
 		}
 
-		string GetSyncSynInfoText()
+		string GetSyncInfoText()
 		{
 			// A failure message takes precedence over expiry and the last sync time.
 			if (this.DownloadFailed)
