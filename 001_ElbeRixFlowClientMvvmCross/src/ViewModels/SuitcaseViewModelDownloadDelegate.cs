@@ -44,24 +44,24 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
 		public void DownloadStarted (int totalCount)
 		{
-			SuitCaseViewModel value;
+			SuitCaseViewModel viewModel;
 			// Once the view model has been collected, the callback is dropped without any effect.
-			if(this.vmRef.TryGetTarget (out value))
-				value.DownloadStarted (totalCount);
+			if(this.vmRef.TryGetTarget (out viewModel))
+				viewModel.DownloadStarted (totalCount);
 		}
 			
 		public void DownloadPartiallyCompleted (int index)
 		{
-			SuitCaseViewModel value;
-			if(this.vmRef.TryGetTarget (out value))
-				value.DownloadPartiallyCompleted (index);
+			SuitCaseViewModel viewModel;
+			if(this.vmRef.TryGetTarget (out viewModel))
+				viewModel.DownloadPartiallyCompleted (index);
 		}
 			
 		public void DownloadFinished (DateTime lastSync)
 		{
-			SuitCaseViewModel value;
-			if(this.vmRef.TryGetTarget (out value)){
-				value.DownloadFinnished (lastSync);
+			SuitCaseViewModel viewModel;
+			if(this.vmRef.TryGetTarget (out viewModel)){
+				viewModel.DownloadFinnished (lastSync);
 				// The status message goes out only when a live view model received the result.
 				Mvx.Resolve<IMvxMessenger> ().Publish (new SuitcaseStatusChangedMessage (this, true, true));
 			}
@@ -90,9 +90,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 				}
 			}				
 
-			SuitCaseViewModel value;
+			SuitCaseViewModel viewModel;
 			// If the view model is gone, the failure is neither shown nor published.
-			if (this.vmRef.TryGetTarget (out value)){
+			if (this.vmRef.TryGetTarget (out viewModel)){
 
 				var details = string.IsNullOrEmpty(detailText) ? string.Empty: "Reason:  " + detailText;
 				// The error dialog and the InvalidSitting change run on the main thread. The row
@@ -105,16 +105,16 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 					}
 				});
 
-				value.OnDownloadFailed ();
+				viewModel.OnDownloadFailed ();
 				Mvx.Resolve<IMvxMessenger> ().Publish (new SuitcaseStatusChangedMessage (this, false));
 			}
 		}
 
 		public void DownloadCancelled (DateTime? previousDate)
 		{
-			SuitCaseViewModel value;
-			if (this.vmRef.TryGetTarget (out value)){
-				value.DownloadCancelled (previousDate);
+			SuitCaseViewModel viewModel;
+			if (this.vmRef.TryGetTarget (out viewModel)){
+				viewModel.DownloadCancelled (previousDate);
 				Mvx.Resolve<IMvxMessenger> ().Publish (new SuitcaseStatusChangedMessage (this, false));
 			}
 		}
