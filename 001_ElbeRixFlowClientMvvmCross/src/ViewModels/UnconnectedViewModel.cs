@@ -148,7 +148,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
         private async Task TryConnect()
         {
-            string serverAddressWithoutProtocol = ServerAddress;
+            string serverAddressWithProtocol = ServerAddress;
 
             //verify that we don't have a pin code.
             int serverPinCode;
@@ -161,11 +161,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
                                                                             serverPinCode));
                 return;
             }
-            if (!serverAddressWithoutProtocol.StartsWith("http://") && !serverAddressWithoutProtocol.StartsWith("https://"))
+            if (!serverAddressWithProtocol.StartsWith("http://") && !serverAddressWithProtocol.StartsWith("https://"))
             {
-                serverAddressWithoutProtocol = "http://" + serverAddressWithoutProtocol;
+                serverAddressWithProtocol = "http://" + serverAddressWithProtocol;
             }
-            var client = new FlowClient(serverAddressWithoutProtocol, App.ClientContext);
+            var client = new FlowClient(serverAddressWithProtocol, App.ClientContext);
 
             var result = await Mvx.Resolve<IProgressService>().WaitFor(() => client.MakeContact());
             if (result.IsSuccess)
@@ -237,10 +237,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
         public bool IsConnectedToFlowCloud
         {
-            get { return isConnectedToFlowCLoud; }
+            get { return isConnectedToFlowCloud; }
             set
             {
-                isConnectedToFlowCLoud = value;
+                isConnectedToFlowCloud = value;
                 RaisePropertyChanged(() => IsConnectedToFlowCloud);
                 // The PIN command's can-execute depends on the cloud being online.
                 EnterServerPinCodeCommand?.RaiseCanExecuteChanged();
@@ -250,7 +250,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
         private string serverAddress;
         private string pinCode;
         private readonly PinCodeServiceWrapper pinCodeServiceWrapper;
-        private bool isConnectedToFlowCLoud;
+        private bool isConnectedToFlowCloud;
 
     }
 }
