@@ -73,7 +73,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 			_sharedPrefService = Mvx.Resolve<ISharedPreferencesService> ();
 			_languages = Contact.Languages.ToList ();
 
-			var currentLangaugeCode = App.State.Session.LanguageCode;
+			var currentLanguageCode = App.State.Session.LanguageCode;
 			LanguageCodes = _languages.Select (l => l.Name).ToList ();
 
 			// A stored language name means a change was confirmed but is not active yet, so the
@@ -85,7 +85,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 				// nothing to match and there is no fallback, so construction fails.
 				if (_languages.Any ())
 				{
-					var currentLanguage = _languages.FirstOrDefault (lan => lan.Code == currentLangaugeCode);
+					var currentLanguage = _languages.FirstOrDefault (lan => lan.Code == currentLanguageCode);
 					// If the session code matches no listed language, the first listed language is
 					// shown instead.
 					CurrentLanguage = currentLanguage != null ? currentLanguage.Name : _languages.First ().Name;
@@ -440,13 +440,13 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 
 		private async Task SaveLanguageCode (Translations translations)
 		{			
-			var confirmLangaugeChange = await Mvx.Resolve<IDialogService> ().ShowDialog (
+			var confirmLanguageChange = await Mvx.Resolve<IDialogService> ().ShowDialog (
 				translations.ConfirmLanguageChange, 
 				translations.LogOutAndIn, 
 				translations.Yes, 
 				translations.No);
 
-			if(confirmLangaugeChange)
+			if(confirmLanguageChange)
 			{
 				// This lookup assumes language names are unique. Two entries with the same name
 				// make Single throw, and that error reaches ShowError.
