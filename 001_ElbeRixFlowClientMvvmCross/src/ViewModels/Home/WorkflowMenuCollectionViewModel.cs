@@ -149,7 +149,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
         {
 
             var preferences = Mvx.Resolve<ISharedPreferencesService>();
-            var t = homeViewModel.Translations;
+            var translations = homeViewModel.Translations;
             if (hasOfflineWorkflows)
             {
                 if (preferences.GetSharedBool("ShouldUpdateAutomatically", true) && !preferences.GetSharedBool(HAS_ASKED_FOR_AUTO_RELOAD_SETTING_2, false))
@@ -159,7 +159,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
                     preferences.PutSharedBool("ShouldUpdateAutomatically", false);
                     preferences.PutSharedBool(HAS_ASKED_FOR_AUTO_RELOAD_SETTING_2, true);
                     Cirrious.CrossCore.Mvx.Resolve<IDialogService>()
-                .ShowDialog(t.OfflineWorkflows, t.OfflineAutoReloadQuestionDescription, t.OpenSettings, t.OK,false)
+                .ShowDialog(translations.OfflineWorkflows, translations.OfflineAutoReloadQuestionDescription, translations.OpenSettings, translations.OK,false)
                     .ContinueWith(async dialog =>
                     {
                         var openDialog = await dialog;
@@ -175,7 +175,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
                 {
 
                     Cirrious.CrossCore.Mvx.Resolve<IDialogService>()
-                .ShowDialog(t.EnableAutoReload, t.AutoReloadDisabled, t.EnableAutoReload, t.Cancel, false)
+                .ShowDialog(translations.EnableAutoReload, translations.AutoReloadDisabled, translations.EnableAutoReload, translations.Cancel, false)
                     .ContinueWith(async dialog =>
                     {
                         // Enabling depends on the answer, but the asked flag is saved either way,
