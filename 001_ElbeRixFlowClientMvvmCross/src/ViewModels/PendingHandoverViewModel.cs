@@ -131,9 +131,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 									   {
 		                                // A failed delete is reported on the main thread; if no
 		                                // dispatcher resolves, nothing is shown.
-		                                var disp = Mvx.Resolve<IMvxMainThreadDispatcher>();
-		                                if(disp != null)
-			                                disp.RequestMainThreadAction(() => Mvx.Resolve<IErrorService>().ShowUserError(exception.Message, false));
+		                                var dispatcher = Mvx.Resolve<IMvxMainThreadDispatcher>();
+		                                if(dispatcher != null)
+			                                dispatcher.RequestMainThreadAction(() => Mvx.Resolve<IErrorService>().ShowUserError(exception.Message, false));
 									   }
 								   });
 
