@@ -532,7 +532,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels
 
             // When a pinned step occurs several times in the trail, only its latest view model is
             // pinned, grouped by step identity.
-            var pinnedModels = stepsVm.Where(vm => vm is PinnedUserStepViewModel).Cast<PinnedUserStepViewModel>().GroupBy(vm => vm.Model.Step.Identity).Select(vm => vm.Last()).ToList();
+            var pinnedModels = stepsVm.Where(vm => vm is PinnedUserStepViewModel).Cast<PinnedUserStepViewModel>().GroupBy(vm => vm.Model.Step.Identity).Select(group => group.Last()).ToList();
             
             // Reset replaces the contents of Steps, so the collection handler runs and step
             // subscriptions are attached.
