@@ -9,7 +9,6 @@ using ElbeRix.Framework.Util;
 using Cirrious.MvvmCross.ViewModels;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.Plugins.Messenger;
-using App = ElbeRix.Flow.Client.MvvmCross.App;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
 {
@@ -147,7 +146,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
         {
             get
             {
-                return new IconSpec(this.IconString, 0.7f);
+                return new IconSpec(this.IconString, InboxExecutionViewModel.TABLET_INBOX_ICON_SCALE);
             }
         }
 
@@ -159,7 +158,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
                 {
                     return null;
                 }
-                return App.Instance.IconStorage.GetNativeIconPath(IconString, 0.7f);
+                return App.Instance.IconStorage.GetNativeIconPath(IconString, InboxExecutionViewModel.TABLET_INBOX_ICON_SCALE);
             }
         }
 
@@ -333,7 +332,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Home
                     resumableWorkflows = this.SortBySingleDate();
                     break;
                 default:
-                    resumableWorkflows = resumableWorkflows = this.SortDefault();
+                    resumableWorkflows = this.SortDefault();
                     break;
             }
 
