@@ -169,12 +169,12 @@ namespace ElbeRix.Flow.Client.MvvmCross
 			IconStorage = new IconStorage("Icon", this.clientIconSize);
 			var channelProvider = Mvx.Resolve<IRemoteChannelProviderProviderService>()
 				.CreateRemoteChannelProvider(new OpenIdTokenService());
-			var base95Formatter = new ReflectionFormatter(typeof(Workflow).GetTypeInfo().Assembly, typeof(FlowClient).GetTypeInfo().Assembly, typeof(RuntimeSession).GetTypeInfo().Assembly);
-			var binaryXmlWriter = new ElbeRix.Framework.Json.JsonDotNetWriter();
-			var base96TypeResolver = ReflectionTypeResolver.Instance;
+			var formatter = new ReflectionFormatter(typeof(Workflow).GetTypeInfo().Assembly, typeof(FlowClient).GetTypeInfo().Assembly, typeof(RuntimeSession).GetTypeInfo().Assembly);
+			var jsonWriter = new ElbeRix.Framework.Json.JsonDotNetWriter();
+			var typeResolver = ReflectionTypeResolver.Instance;
 			// The general storage is passed twice, once for each of the two storage parameters the
 			// context takes; the client size is LARGE only for large screens, otherwise SMALL.
-			this.ClientContext = new FlowClientContext(channelProvider, this.GeneralStorage, this.GeneralStorage, this.IconStorage, base95Formatter, binaryXmlWriter, base96TypeResolver, this.languageCode, this.deviceId, this.deviceName, this.operatingSystem, this.isLargeScreen ? SharedClientSize.Large : SharedClientSize.Small, true, FlowClientRuntimeContextTypeConverters.DefaultResolver, new ConnectivityStatusProvider());
+			this.ClientContext = new FlowClientContext(channelProvider, this.GeneralStorage, this.GeneralStorage, this.IconStorage, formatter, jsonWriter, typeResolver, this.languageCode, this.deviceId, this.deviceName, this.operatingSystem, this.isLargeScreen ? SharedClientSize.Large : SharedClientSize.Small, true, FlowClientRuntimeContextTypeConverters.DefaultResolver, new ConnectivityStatusProvider());
             ClientContext.SQLitePlatform = this.SQLitePlatform;
 			this.ClientSecureStorage = Mvx.Resolve<IClientSecureStorage>();
 			try
@@ -314,12 +314,12 @@ namespace ElbeRix.Flow.Client.MvvmCross
                 // so ServerAddresses is never null after Initialize.
                 if (s != null && s.CanRead)
                 {
-                    List<ServerDropDownViewModel> readObject = new JsonDotNetSerializer().Deserialize<List<ServerDropDownViewModel>>(s);
+                    List<ServerDropDownViewModel> addresses = new JsonDotNetSerializer().Deserialize<List<ServerDropDownViewModel>>(s);
 
-                    if(readObject == null)
+                    if(addresses == null)
                         return new List<ServerDropDownViewModel>();
 
-                    return readObject;
+                    return addresses;
                 }else
                     return new List<ServerDropDownViewModel>();
 
