@@ -113,9 +113,7 @@ namespace ElbeRix.Flow.Client.MvvmCross
         /// </summary>
         public Task<bool> Try(Action<T> action, bool useProgressService = true)
         {
-            Action<T> action_ = action;
-
-            return TryOrDefault(thing => { action_(thing); return true; }, useProgressService);
+            return TryOrDefault(thing => { action(thing); return true; }, useProgressService);
         }
 
         void ThrowMyselfOut()

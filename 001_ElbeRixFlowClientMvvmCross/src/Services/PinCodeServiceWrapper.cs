@@ -46,10 +46,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services
     {
       try
       {
-        bool result = await Task<bool>.Factory.FromAsync(
+        return await Task<bool>.Factory.FromAsync(
           pincodeService.BeginIsOnline,
           pincodeService.EndIsOnline, null);
-        return result;
       }
       catch
       {
