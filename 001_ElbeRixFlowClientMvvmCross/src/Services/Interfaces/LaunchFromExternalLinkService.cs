@@ -54,20 +54,20 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services.Interfaces
                 var parameters = Mvx.Resolve<IUrlDecoder>().DeocdeUrl(uri.Query);
 
                 var sharedPrefsService = Mvx.Resolve<ISharedPreferencesService>();
-                var workloadId = sharedPrefsService.GetSharedString("PausedWorkflowId");
+                var pausedWorkflowId = sharedPrefsService.GetSharedString("PausedWorkflowId");
                 var controlId = sharedPrefsService.GetSharedString(SharedPrefsKeys.CONTROL_TO_UPDATE_ID);
 
                 // An empty string counts as no paused workflow, and empty is what
                 // ResetWorkFlowLink writes. The paused workflow wins over a workflowID the link
                 // itself carries.
-                if (!String.IsNullOrEmpty(workloadId))
-                    parameters["workflowID"] = workloadId;
+                if (!String.IsNullOrEmpty(pausedWorkflowId))
+                    parameters["workflowID"] = pausedWorkflowId;
 
                 // The extension is built only for the two resume hosts and only when a control id
                 // is stored. For example, an ncflowfailed link with a stored GUID gives an
                 // extension with false, while a runworkflow link always gives null. Guid.Parse
                 // throws FormatException if the stored id is not a GUID.
-                var MessageExtension = uri.Host == RESUME_SUCCESS_WORKFLOW || uri.Host == RESUME_FAILED_CALLBACK ? 
+                var messageExtension = uri.Host == RESUME_SUCCESS_WORKFLOW || uri.Host == RESUME_FAILED_CALLBACK ? 
                     !String.IsNullOrEmpty(controlId) ? 
                     new ContinueFromExternalAppMessageExtension(uri.Host == RESUME_SUCCESS_WORKFLOW, Guid.Parse(controlId)) : null : null;
                 
@@ -79,7 +79,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services.Interfaces
                     {
                         Mvx.Resolve<IMvxMessenger>().Publish(new StartOrContinueWorkflowMessage(this, parameters)
                         {
-                            ContinueFromExternalAppMessageOrNull = MessageExtension
+                            ContinueFromExternalAppMessageOrNull = messageExtension
                         });
 
                         // Clearing after the publish stops the same paused workflow id and control
@@ -90,7 +90,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services.Interfaces
                     {
                         // Preferences are not reset on this path, so the paused id stays stored
                         // until the held message is run or discarded.
-                        await PromptUserToSignInAndExecuteWorkflowLater(parameters, MessageExtension);
+                        await PromptUserToSignInAndExecuteWorkflowLater(parameters, messageExtension);
                     }
                 }
                 else
@@ -104,11 +104,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services.Interfaces
         /// Writes empty strings rather than removing the keys; readers treat empty as absent
         /// through String.IsNullOrEmpty.
         /// </summary>
-        private static void ResetWorkFlowLink(ISharedPreferencesService shardedPrefsService)
+        private static void ResetWorkFlowLink(ISharedPreferencesService sharedPrefsService)
         {
             App.StartWorkflowLinkOrNull = null;
-            shardedPrefsService.PutSharedString("PausedWorkflowId", string.Empty);
-            shardedPrefsService.PutSharedString(SharedPrefsKeys.CONTROL_TO_UPDATE_ID, string.Empty);
+            sharedPrefsService.PutSharedString("PausedWorkflowId", string.Empty);
+            sharedPrefsService.PutSharedString(SharedPrefsKeys.CONTROL_TO_UPDATE_ID, string.Empty);
         }
 
         /// <summary>
