@@ -164,7 +164,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Helpers
 			var items = range.ToList();
 			// This index is taken before any removal, and the first item's position is reported as
 			// the start of the removed block.
-			var itemRange = Items.IndexOf(items.FirstOrDefault());
+			var firstItemIndex = Items.IndexOf(items.FirstOrDefault());
 			foreach (var item in items)
 			{
 				Items.Remove(item);
@@ -178,7 +178,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Helpers
 			}
 			else
 			{
-				args = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, items, itemRange);
+				args = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, items, firstItemIndex);
 			}
 			OnCollectionChanged(args);
 		}
