@@ -10,7 +10,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services.Interfaces
 
         string GetSharedString(string key);
 
-        void PutSharedBool(string key, bool vale);
+        void PutSharedBool(string key, bool value);
 
         bool GetSharedBool(string key, bool defaultValue = true);
     }
