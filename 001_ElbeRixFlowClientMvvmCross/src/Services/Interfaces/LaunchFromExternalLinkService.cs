@@ -16,8 +16,6 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services.Interfaces
     using Cirrious.MvvmCross.Plugins.Messenger;
     using System.Threading.Tasks;
     using ElbeRix.Flow.Client.MvvmCross.Helpers;
-    using ElbeRix.Flow.Client.Persistence;
-    using ElbeRix.Flow.Client.Runtime;
 
     /// <summary>
     /// Launch from external link serivce.
@@ -164,9 +162,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Services.Interfaces
         /// <returns>The server contact.</returns>
         public bool HaveServerContact()
         {
-            // Throws InvalidCastException if App.Instance.State is not a
-            // FlowClientState<RuntimeSession>.
-            return ((FlowClientState<RuntimeSession>)App.Instance.State).HasServerContact;
+            return App.Instance.State.HasServerContact;
         }
 
         /// <summary>
