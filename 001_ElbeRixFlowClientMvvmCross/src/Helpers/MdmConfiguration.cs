@@ -21,7 +21,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.Helpers
             if (other == null)
                 return false;
             // String equality is ordinal, and two nulls count as equal.
-            return FlowServer == other.FlowServer && UserName == other.UserName ? true : false;
+            return FlowServer == other.FlowServer && UserName == other.UserName;
         }
     }
 }
