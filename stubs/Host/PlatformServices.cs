@@ -221,7 +221,7 @@ namespace ElbeRix.Flow.Host
 
 		public string GetSharedString(string key) => ReadOrNull(key);
 
-		public void PutSharedBool(string key, bool vale) => Write(key, vale.ToString());
+		public void PutSharedBool(string key, bool value) => Write(key, value.ToString());
 
 		public bool GetSharedBool(string key, bool defaultValue = true)
 		{
