@@ -2,7 +2,6 @@
     using ElbeRix.Flow.Engine.Runtime.UI;
     using Cirrious.CrossCore;
     using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
-    using DotNetText = System.Text;
 
     namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
     {

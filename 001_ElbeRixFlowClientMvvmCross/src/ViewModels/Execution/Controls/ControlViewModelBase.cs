@@ -16,7 +16,6 @@ using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Runtime.UI;
 using ElbeRix.Flow.Strings;
 using ElbeRix.Framework.Util;
-using Eventing = System.Threading.Tasks.Task;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
 {

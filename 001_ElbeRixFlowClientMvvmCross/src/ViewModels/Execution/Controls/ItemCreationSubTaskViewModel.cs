@@ -11,7 +11,6 @@ using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Runtime.UI;
 using ElbeRix.Flow.Strings;
-using Eventing = System.Threading.Tasks.Task;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
 {
@@ -49,7 +48,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
         /// Asks the user before removing. After removal it publishes SubTaskFinishedMessage so that
         /// listeners recount the list.
         /// </summary>
-        private async Eventing RemoveSubtask(object obj)
+        private async Task RemoveSubtask(object obj)
         {
             if(obj is CreatedSubTaskViewModel)
             {
