@@ -138,7 +138,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
 
         public string NoDataText
         {
-            get { return ((FlowClientState<RuntimeSession>) App.Instance.State).Session.Translations.NoDataToShow; }
+            get { return App.Instance.State.Session.Translations.NoDataToShow; }
         }
 
         public bool ShouldTakeFullTabletWidth
@@ -338,7 +338,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
 
         public string AddNewText
         {
-            get { return ((FlowClientState<RuntimeSession>) App.Instance.State).Session.Translations.PlusNew; }
+            get { return App.Instance.State.Session.Translations.PlusNew; }
         }
 
         public string Prompt
@@ -470,12 +470,12 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
 
         public ElbeRix.Flow.Strings.Translations Translations
         {
-            get { return ((FlowClientState<RuntimeSession>) App.Instance.State).Session.Translations; }
+            get { return App.Instance.State.Session.Translations; }
         }
 
         public string Language
         {
-            get { return ((FlowClientState<RuntimeSession>) App.Instance.State).Session.LanguageCode; }
+            get { return App.Instance.State.Session.LanguageCode; }
         }
         public IEnumerable<GridRow> RowsForSelectedDate
         {

@@ -21,8 +21,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
 {
     public class GridViewModel : InputControlViewModelBase<object>
     {
-        public Translations Translations { get { return ((FlowClientState<RuntimeSession>)App.Instance.State).Session.Translations; } }
-        public new ElbeRix.Flow.Engine.Runtime.UI.GridItem Model { get { return (ElbeRix.Flow.Engine.Runtime.UI.GridItem)((InputControlViewModelBase<object>)this).Model; } }
+        public Translations Translations { get { return App.Instance.State.Session.Translations; } }
+        public new ElbeRix.Flow.Engine.Runtime.UI.GridItem Model { get { return (ElbeRix.Flow.Engine.Runtime.UI.GridItem)base.Model; } }
         public string Prompt { get { return this.Model.Prompt; } }
         public bool AllowAdd { get { return this.Model.AllowAdd; } }
         public bool AllowDelete { get { return this.Model.AllowDelete; } }
@@ -31,7 +31,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
         public int ColumnCount { get { return this.Model.Columns.Count((ElbeRix.Flow.Engine.Runtime.UI.Grid.GridColumn c) => c.IsVisible); } }
         public override bool IsInputControl
         {
-            get { return !((ElbeRix.Flow.Engine.Model.UI.InteractionItemTemplate)Model.Template).IsReadOnly; }
+            get { return !Model.Template.IsReadOnly; }
         }
         public int RowCount { get { return this.Model.Rows.VisibleCount; } }
         /// <summary>
@@ -59,9 +59,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
         {
             // Weak reference, so the subscription does not keep this view model alive. Keeping the
             // token in a field keeps the subscription active.
-            this.token = Mvx.Resolve<IMvxMessenger>().Subscribe<GridUpdateMessage>(new Action<GridUpdateMessage>(this.RefreshGrid), (MvxReference)MvxReference.Weak, (string)null);
-            this.SetLayoutCommand = new MvxCommand<GridLayout>((Action<GridLayout>)((GridViewModel.GridLayout layout) => this.SetLayout(layout)));
-            this.AddRowCommand = new AsyncCommand((Func<Task>)(() => this.AddRow()));
+            this.token = Mvx.Resolve<IMvxMessenger>().Subscribe<GridUpdateMessage>(new Action<GridUpdateMessage>(this.RefreshGrid), MvxReference.Weak, null);
+            this.SetLayoutCommand = new MvxCommand<GridLayout>((GridViewModel.GridLayout layout) => this.SetLayout(layout));
+            this.AddRowCommand = new AsyncCommand(() => this.AddRow());
             this.SelectAllCommand = new MvxCommand(new Action(this.SelectAll));
             this.SelectRowCommand = new MvxCommand<GridRow>(new Action<GridRow>((GridRow row) => SelectRow(row)));
             this.DeleteSelectedRowsCommand = new AsyncCommand(() => DeleteSelectedRows());
@@ -168,7 +168,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
         }
 
         public string AddRowText { get { return App.Instance.State.RuntimeSession.FlowSession.Translations.AddRow; } }
-        public bool IsEditable { get { return !((ElbeRix.Flow.Engine.Model.UI.InteractionItemTemplate)Model.Template).IsReadOnly; } }
+        public bool IsEditable { get { return !Model.Template.IsReadOnly; } }
 
         public bool IsCheckboxColumn(int visibleIndex)
         {
@@ -380,11 +380,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                 { "GRID_ALLOW_DELETE", AllowDelete.ToString()},
                 { "GRID_IDENTITY", MyGuid.ToString()}
             });
-            this.ShowViewModel<GridRowDetailViewModel>(bundle, (IMvxBundle)null, (MvxRequestedBy)null);
+            this.ShowViewModel<GridRowDetailViewModel>(bundle, null, null);
         }
         private void ShowFullscreen()
         {   App.Instance.GridProxy = this;
-            this.ShowViewModel<GridFullscreenViewModel>((IMvxBundle)null, (IMvxBundle)null, (MvxRequestedBy)null);
+            this.ShowViewModel<GridFullscreenViewModel>((IMvxBundle)null, null, null);
         }
 
         private const string GRID_LAYOUT_VERTICAL_KEY = "GRID_LAYOUT_VERTICAL_KEY";
