@@ -68,7 +68,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             ShowFullscreenCommand = new MvxCommand(() => ShowFullscreen());
             // The layout is shared by all grids through one preference and defaults to Vertical
             // when it has never been set.
-            if (Mvx.Resolve<ISharedPreferencesService>().GetSharedBool("GRID_LAYOUT_VERTICAL_KEY", true))
+            if (Mvx.Resolve<ISharedPreferencesService>().GetSharedBool(GRID_LAYOUT_VERTICAL_KEY, true))
             {
                 this.SelectedLayout = GridViewModel.GridLayout.Vertical;
             }
@@ -307,7 +307,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
         {
             this.SelectedLayout = layout;
             // Persisted as a bool: true means Vertical, false means Horizontal.
-            Mvx.Resolve<ISharedPreferencesService>().PutSharedBool("GRID_LAYOUT_VERTICAL_KEY", layout == GridViewModel.GridLayout.Vertical);
+            Mvx.Resolve<ISharedPreferencesService>().PutSharedBool(GRID_LAYOUT_VERTICAL_KEY, layout == GridViewModel.GridLayout.Vertical);
             this.RaisePropertyChanged("SelectedLayout");
             // ControlSubCellCount depends on the layout, so the sub cells must be rebuilt.
             Mvx.Resolve<IMvxMessenger>().Publish<ControlSubcellChangedMessage>(new ControlSubcellChangedMessage(this));
