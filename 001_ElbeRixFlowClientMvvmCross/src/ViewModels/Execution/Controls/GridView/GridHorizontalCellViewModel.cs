@@ -14,7 +14,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
 
         private Guid rowId;
 
-        public GridHorizontalCellViewModel(bool isHeader, bool showIcon, bool isLastColumn, string title, string value, Guid rowId, string cellCtyle, string rowStyle, GridViewModel parent, string subControlPrefix)
+        public GridHorizontalCellViewModel(bool isHeader, bool showIcon, bool isLastColumn, string title, string value, Guid rowId, string cellStyle, string rowStyle, GridViewModel parent, string subControlPrefix)
         {
             this.IsHeader = isHeader;
             this.ShowIcon = showIcon;
@@ -22,7 +22,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             this.Title = title;
             this.Value = value;
             this.rowId = rowId;
-            this.CellStyle = cellCtyle;
+            this.CellStyle = cellStyle;
             this.RowStyle = rowStyle;
             this.parent = parent;
 

@@ -239,7 +239,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             /// </summary>
             readonly decimal? originalValue;
             NumericCell model;
-            string errorText;
+            string invalidNumberText;
             /// <summary>
             /// Holds the raw text as typed, so invalid input stays visible while the model keeps
             /// its last valid number.
@@ -248,7 +248,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
 
             public NumericCellViewModel(NumericCell model, GridRowDetailViewModel gridRowDetailViewModel) : base(model, gridRowDetailViewModel)
             {
-                errorText = App.Instance.State.RuntimeSession.FlowSession.Translations.InvalidNumber;
+                invalidNumberText = App.Instance.State.RuntimeSession.FlowSession.Translations.InvalidNumber;
                 originalValue = model.Value;
                 this.model = model;
                 if (model.HasValue)
@@ -296,7 +296,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                         }
                     } else
                     {
-                        ErrorText = errorText;
+                        ErrorText = invalidNumberText;
                     }
                     RaisePropertyChanged("Value");
                     RaisePropertyChanged("ErrorText");
@@ -466,10 +466,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             {
                 // A null value list gives an empty Items list rather than null. The index is used
                 // to build a stable per-entry control id.
-                var result = model.ValueListOrNull?.Select((v, i) => new ValueListCellEntryViewModel
+                var result = model.ValueListOrNull?.Select((entry, i) => new ValueListCellEntryViewModel
                 {
-                    Key = v.Key,
-                    DisplayValue = v.DisplayText,
+                    Key = entry.Key,
+                    DisplayValue = entry.DisplayText,
                     ControlIdPrefix = "item" + i.ToString("D3")
                 }) ?? Enumerable.Empty<ValueListCellEntryViewModel>();
 
@@ -498,23 +498,23 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             public override bool SetValue(string barcode)
             {
                var msg = Translations.NoMatchingRowFound;
-                ValueListCellEntryViewModel newListCell;
+                ValueListCellEntryViewModel matchingItem;
 
                 try
                 {
                     // SingleOrDefault throws when more than one key matches ignoring case. The
                     // catch turns that into a different toast text rather than picking one match.
-                    newListCell = Items.SingleOrDefault(viewModel => viewModel.Key.Equals(barcode, StringComparison.OrdinalIgnoreCase));
+                    matchingItem = Items.SingleOrDefault(viewModel => viewModel.Key.Equals(barcode, StringComparison.OrdinalIgnoreCase));
                 }
                 catch
                 {
-                    newListCell = null;
+                    matchingItem = null;
                     msg = Translations.MoreThanOneRowForValue;
                 }
 
-                if (newListCell != null)
+                if (matchingItem != null)
                 {
-                    SelectedItem = newListCell;
+                    SelectedItem = matchingItem;
                 }
                 else
                 {
@@ -658,11 +658,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             get
             {
                 // + 1 because C#
-                var manager = App.Instance.State.RuntimeSession.FlowSession.Translations;
+                var translations = App.Instance.State.RuntimeSession.FlowSession.Translations;
                 // FindIndex is zero-based, so for the third of ten rows this gives "3 of 10". A
                 // missing row shows 0.
                 var index = rows.FindIndex(r => r.Identifier == rowId) + 1;
-                return $"{index} {manager.Of} {rows.Count}";
+                return $"{index} {translations.Of} {rows.Count}";
             }
         }
 
@@ -735,9 +735,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
         {
             if (Cells != null)
             {
-                foreach (var cells in Cells)
+                foreach (var cell in Cells)
                 {
-                    cells.CellUpdated -= CellViewModel_CellUpdated;
+                    cell.CellUpdated -= CellViewModel_CellUpdated;
                 }
             }
         }

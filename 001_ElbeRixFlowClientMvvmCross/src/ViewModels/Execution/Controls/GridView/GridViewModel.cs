@@ -128,10 +128,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                 // Integer division, so with 4 columns the middle cell is column 2 and with 1
                 // column it is column 0.
                 int halfPositionIndex = ColumnCount / 2;
-                bool isMidleCell = (columnIndex == halfPositionIndex);
+                bool isMiddleCell = (columnIndex == halfPositionIndex);
 
                 int lastPositionIndex = ColumnCount - 1;
-                bool isLastBottonLeftCell = (columnIndex == lastPositionIndex);
+                bool isLastColumn = (columnIndex == lastPositionIndex);
 
                 string cellStyle = GetCellStyleAtIndex(rowIndex, columnIndex);
                 string rowStyle = GetRowStyleAtIndex(rowIndex);
@@ -139,7 +139,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                 // Column and row are zero-padded to three digits, so column 2, row 7 gives
                 // "c002_r007_" after the prefix.
                 string identifier = this.ControlIndexPrefix + "c" + columnIndex.ToString("D3") + "_r" + rowIndex.ToString("D3") + "_";
-                return new GridHorizontalCellViewModel(isFirstCellOfRow, isMidleCell, isLastBottonLeftCell, columnHeader, cellText, rowId, cellStyle, rowStyle, this, identifier);
+                return new GridHorizontalCellViewModel(isFirstCellOfRow, isMiddleCell, isLastColumn, columnHeader, cellText, rowId, cellStyle, rowStyle, this, identifier);
             }
         }
 
@@ -270,8 +270,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             // not exist.
             if (message.DetailViewCloseAction == GridUpdateMessage.CloseAction.MoveNext && message.GridIdentity == MyGuid)
             {
-                var visRow = Model.Rows.VisibleRows.Single(visRow => visRow.Identifier == message.CurrentRowId);
-                var next = Model.Rows.VisibleRows.NextItemOrNull(visRow);
+                var currentRow = Model.Rows.VisibleRows.Single(row => row.Identifier == message.CurrentRowId);
+                var next = Model.Rows.VisibleRows.NextItemOrNull(currentRow);
                 if (next != null)
                 {
                     ShowRowDetailView(next);
@@ -291,8 +291,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             // there is one; for MoveNext the branch above has already opened it.
             if (!message.ShouldDelete && message.CurrentRowId != Guid.Empty && message.DetailViewCloseAction != GridUpdateMessage.CloseAction.MoveNext)
             {
-                var visRow = Model.Rows.VisibleRows.Single(visRow => visRow.Identifier == message.CurrentRowId);
-                var next = Model.Rows.VisibleRows.NextItemOrNull(visRow);
+                var currentRow = Model.Rows.VisibleRows.Single(row => row.Identifier == message.CurrentRowId);
+                var next = Model.Rows.VisibleRows.NextItemOrNull(currentRow);
                 if (next != null)
                 {
                     this.ShowRowDetailView(next);
@@ -347,9 +347,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                 Rows.Where(x => x.Identifier != selectedRow.Identifier).ForEach(row => row.IsSelected = false);
             // Looks the row up by Identifier among visible rows, so a row passed in that is no
             // longer visible is ignored.
-            var row2 = Rows.FirstOrDefault(x => x.Identifier == selectedRow.Identifier);
-            if (row2 != null)
-                row2.IsSelected = !row2.IsSelected;
+            var visibleRow = Rows.FirstOrDefault(x => x.Identifier == selectedRow.Identifier);
+            if (visibleRow != null)
+                visibleRow.IsSelected = !visibleRow.IsSelected;
 
             this.RaisePropertyChanged("Rows");
             this.RaisePropertyChanged("SelectButtonText");
@@ -400,7 +400,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             public GridViewModel.GridColumnSize Size { get; private set; }
             public GridViewModel.GridColumnSizeMode SizeMode { get; private set; }
 
-            public GridSizeAndSizeMode(ElbeRix.Flow.Engine.Model.UI.Grid.GridColumnSize colomnSize, ElbeRix.Flow.Engine.Model.UI.Grid.GridColumnSizeMode columnSizeMode)
+            public GridSizeAndSizeMode(ElbeRix.Flow.Engine.Model.UI.Grid.GridColumnSize columnSize, ElbeRix.Flow.Engine.Model.UI.Grid.GridColumnSizeMode columnSizeMode)
             {
                 // Any mode other than Clip or Fit becomes Break, and any size other than Small or
                 // Medium becomes Large.
@@ -416,7 +416,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                         this.SizeMode = GridViewModel.GridColumnSizeMode.Break;
                         break;
                 }
-                switch (colomnSize)
+                switch (columnSize)
                 {
                     case ElbeRix.Flow.Engine.Model.UI.Grid.GridColumnSize.Small:
                         this.Size = GridViewModel.GridColumnSize.Small;
