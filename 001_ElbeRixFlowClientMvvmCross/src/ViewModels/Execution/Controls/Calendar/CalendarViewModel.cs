@@ -66,9 +66,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
             this.calendarViewModel = calendarViewModel;
             // Every tile gets the darker colour when the cell is built; Blurbs is read from the
             // calendar on each access, so tiles added after this are not recoloured here.
-            foreach (var b in this.Blurbs)
+            foreach (var blurb in this.Blurbs)
             {
-                b.DarkerThemeColor = this.DarkerThemeColor;
+                blurb.DarkerThemeColor = this.DarkerThemeColor;
             }
         }
         public CalendarViewModel CalendarViewModel
@@ -254,9 +254,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
         /// </summary>
         private async void DeleteRowWithConfirmation()
         {
-            var txt = calendarViewModel.Translations;
+            var translations = calendarViewModel.Translations;
             var dialogService = Mvx.Resolve<IDialogService>();
-            var confirm = await dialogService.ShowDialog(string.Empty, txt.DoYouWantToDelete, txt.Yes, txt.No);
+            var confirm = await dialogService.ShowDialog(string.Empty, translations.DoYouWantToDelete, translations.Yes, translations.No);
 
             if (confirm)
                 this.DeleteRowCommand.Execute();
@@ -485,8 +485,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
                 if (!this.rows.ContainsKey(Model.SelectedDate))
                     return Enumerable.Empty<GridRow>();
 
-                var rows = this.rows[this.Model.SelectedDate];
-                return rows;
+                return this.rows[this.Model.SelectedDate];
             }
         }
 
@@ -603,9 +602,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
         {
             // Cells are taken from the cache for the selected day, so positions stay stable
             // between calls until the cache is reset.
-            var cell = cellCache.Get(SelectedDate, () => CreateCellsForDate(SelectedDate));
+            var cells = cellCache.Get(SelectedDate, () => CreateCellsForDate(SelectedDate));
 
-            return cell[pos];
+            return cells[pos];
         }
 
         #endregion
@@ -666,13 +665,13 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.Calendar
             var localData = rows.SelectMany(r => r.Value).ToList();
             var coreData = this.Model.Rows.VisibleRows.ToList();
 
-            var newItems = localData.Except(coreData); // remove deleted ones
-            foreach (var item in newItems)
+            var deletedRows = localData.Except(coreData); // remove deleted ones
+            foreach (var item in deletedRows)
             {
                 // This uses the same column-0 date, without its time as the day keys are, and the
                 // lookup throws if that day key is missing.
-                var d = DateTime.Parse(item[0].DisplayText, CultureInfo.InvariantCulture).Date;
-                this.rows[d].Remove(item);
+                var rowDate = DateTime.Parse(item[0].DisplayText, CultureInfo.InvariantCulture).Date;
+                this.rows[rowDate].Remove(item);
             }
         }
 
