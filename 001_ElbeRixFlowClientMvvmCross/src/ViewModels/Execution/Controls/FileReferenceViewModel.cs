@@ -20,14 +20,14 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
         public readonly FileReference File;
         public readonly FileGalleryViewModel FileGalleryViewModel;
         public readonly Guid FileId;
-        private readonly IFileReferenceService fileReferencService;
+        private readonly IFileReferenceService fileReferenceService;
 
         public FileReferenceViewModel(FileReference file, FileGalleryViewModel fileGalleryViewModel, bool isNew, int index)
         {
             this.IsNew = isNew;
             File = file;
             FileGalleryViewModel = fileGalleryViewModel;
-            fileReferencService = Mvx.Resolve<IFileReferenceService>();
+            fileReferenceService = Mvx.Resolve<IFileReferenceService>();
             ItemClickCommand = new MvxCommand(() => ItemClicked(), () => true);
             DeleteItemCommand = new MvxCommand(() => RemoveFileReferenceEntry(), () => IsNew);
             // FileId is freshly generated each time, so it identifies this view model instance,
@@ -106,7 +106,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
 
         public void ItemClicked()
         {
-            fileReferencService.ReadFile(this);
+            fileReferenceService.ReadFile(this);
         }
     }
 }

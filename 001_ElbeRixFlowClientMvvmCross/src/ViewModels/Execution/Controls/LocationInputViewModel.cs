@@ -50,8 +50,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
             var dispatcher = Mvx.Resolve<IMvxMainThreadDispatcher>();
             dispatcher.RequestMainThreadAction(async () =>
                 {
-                    // DisplayText shows the acquiring text while IsUpdating is set.
-                    IsUpdating = true;
+                    // DisplayText shows the acquiring text while isUpdating is set.
+                    isUpdating = true;
                     RaisePropertyChanged(() => DisplayText);
 
                     try
@@ -65,7 +65,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
                     {
                         // Cleared even if GetLocation throws, so the acquiring text does not
                         // remain shown.
-                        IsUpdating = false;
+                        isUpdating = false;
                         RaisePropertyChanged(() => DisplayText);
                     }
                 });
@@ -175,7 +175,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
         {
             get
             {
-                if (IsUpdating)
+                if (isUpdating)
                 {
                     return "Acquiring position...";
                 }
@@ -237,7 +237,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
             ModelValue = modelValue;
         }
 
-        private bool IsUpdating;
+        private bool isUpdating;
         private string value;
 	}
 }
