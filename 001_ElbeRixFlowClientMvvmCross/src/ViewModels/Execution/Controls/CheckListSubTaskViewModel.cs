@@ -61,9 +61,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
 				var runtimeSession = App.Instance.State.RuntimeSession;
                 // The embedded supplier, child context and trinket space all come from the parent
                 // job's current step, so this must run while that step is current.
-                var exec = await Task.Run(() => Model.StartCheckItem(this.parentJob.CreateEmbeddedWorkflowSupplier(runtimeSession), this.parentJob.ChildContextCreator, this.parentJob.GetTrinketSpaceForCurrentStep(), checkVm.Model));
+                var execution = await Task.Run(() => Model.StartCheckItem(this.parentJob.CreateEmbeddedWorkflowSupplier(runtimeSession), this.parentJob.ChildContextCreator, this.parentJob.GetTrinketSpaceForCurrentStep(), checkVm.Model));
 
-                var newJob = this.parentJob.CreateSubWorkflowJob(exec, checkVm.Text, checkVm.IconString);
+                var newJob = this.parentJob.CreateSubWorkflowJob(execution, checkVm.Text, checkVm.IconString);
 
                 // State is saved before navigating so the new sub-workflow job survives if the app
                 // is suspended inside it.

@@ -208,10 +208,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
 				return new CheckBoxViewModel(checkbox, container);
 			}
 
-			var textView = model as StaticTextItem;
-			if (textView != null)
+			var staticText = model as StaticTextItem;
+			if (staticText != null)
 			{
-				return new StaticTextViewModel(textView, container);
+				return new StaticTextViewModel(staticText, container);
 			}
 
 			var header = model as HeaderItem;
@@ -250,10 +250,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
 				return new LocationInputViewModel(locationInput, container);
 			}
 
-			var menuOption = model as MenuSelectionItem;
-			if (menuOption != null)
+			var menuSelection = model as MenuSelectionItem;
+			if (menuSelection != null)
 			{
-				return new MenuSelectionViewModel(menuOption, container);
+				return new MenuSelectionViewModel(menuSelection, container);
 			}
 
 			var binaryOption = model as BinaryOptionInputItem;
@@ -274,10 +274,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
 				return new LinkViewModel(link, container);
 			}
 
-			var pics = model as ImageSelectionItem;
-			if (pics != null)
+			var imageSelection = model as ImageSelectionItem;
+			if (imageSelection != null)
 			{
-				return new ImageSelectionViewModel(pics, container);
+				return new ImageSelectionViewModel(imageSelection, container);
 			}
 
 			var camera = model as CameraInputItem;

@@ -24,8 +24,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
                 // Without AllowEmpty, an unset value is shown as today.
                 if (AllowEmpty && Value == default(DateTime))
                     return string.Empty;
-                var d = Value == default(DateTime) ? DateTime.Today : Value;
-                return d.ToString("d");
+                var date = Value == default(DateTime) ? DateTime.Today : Value;
+                return date.ToString("d");
             }
             set
             {

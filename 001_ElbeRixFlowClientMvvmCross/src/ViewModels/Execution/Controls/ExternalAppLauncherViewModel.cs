@@ -84,7 +84,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
 
         private void Launch()
         {
-            var ls = Mvx.Resolve<ILinkHandlingService>();
+            var linkService = Mvx.Resolve<ILinkHandlingService>();
 
             // The control id is saved in shared preferences so the callback can find this control
             // when the app returns.
@@ -100,11 +100,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
                 using (var writer = new StringWriter())
                 {
                     serializer.Serialize(Model.ExternalAppInputTrinketSpace, writer);
-                    ls.SaveJsonToReadablePlace(writer.ToString());
+                    linkService.SaveJsonToReadablePlace(writer.ToString());
                 }
             }
 
-            ls.LaunchExternalUri(uris);
+            linkService.LaunchExternalUri(uris);
 
         }
 
@@ -123,10 +123,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
                 foreach (string key in ExternalAppCallbackKeys)
                 {
                     string output_key = key.Replace("__", ".");
-                    string val;
-                    if (messageWorkFlowParameters.TryGetValue(output_key, out val))
+                    string callbackValue;
+                    if (messageWorkFlowParameters.TryGetValue(output_key, out callbackValue))
                     {
-                        Model.ExternalAppCallbackValues.Add(key, val);
+                        Model.ExternalAppCallbackValues.Add(key, callbackValue);
                     }
                     else
                     {

@@ -261,14 +261,14 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
             // User_defined is left out of the picker choices; this reads the translations from
             // State.Session, not from the runtime session.
             var translations = App.Instance.State.Session.Translations;
-            var dict = new Dictionary<int, string>();
+            var friendlyNames = new Dictionary<int, string>();
 
-            dict.Add((int)ImageSizeMode.Small, translations.SizeSmall);
-            dict.Add((int)ImageSizeMode.Medium, translations.SizeMedium);
-            dict.Add((int)ImageSizeMode.Large, translations.SizeLarge);
-            dict.Add((int)ImageSizeMode.Actual_size, translations.SizeActualSize);
+            friendlyNames.Add((int)ImageSizeMode.Small, translations.SizeSmall);
+            friendlyNames.Add((int)ImageSizeMode.Medium, translations.SizeMedium);
+            friendlyNames.Add((int)ImageSizeMode.Large, translations.SizeLarge);
+            friendlyNames.Add((int)ImageSizeMode.Actual_size, translations.SizeActualSize);
 
-            return dict;
+            return friendlyNames;
         }
 
         public void DeleteFile(string path)
@@ -286,14 +286,14 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
                 return new ImageSize(0, 0, size);
             else
             {
-                var list = ImageSizesForModes.ImageSizes;
-                if (list == null) return null;
+                var imageSizes = ImageSizesForModes.ImageSizes;
+                if (imageSizes == null) return null;
 
-                var listFormodes = list.Where(mode => mode.Mode == size);
-                if (listFormodes == null) return null;
+                var sizesForMode = imageSizes.Where(mode => mode.Mode == size);
+                if (sizesForMode == null) return null;
 
                 // Returns null when no size entry exists for the mode.
-                return listFormodes.FirstOrDefault();
+                return sizesForMode.FirstOrDefault();
             }
         }
 

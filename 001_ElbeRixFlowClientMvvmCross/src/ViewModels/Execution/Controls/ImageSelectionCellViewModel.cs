@@ -31,9 +31,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
 			}
 			else
 			{
-				var output = IsSelected;
+				var wasSelected = IsSelected;
 				container.Cells.ToList().ForEach(cell => cell.IsSelected = false);
-				IsSelected = !output;
+				IsSelected = !wasSelected;
 			}
 		}
 

@@ -48,11 +48,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
         /// Asks the user before removing. After removal it publishes SubTaskFinishedMessage so that
         /// listeners recount the list.
         /// </summary>
-        private async Task RemoveSubtask(object obj)
+        private async Task RemoveSubtask(object item)
         {
-            if(obj is CreatedSubTaskViewModel)
+            if(item is CreatedSubTaskViewModel)
             {
-                var vm = (CreatedSubTaskViewModel)obj;
+                var vm = (CreatedSubTaskViewModel)item;
                 var translations = App.Instance.State.Session.Translations;
                 if(await Mvx.Resolve<IDialogService>().ShowDialog(string.Empty, translations.Remove + " '" + vm.Text + "'", translations.Remove, translations.Cancel, true))
                 {
@@ -63,9 +63,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
             }
         }
 
-        private bool CanRevertCreatedSubtask(object obj)
+        private bool CanRevertCreatedSubtask(object item)
         {
-            var vm = obj as CreatedSubTaskViewModel;
+            var vm = item as CreatedSubTaskViewModel;
             return (vm != null) && vm.IsRemovable;
         }
         /// <summary>
@@ -73,10 +73,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
         /// that job and saves the session state after navigating. Only removable items pass
         /// CanRevertCreatedSubtask.
         /// </summary>
-        private void RevertCreatedSubtask(object obj)
+        private void RevertCreatedSubtask(object item)
         {
-            if (obj is CreatedSubTaskViewModel) {
-                var vm = (CreatedSubTaskViewModel)obj;
+            if (item is CreatedSubTaskViewModel) {
+                var vm = (CreatedSubTaskViewModel)item;
                 var session = App.Instance.State.RuntimeSession;
                 var supplier = parentJob.CreateEmbeddedWorkflowSupplier(session);
                 var execution = vm.Model.Revert(supplier, parentJob.ChildContextCreator);

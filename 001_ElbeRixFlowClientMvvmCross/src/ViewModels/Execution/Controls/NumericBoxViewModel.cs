@@ -64,12 +64,12 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
             {
                 try
                 {
-                    decimal val;
+                    decimal parsedValue;
                     // Only a sign and a decimal point are allowed, so thousands separators and
                     // exponents fail and the value becomes null.
-                    if (decimal.TryParse(NormalizeDecimals(value), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out val))
+                    if (decimal.TryParse(NormalizeDecimals(value), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out parsedValue))
                     {
-                        Model.Value = val;
+                        Model.Value = parsedValue;
                     }
                     else
                     {

@@ -81,8 +81,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
 
                 // Any sub-task that is not a verb is cast as an output sub-task; another type
                 // throws InvalidCastException here.
-                var job = (OutputSubTask)SubTask;
-                return job.Pills == null ? null : job.Pills.Where(p => !string.IsNullOrEmpty(p));
+                var outputSubTask = (OutputSubTask)SubTask;
+                return outputSubTask.Pills == null ? null : outputSubTask.Pills.Where(p => !string.IsNullOrEmpty(p));
             }
         }
 

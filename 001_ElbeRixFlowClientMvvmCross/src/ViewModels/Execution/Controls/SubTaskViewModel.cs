@@ -94,18 +94,18 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
         protected async Task StartSubWorkflow()
         {
             var runtimeSession = App.Instance.State.RuntimeSession;
-            UserWorkflowExecution wfe = await Task.Run(() =>Model.StartNew(
+            UserWorkflowExecution execution = await Task.Run(() =>Model.StartNew(
                 this.parentJob.CreateEmbeddedWorkflowSupplier(runtimeSession),
                 this.parentJob.ChildContextCreator,
                 this.parentJob.GetTrinketSpaceForCurrentStep()
             ));
 
-            var j = parentJob.CreateSubWorkflowJob(wfe, Model.Text, Model.IconString);
+            var job = parentJob.CreateSubWorkflowJob(execution, Model.Text, Model.IconString);
             App.Instance.SaveState(runtimeSession);
 
             ShowViewModel<ExecutionViewModel>(new MvxBundle(new Dictionary<string, string>
             {
-                {"job_id", j.ExecutionIdentity.ToString()},
+                {"job_id", job.ExecutionIdentity.ToString()},
                 {"THEME_COLOR", ThemeColor},
                 {"SUBWORKFLOW", string.Empty},
             }));
