@@ -67,10 +67,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
             {
                 var controlViewModel = ControlViewModelFactory.CreateControlViewModel(interactionItem, this, parent);
                 // Sub cell view models are created lazily, once Controls.AddRange enumerates them.
-                var vMs = Enumerable.Range(0, controlViewModel.ControlSubCellCount)
+                var subCellViewModels = Enumerable.Range(0, controlViewModel.ControlSubCellCount)
                     .Select(i => controlViewModel.GetControlSubCellViewModel(i));
                 ControlsNotExpanded.Add(controlViewModel);
-                Controls.AddRange(vMs);
+                Controls.AddRange(subCellViewModels);
             }
             IconStringName = stepInstance.IconStringName;
             BackgroundColor = App.Instance.ActiveTheme.HexCodeForIndexOrFirstOrEmpty(stepInstance.BackgroundColorIndex);

@@ -379,8 +379,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
         /// <summary>
         /// Selects the single exit, or the default exit, when Enter is pressed on an external keyboard.
         /// </summary>
-        /// <param name="executionView"></param>
-        public void OnExternalKeyboardEnter(ExternalKeyboardEnterMessage executionView)
+        /// <param name="message"></param>
+        public void OnExternalKeyboardEnter(ExternalKeyboardEnterMessage message)
         {
             // With one exit, Enter selects it only when all controls are acceptable. With several
             // exits, Enter selects the default exit, which must be unique because SingleOrDefault
@@ -421,22 +421,22 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
             if (!Controls.Contains(completedControl.ControlViewModel))
                 return;
 
-            List<ControlViewModelBase> preConfiguredList = Controls.Where(control => control.Completable).ToList();
-            List<ControlViewModelBase> flattendedList = Controls.Where(control => control.IsInputControl).ToList();
+            List<ControlViewModelBase> completableControls = Controls.Where(control => control.Completable).ToList();
+            List<ControlViewModelBase> inputControls = Controls.Where(control => control.IsInputControl).ToList();
 
-            foreach (var c in preConfiguredList.Where(x => x.IsFocused))
+            foreach (var c in completableControls.Where(x => x.IsFocused))
                 c.IsFocused = false;
 
             var senderControl = (ControlViewModelBase)completedControl.Sender;
             senderControl.IsFocused = false;
 
-            var index = preConfiguredList.IndexOf(senderControl);
-            var index2col = flattendedList.IndexOf(senderControl);
+            var index = completableControls.IndexOf(senderControl);
+            var inputIndex = inputControls.IndexOf(senderControl);
 
             // A sender that is not in a list is treated as index 0, so focus moves forward from
             // the start of that list.
             if (index == -1) index = 0;
-            if (index2col == -1) index2col = 0;
+            if (inputIndex == -1) inputIndex = 0;
 
             var textInput = senderControl as TextInputViewModel;
             if (textInput != null)
@@ -452,9 +452,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
             }
 
             // focus next input
-            if (index + 1 == preConfiguredList.Count)
+            if (index + 1 == completableControls.Count)
             {
-                if (index2col + 1 == flattendedList.Count)
+                if (inputIndex + 1 == inputControls.Count)
                 {
                     if (Exits.Count == 1)
                     {
@@ -480,10 +480,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
                     c.IsFocused = false;
                 }
 
-                if (preConfiguredList.Count > 0)
+                if (completableControls.Count > 0)
                 {
                     // The else branch means index + 1 < Count, so this index is in range.
-                    var next = preConfiguredList[index + 1];
+                    var next = completableControls[index + 1];
 
                     parent.ScrollToNextControl(this, next);
                     next.TakeFocus();
