@@ -204,8 +204,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
             // rows, and one trailing EmptyStepBottomViewModel. Two exits share a single
             // DoubleExitViewModel row, so they count as 1. For example, 3 cells and 2 exits give 3
             // + 2 + 1 = 6.
-            var result = GetCells(dimension).Count() + 2 + numberOfExits;
-            return result;
+            return GetCells(dimension).Count() + 2 + numberOfExits;
         }
 
         /// <summary>
@@ -262,8 +261,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
 
             // Uses the same 2 + exits arithmetic as GetStepSubCellCount. This count and GetStepRow
             // must stay in step.
-            var total = (itemRowsItemsUnpacked.Count) + 2 + numberOfExits;
-            return total;
+            return itemRowsItemsUnpacked.Count + 2 + numberOfExits;
         }
 
         public object GetStepRow(int pos, LayoutDimension dimension)
