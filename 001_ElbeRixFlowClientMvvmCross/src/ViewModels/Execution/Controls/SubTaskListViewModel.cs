@@ -129,12 +129,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls
                 var viewModel = new SubTaskListItemViewModel(subTask, themeColor, SelectSubTaskCommand, this, index++);
 
                 // Every sub-task is registered in the app-wide proxy by identity, replacing any
-                // earlier entry, so the last list built wins for a shared identity; a sub-task not
-                // implementing ISubTask throws here.
+                // earlier entry, so the last list built wins for a shared identity.
                 if (App.Instance.SubTaskProxy.ContainsKey(subTask.Identity))
-                    App.Instance.SubTaskProxy[subTask.Identity] = (ISubTask) subTask;
+                    App.Instance.SubTaskProxy[subTask.Identity] = subTask;
                 else
-                    App.Instance.SubTaskProxy.Add(subTask.Identity, (ISubTask) subTask);
+                    App.Instance.SubTaskProxy.Add(subTask.Identity, subTask);
 
                 SubTasks.Add(viewModel);
             }
