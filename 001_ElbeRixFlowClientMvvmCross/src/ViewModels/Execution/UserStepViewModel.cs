@@ -251,17 +251,17 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
                 numberOfExits = Exits.Count;
             }
 
-            var itemRowsUnpacked = GetRows(dimension);
-            var itemRowsItemsUnpacked = new List<object>();
-            foreach (var item in itemRowsUnpacked)
+            var rows = GetRows(dimension);
+            var cells = new List<object>();
+            foreach (var row in rows)
             {
-                var result = ExpandRowOnlyIfSingle(item);
-                itemRowsItemsUnpacked.AddRange(result);
+                var rowCells = ExpandRowOnlyIfSingle(row);
+                cells.AddRange(rowCells);
             }
 
             // Uses the same 2 + exits arithmetic as GetStepSubCellCount. This count and GetStepRow
             // must stay in step.
-            return itemRowsItemsUnpacked.Count + 2 + numberOfExits;
+            return cells.Count + 2 + numberOfExits;
         }
 
         public object GetStepRow(int pos, LayoutDimension dimension)
@@ -271,16 +271,16 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
 
             pos--;
 
-            var itemRowsUnpacked = GetRows(dimension);
-            var itemRowsItemsUnpacked = new List<object>();
+            var rows = GetRows(dimension);
+            var cells = new List<object>();
 
-            foreach (var item in itemRowsUnpacked)
+            foreach (var row in rows)
             {
-                var result = ExpandRowOnlyIfSingle(item);
-                itemRowsItemsUnpacked.AddRange(result);
+                var rowCells = ExpandRowOnlyIfSingle(row);
+                cells.AddRange(rowCells);
             }
 
-            var items = itemRowsItemsUnpacked.ToArray();
+            var items = cells.ToArray();
 
             if (pos < items.Length)
                 return items[pos];
@@ -392,10 +392,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
             }
             else
             {
-                var result = Exits.SingleOrDefault(exit => exit.IsDefault);
-                if (result != null)
+                var defaultExit = Exits.SingleOrDefault(exit => exit.IsDefault);
+                if (defaultExit != null)
                 {
-                    SelectExit(result);
+                    SelectExit(defaultExit);
                 }
             }
         }
@@ -463,10 +463,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
                     }
                     else
                     {
-                        var result = Exits.SingleOrDefault(exit => exit.IsDefault);
-                        if (result != null)
+                        var defaultExit = Exits.SingleOrDefault(exit => exit.IsDefault);
+                        if (defaultExit != null)
                         {
-                            SelectExit(result);
+                            SelectExit(defaultExit);
                         }
                     }
                 }
