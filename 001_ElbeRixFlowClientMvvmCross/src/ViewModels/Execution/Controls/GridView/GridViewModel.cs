@@ -232,16 +232,16 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
         }
         public string GetColumnheader(int columnIndex)
         {
-            var visibleIndex = GetIndexFromVisibleIndex(columnIndex);
-            return Model.Columns[visibleIndex].Title;
+            var index = GetIndexFromVisibleIndex(columnIndex);
+            return Model.Columns[index].Title;
         }
         public GridSizeAndSizeMode GetColumnSizeAndColumnSizeMode(int columnIndex)
         {
             // Indexes only visible columns directly, so it needs no GetIndexFromVisibleIndex
             // mapping.
             var visibleColumns = Model.Columns.Where((GridColumn c) => c.IsVisible).ToArray<GridColumn>();
-            var myGridColumn = visibleColumns[columnIndex];
-            return new GridSizeAndSizeMode(myGridColumn.Size, myGridColumn.SizeMode);
+            var gridColumn = visibleColumns[columnIndex];
+            return new GridSizeAndSizeMode(gridColumn.Size, gridColumn.SizeMode);
         }
         public bool IsRowReadOnly(int rowIndex)
         {
