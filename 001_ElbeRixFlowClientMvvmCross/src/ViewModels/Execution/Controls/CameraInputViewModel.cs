@@ -33,13 +33,13 @@
                 get {
                     // Read is called once per access, and the stream is closed once decoded. An
                     // empty array stands for "no image".
-                    using (var ms = Model.Value?.Read())
+                    using (var stream = Model.Value?.Read())
                     {
-                        if (ms == null)
+                        if (stream == null)
                             return new byte[]{};
                         else {
                             // The stream is decoded at a 100 by 100 sampling size.
-                            return Cirrious.CrossCore.Mvx.Resolve<IImageService>().DecodeSampledBitmapFromResource(ms, 100, 100);
+                            return Cirrious.CrossCore.Mvx.Resolve<IImageService>().DecodeSampledBitmapFromResource(stream, 100, 100);
                         }
                     }
                 }
