@@ -204,8 +204,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
             // rows, and one trailing EmptyStepBottomViewModel. Two exits share a single
             // DoubleExitViewModel row, so they count as 1. For example, 3 cells and 2 exits give 3
             // + 2 + 1 = 6.
-            var result = GetCells(dimension).Count() + 2 + numberOfExits;
-            return result;
+            return GetCells(dimension).Count() + 2 + numberOfExits;
         }
 
         /// <summary>
@@ -252,18 +251,17 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
                 numberOfExits = Exits.Count;
             }
 
-            var itemRowsUnpacked = GetRows(dimension);
-            var itemRowsItemsUnpacked = new List<object>();
-            foreach (var item in itemRowsUnpacked)
+            var rows = GetRows(dimension);
+            var cells = new List<object>();
+            foreach (var row in rows)
             {
-                var result = ExpandRowOnlyIfSingle(item);
-                itemRowsItemsUnpacked.AddRange(result);
+                var rowCells = ExpandRowOnlyIfSingle(row);
+                cells.AddRange(rowCells);
             }
 
             // Uses the same 2 + exits arithmetic as GetStepSubCellCount. This count and GetStepRow
             // must stay in step.
-            var total = (itemRowsItemsUnpacked.Count) + 2 + numberOfExits;
-            return total;
+            return cells.Count + 2 + numberOfExits;
         }
 
         public object GetStepRow(int pos, LayoutDimension dimension)
@@ -273,16 +271,16 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
 
             pos--;
 
-            var itemRowsUnpacked = GetRows(dimension);
-            var itemRowsItemsUnpacked = new List<object>();
+            var rows = GetRows(dimension);
+            var cells = new List<object>();
 
-            foreach (var item in itemRowsUnpacked)
+            foreach (var row in rows)
             {
-                var result = ExpandRowOnlyIfSingle(item);
-                itemRowsItemsUnpacked.AddRange(result);
+                var rowCells = ExpandRowOnlyIfSingle(row);
+                cells.AddRange(rowCells);
             }
 
-            var items = itemRowsItemsUnpacked.ToArray();
+            var items = cells.ToArray();
 
             if (pos < items.Length)
                 return items[pos];
@@ -379,8 +377,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
         /// <summary>
         /// Selects the single exit, or the default exit, when Enter is pressed on an external keyboard.
         /// </summary>
-        /// <param name="executionView"></param>
-        public void OnExternalKeyboardEnter(ExternalKeyboardEnterMessage executionView)
+        /// <param name="message"></param>
+        public void OnExternalKeyboardEnter(ExternalKeyboardEnterMessage message)
         {
             // With one exit, Enter selects it only when all controls are acceptable. With several
             // exits, Enter selects the default exit, which must be unique because SingleOrDefault
@@ -394,10 +392,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
             }
             else
             {
-                var result = Exits.SingleOrDefault(exit => exit.IsDefault);
-                if (result != null)
+                var defaultExit = Exits.SingleOrDefault(exit => exit.IsDefault);
+                if (defaultExit != null)
                 {
-                    SelectExit(result);
+                    SelectExit(defaultExit);
                 }
             }
         }
@@ -421,22 +419,22 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
             if (!Controls.Contains(completedControl.ControlViewModel))
                 return;
 
-            List<ControlViewModelBase> preConfiguredList = Controls.Where(control => control.Completable).ToList();
-            List<ControlViewModelBase> flattendedList = Controls.Where(control => control.IsInputControl).ToList();
+            List<ControlViewModelBase> completableControls = Controls.Where(control => control.Completable).ToList();
+            List<ControlViewModelBase> inputControls = Controls.Where(control => control.IsInputControl).ToList();
 
-            foreach (var c in preConfiguredList.Where(x => x.IsFocused))
+            foreach (var c in completableControls.Where(x => x.IsFocused))
                 c.IsFocused = false;
 
             var senderControl = (ControlViewModelBase)completedControl.Sender;
             senderControl.IsFocused = false;
 
-            var index = preConfiguredList.IndexOf(senderControl);
-            var index2col = flattendedList.IndexOf(senderControl);
+            var index = completableControls.IndexOf(senderControl);
+            var inputIndex = inputControls.IndexOf(senderControl);
 
             // A sender that is not in a list is treated as index 0, so focus moves forward from
             // the start of that list.
             if (index == -1) index = 0;
-            if (index2col == -1) index2col = 0;
+            if (inputIndex == -1) inputIndex = 0;
 
             var textInput = senderControl as TextInputViewModel;
             if (textInput != null)
@@ -452,9 +450,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
             }
 
             // focus next input
-            if (index + 1 == preConfiguredList.Count)
+            if (index + 1 == completableControls.Count)
             {
-                if (index2col + 1 == flattendedList.Count)
+                if (inputIndex + 1 == inputControls.Count)
                 {
                     if (Exits.Count == 1)
                     {
@@ -465,10 +463,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
                     }
                     else
                     {
-                        var result = Exits.SingleOrDefault(exit => exit.IsDefault);
-                        if (result != null)
+                        var defaultExit = Exits.SingleOrDefault(exit => exit.IsDefault);
+                        if (defaultExit != null)
                         {
-                            SelectExit(result);
+                            SelectExit(defaultExit);
                         }
                     }
                 }
@@ -480,10 +478,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution
                     c.IsFocused = false;
                 }
 
-                if (preConfiguredList.Count > 0)
+                if (completableControls.Count > 0)
                 {
                     // The else branch means index + 1 < Count, so this index is in range.
-                    var next = preConfiguredList[index + 1];
+                    var next = completableControls[index + 1];
 
                     parent.ScrollToNextControl(this, next);
                     next.TakeFocus();

@@ -21,8 +21,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
 {
     public class GridViewModel : InputControlViewModelBase<object>
     {
-        public Translations Translations { get { return ((FlowClientState<RuntimeSession>)App.Instance.State).Session.Translations; } }
-        public new ElbeRix.Flow.Engine.Runtime.UI.GridItem Model { get { return (ElbeRix.Flow.Engine.Runtime.UI.GridItem)((InputControlViewModelBase<object>)this).Model; } }
+        public Translations Translations { get { return App.Instance.State.Session.Translations; } }
+        public new ElbeRix.Flow.Engine.Runtime.UI.GridItem Model { get { return (ElbeRix.Flow.Engine.Runtime.UI.GridItem)base.Model; } }
         public string Prompt { get { return this.Model.Prompt; } }
         public bool AllowAdd { get { return this.Model.AllowAdd; } }
         public bool AllowDelete { get { return this.Model.AllowDelete; } }
@@ -31,7 +31,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
         public int ColumnCount { get { return this.Model.Columns.Count((ElbeRix.Flow.Engine.Runtime.UI.Grid.GridColumn c) => c.IsVisible); } }
         public override bool IsInputControl
         {
-            get { return !((ElbeRix.Flow.Engine.Model.UI.InteractionItemTemplate)Model.Template).IsReadOnly; }
+            get { return !Model.Template.IsReadOnly; }
         }
         public int RowCount { get { return this.Model.Rows.VisibleCount; } }
         /// <summary>
@@ -59,16 +59,16 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
         {
             // Weak reference, so the subscription does not keep this view model alive. Keeping the
             // token in a field keeps the subscription active.
-            this.token = Mvx.Resolve<IMvxMessenger>().Subscribe<GridUpdateMessage>(new Action<GridUpdateMessage>(this.RefreshGrid), (MvxReference)MvxReference.Weak, (string)null);
-            this.SetLayoutCommand = new MvxCommand<GridLayout>((Action<GridLayout>)((GridViewModel.GridLayout layout) => this.SetLayout(layout)));
-            this.AddRowCommand = new AsyncCommand((Func<Task>)(() => this.AddRow()));
+            this.token = Mvx.Resolve<IMvxMessenger>().Subscribe<GridUpdateMessage>(new Action<GridUpdateMessage>(this.RefreshGrid), MvxReference.Weak, null);
+            this.SetLayoutCommand = new MvxCommand<GridLayout>((GridViewModel.GridLayout layout) => this.SetLayout(layout));
+            this.AddRowCommand = new AsyncCommand(() => this.AddRow());
             this.SelectAllCommand = new MvxCommand(new Action(this.SelectAll));
             this.SelectRowCommand = new MvxCommand<GridRow>(new Action<GridRow>((GridRow row) => SelectRow(row)));
             this.DeleteSelectedRowsCommand = new AsyncCommand(() => DeleteSelectedRows());
             ShowFullscreenCommand = new MvxCommand(() => ShowFullscreen());
             // The layout is shared by all grids through one preference and defaults to Vertical
             // when it has never been set.
-            if (Mvx.Resolve<ISharedPreferencesService>().GetSharedBool("GRID_LAYOUT_VERTICAL_KEY", true))
+            if (Mvx.Resolve<ISharedPreferencesService>().GetSharedBool(GRID_LAYOUT_VERTICAL_KEY, true))
             {
                 this.SelectedLayout = GridViewModel.GridLayout.Vertical;
             }
@@ -128,10 +128,10 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                 // Integer division, so with 4 columns the middle cell is column 2 and with 1
                 // column it is column 0.
                 int halfPositionIndex = ColumnCount / 2;
-                bool isMidleCell = (columnIndex == halfPositionIndex);
+                bool isMiddleCell = (columnIndex == halfPositionIndex);
 
                 int lastPositionIndex = ColumnCount - 1;
-                bool isLastBottonLeftCell = (columnIndex == lastPositionIndex);
+                bool isLastColumn = (columnIndex == lastPositionIndex);
 
                 string cellStyle = GetCellStyleAtIndex(rowIndex, columnIndex);
                 string rowStyle = GetRowStyleAtIndex(rowIndex);
@@ -139,7 +139,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                 // Column and row are zero-padded to three digits, so column 2, row 7 gives
                 // "c002_r007_" after the prefix.
                 string identifier = this.ControlIndexPrefix + "c" + columnIndex.ToString("D3") + "_r" + rowIndex.ToString("D3") + "_";
-                return new GridHorizontalCellViewModel(isFirstCellOfRow, isMidleCell, isLastBottonLeftCell, columnHeader, cellText, rowId, cellStyle, rowStyle, this, identifier);
+                return new GridHorizontalCellViewModel(isFirstCellOfRow, isMiddleCell, isLastColumn, columnHeader, cellText, rowId, cellStyle, rowStyle, this, identifier);
             }
         }
 
@@ -168,7 +168,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
         }
 
         public string AddRowText { get { return App.Instance.State.RuntimeSession.FlowSession.Translations.AddRow; } }
-        public bool IsEditable { get { return !((ElbeRix.Flow.Engine.Model.UI.InteractionItemTemplate)Model.Template).IsReadOnly; } }
+        public bool IsEditable { get { return !Model.Template.IsReadOnly; } }
 
         public bool IsCheckboxColumn(int visibleIndex)
         {
@@ -232,16 +232,16 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
         }
         public string GetColumnheader(int columnIndex)
         {
-            var visibleIndex = GetIndexFromVisibleIndex(columnIndex);
-            return Model.Columns[visibleIndex].Title;
+            var index = GetIndexFromVisibleIndex(columnIndex);
+            return Model.Columns[index].Title;
         }
         public GridSizeAndSizeMode GetColumnSizeAndColumnSizeMode(int columnIndex)
         {
             // Indexes only visible columns directly, so it needs no GetIndexFromVisibleIndex
             // mapping.
             var visibleColumns = Model.Columns.Where((GridColumn c) => c.IsVisible).ToArray<GridColumn>();
-            var myGridColumn = visibleColumns[columnIndex];
-            return new GridSizeAndSizeMode(myGridColumn.Size, myGridColumn.SizeMode);
+            var gridColumn = visibleColumns[columnIndex];
+            return new GridSizeAndSizeMode(gridColumn.Size, gridColumn.SizeMode);
         }
         public bool IsRowReadOnly(int rowIndex)
         {
@@ -270,8 +270,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             // not exist.
             if (message.DetailViewCloseAction == GridUpdateMessage.CloseAction.MoveNext && message.GridIdentity == MyGuid)
             {
-                var visRow = Model.Rows.VisibleRows.Single(visRow => visRow.Identifier == message.CurrentRowId);
-                var next = Model.Rows.VisibleRows.NextItemOrNull(visRow);
+                var currentRow = Model.Rows.VisibleRows.Single(row => row.Identifier == message.CurrentRowId);
+                var next = Model.Rows.VisibleRows.NextItemOrNull(currentRow);
                 if (next != null)
                 {
                     ShowRowDetailView(next);
@@ -291,8 +291,8 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             // there is one; for MoveNext the branch above has already opened it.
             if (!message.ShouldDelete && message.CurrentRowId != Guid.Empty && message.DetailViewCloseAction != GridUpdateMessage.CloseAction.MoveNext)
             {
-                var visRow = Model.Rows.VisibleRows.Single(visRow => visRow.Identifier == message.CurrentRowId);
-                var next = Model.Rows.VisibleRows.NextItemOrNull(visRow);
+                var currentRow = Model.Rows.VisibleRows.Single(row => row.Identifier == message.CurrentRowId);
+                var next = Model.Rows.VisibleRows.NextItemOrNull(currentRow);
                 if (next != null)
                 {
                     this.ShowRowDetailView(next);
@@ -307,7 +307,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
         {
             this.SelectedLayout = layout;
             // Persisted as a bool: true means Vertical, false means Horizontal.
-            Mvx.Resolve<ISharedPreferencesService>().PutSharedBool("GRID_LAYOUT_VERTICAL_KEY", layout == GridViewModel.GridLayout.Vertical);
+            Mvx.Resolve<ISharedPreferencesService>().PutSharedBool(GRID_LAYOUT_VERTICAL_KEY, layout == GridViewModel.GridLayout.Vertical);
             this.RaisePropertyChanged("SelectedLayout");
             // ControlSubCellCount depends on the layout, so the sub cells must be rebuilt.
             Mvx.Resolve<IMvxMessenger>().Publish<ControlSubcellChangedMessage>(new ControlSubcellChangedMessage(this));
@@ -347,9 +347,9 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                 Rows.Where(x => x.Identifier != selectedRow.Identifier).ForEach(row => row.IsSelected = false);
             // Looks the row up by Identifier among visible rows, so a row passed in that is no
             // longer visible is ignored.
-            var row2 = Rows.FirstOrDefault(x => x.Identifier == selectedRow.Identifier);
-            if (row2 != null)
-                row2.IsSelected = !row2.IsSelected;
+            var visibleRow = Rows.FirstOrDefault(x => x.Identifier == selectedRow.Identifier);
+            if (visibleRow != null)
+                visibleRow.IsSelected = !visibleRow.IsSelected;
 
             this.RaisePropertyChanged("Rows");
             this.RaisePropertyChanged("SelectButtonText");
@@ -380,11 +380,11 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                 { "GRID_ALLOW_DELETE", AllowDelete.ToString()},
                 { "GRID_IDENTITY", MyGuid.ToString()}
             });
-            this.ShowViewModel<GridRowDetailViewModel>(bundle, (IMvxBundle)null, (MvxRequestedBy)null);
+            this.ShowViewModel<GridRowDetailViewModel>(bundle, null, null);
         }
         private void ShowFullscreen()
         {   App.Instance.GridProxy = this;
-            this.ShowViewModel<GridFullscreenViewModel>((IMvxBundle)null, (IMvxBundle)null, (MvxRequestedBy)null);
+            this.ShowViewModel<GridFullscreenViewModel>((IMvxBundle)null, null, null);
         }
 
         private const string GRID_LAYOUT_VERTICAL_KEY = "GRID_LAYOUT_VERTICAL_KEY";
@@ -400,7 +400,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
             public GridViewModel.GridColumnSize Size { get; private set; }
             public GridViewModel.GridColumnSizeMode SizeMode { get; private set; }
 
-            public GridSizeAndSizeMode(ElbeRix.Flow.Engine.Model.UI.Grid.GridColumnSize colomnSize, ElbeRix.Flow.Engine.Model.UI.Grid.GridColumnSizeMode columnSizeMode)
+            public GridSizeAndSizeMode(ElbeRix.Flow.Engine.Model.UI.Grid.GridColumnSize columnSize, ElbeRix.Flow.Engine.Model.UI.Grid.GridColumnSizeMode columnSizeMode)
             {
                 // Any mode other than Clip or Fit becomes Break, and any size other than Small or
                 // Medium becomes Large.
@@ -416,7 +416,7 @@ namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView
                         this.SizeMode = GridViewModel.GridColumnSizeMode.Break;
                         break;
                 }
-                switch (colomnSize)
+                switch (columnSize)
                 {
                     case ElbeRix.Flow.Engine.Model.UI.Grid.GridColumnSize.Small:
                         this.Size = GridViewModel.GridColumnSize.Small;
