@@ -7,7 +7,6 @@ using Cirrious.MvvmCross.ViewModels;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
 using ElbeRix.Flow.Client.Runtime;
-using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.UI;
 
 namespace ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls

@@ -12,8 +12,6 @@ using ElbeRix.Flow.Strings;
 using System.Globalization;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Engine.Runtime.Data;
-using ElbeRix.Flow.Client.Runtime;
-using ElbeRix.Flow.Client.Persistence;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView;
 using System.Runtime;
 using System.Collections;

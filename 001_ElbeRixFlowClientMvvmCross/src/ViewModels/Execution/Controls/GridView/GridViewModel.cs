@@ -12,8 +12,6 @@ using ElbeRix.Flow.Engine.Runtime.UI;
 using ElbeRix.Flow.Client.MvvmCross.ViewModels.Execution.Controls.GridView;
 using ElbeRix.Flow.Client.MvvmCross.Helpers;
 using ElbeRix.Flow.Client.MvvmCross.Services.Interfaces;
-using ElbeRix.Flow.Client.Persistence;
-using ElbeRix.Flow.Client.Runtime;
 using ElbeRix.Flow.Strings;
 using ElbeRix.Framework.Util;
 
