@@ -148,8 +148,8 @@
                         var result = await Mvx.Resolve<ICameraInputService>().TakeOrSelectPicture(false);
                         // A cancelled or empty result gives a null stream, which SetPicture
                         // ignores; a stream is closed once it is copied.
-                        using (result?.MediaStream)
-                            await SetPicture(result?.MediaStream);
+                        using (var stream = result?.MediaStream)
+                            await SetPicture(stream);
                     })));
                 }
             }
